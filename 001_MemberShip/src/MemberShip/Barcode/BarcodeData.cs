@@ -1,3 +1,5 @@
+using ZXing;
+
 namespace MemberShip.Barcode
 {
     /// <summary>

@@ -10,7 +10,11 @@ namespace MemberShip.Barcode
         public BarcodeScanner()
         {
             InitializeComponent();
+            barcodeView.BindingContext = this;
+            barcodeView.BarcodeDetected += BarcodeView_BarcodeDetected;
         }
+
+        readonly TimerRule timerRule = new TimerRule();
 
         #region Properties
 
@@ -124,6 +128,14 @@ namespace MemberShip.Barcode
             // barcodeView's torch off too.
             IsTorchOn = false;
          }
+
+        void BarcodeView_BarcodeDetected(object sender, BarcodeDetectedEventArgs e)
+        {
+            if (!timerRule.IsReady())
+                return;
+            OnBarcodeDetected?.Invoke(this, e);
+            BarcodeDetectedCommand?.Execute(new BarcodeData(e.Result.BarcodeFormat, e.Result.Text));
+        }
 
         void ScanningStarted()
         {

@@ -19,7 +19,7 @@ namespace MemberShip.Data
     /// One address result. The property names must match the response keys exactly, or
     /// deserialisation leaves them null.
     /// </summary>
-    public class Juso
+    public class AddressCLS
     {
         public string roadAddr { get; set; }
         public string roadAddrPart1 { get; set; }
@@ -53,7 +53,7 @@ namespace MemberShip.Data
     public class Results
     {
         public Common common { get; set; }
-        public List<Juso> juso { get; set; }
+        public List<AddressCLS> juso { get; set; }
     }
 
     /// <summary>

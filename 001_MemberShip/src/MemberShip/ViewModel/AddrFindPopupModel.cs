@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
 using System.Windows.Input;
-using static MemberShip.Data.Infrastructure.AppDelegate;
 using Newtonsoft.Json;
 
 namespace MemberShip.ViewModel

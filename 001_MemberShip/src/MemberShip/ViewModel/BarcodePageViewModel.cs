@@ -86,7 +86,7 @@ namespace MemberShip.ViewModel
             });
         }));
 
-        public ICommand ErrorOccuredCommand => errorOccuredCommand ?? (errorOccuredCommand = new Command<ScannerError>((error) =>
+        public ICommand ErrorOccuredCommand => errorOccuredCommand ?? (errorOccuredCommand = new Command<Exception>((error) =>
         {
             Console.WriteLine("Barcode Scanner Error : " + error.ToString());
         }));

@@ -1,5 +1,4 @@
 using MemberShip.Data;
-using MemberShip.ViewModel.Detail;
 using System.Windows.Input;
 using Xamarin.Forms;
 

@@ -207,7 +207,7 @@ namespace MemberShip.ViewModel
         }
         
 
-        void OnAuthenticationChanged(Juso juso)
+        void OnAuthenticationChanged(AddressCLS juso)
         {
             Address = juso.roadAddr;
             Customer.ADDR_1 = juso.siNm;

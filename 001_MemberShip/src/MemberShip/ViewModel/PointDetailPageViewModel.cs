@@ -22,7 +22,7 @@ namespace MemberShip.ViewModel
 
         public PointDetailPageViewModel(Receipt receipt)
         {
-            ReceiptJNL = Helper.GetReceiptJNL(receipt.TRAN_DT, receipt.TRAN_STORE, receipt.TRAN_POS_NO, receipt.TRAN_NO);
+            ReceiptJNL = Helper.GetReceiptJNL(receipt.TRAN_DT, receipt.TRAN_STORE, receipt.TRAN_POS_NO?.ToString(), receipt.TRAN_NO?.ToString());
 
             if (!string.IsNullOrEmpty(ReceiptJNL.JNL_DAT))
             {

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MemberShip.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BuyStamp : ContentPage
     {
         #region "Function"
@@ -114,14 +113,14 @@ namespace MemberShip.Views
                                 // and an OrderNum equal to this coupon's position.
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_1 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_1 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_1 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_1 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_on";
@@ -138,7 +137,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_1 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_1 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_off";
@@ -209,14 +208,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_2 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_2 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_2 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_2 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_on";
@@ -229,7 +228,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_2 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_2 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_off";
@@ -290,14 +289,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_3 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_3 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_3 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_3 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_on";
@@ -310,7 +309,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_3 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_3 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_off";
@@ -370,14 +369,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_4 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_4 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_4 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_4 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_on";
@@ -390,7 +389,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_4 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_4 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_off";
@@ -451,14 +450,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_5 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_5 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_5 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_5 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_on";
@@ -471,7 +470,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_5 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_5 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_off";
@@ -553,14 +552,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_5 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_5 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_5 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_5 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_on";
@@ -573,7 +572,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_5 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_5 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_5 = "coupon_off";
@@ -626,14 +625,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_4 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_4 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_4 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_4 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_on";
@@ -646,7 +645,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_4 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_4 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_4 = "coupon_off";
@@ -702,14 +701,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_3 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_3 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_3 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_3 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_on";
@@ -722,7 +721,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_3 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_3 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_3 = "coupon_off";
@@ -776,14 +775,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_2 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_2 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_2 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_2 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_on";
@@ -796,7 +795,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_2 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_2 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_2 = "coupon_off";
@@ -852,14 +851,14 @@ namespace MemberShip.Views
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_1 = "#4F39D6";
                                     SalesEvent_Stamp.Stamp_BorderColor_1 = "#7581F0";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_get";
                                 }
                                 else
                                 {
-                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", null);
+                                    SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_on.png", typeof(App));
                                     SalesEvent_Stamp.Stamp_BackColor_1 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_BorderColor_1 = "#B758FA";
                                     SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_on";
@@ -872,7 +871,7 @@ namespace MemberShip.Views
                             }
                             else
                             {
-                                SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", null);
+                                SalesEvent_Stamp.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_off.png", typeof(App));
                                 SalesEvent_Stamp.Stamp_BackColor_1 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BorderColor_1 = "#7581F0";
                                 SalesEvent_Stamp.Stamp_Cupon_KBN_1 = "coupon_off";

@@ -1,10 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MemberShip.Models;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using Author.Device;
 
 using ZXing.Net.Mobile.Forms;
 using Newtonsoft.Json.Linq;
@@ -12,41 +9,17 @@ using Newtonsoft.Json.Linq;
 using Plugin.FirebasePushNotification;
 using Newtonsoft.Json;
 
-#if ANDROID
-using Android;
-using Android.Support.V4.App;
-using Android.Support.V4.Content;
-using Android.Bluetooth;
-using Android.Content;
-using Android.Provider;
-using Android.Database;
-using Android.Net;
-using Android.Widget;
-using Android.Views;
-using Xamarin.Forms.Platform.Android;
-using MemberShip.CustomControls;
-#endif
 using FFImageLoading.Transformations;
 using Xamarin.Essentials;
-using MemberShip.Services;
 using Rg.Plugins.Popup.Extensions;
 using System.Net.Mail;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
-using CardView = MemberShip.CustomControls.CardView;
 
 namespace MemberShip.Views
 {     
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BuyStamp : ContentPage
 	{
-        int API = (int)Xamarin.Essentials.DeviceInfo.Version.Major;
-
-        public BuyStamp ()
-		{
-			InitializeComponent ();
-		}
-
         // One row of five stamps with the lines that join them.
         View CreateStampItem()
         {

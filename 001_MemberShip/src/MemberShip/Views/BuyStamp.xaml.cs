@@ -18,6 +18,7 @@ namespace MemberShip.Views
         public BuyStamp()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(st_Stamp, new DataTemplate(CreateStampItem));
 
             // The page binds to itself so IsBusy and other page properties are visible to the
             // XAML.

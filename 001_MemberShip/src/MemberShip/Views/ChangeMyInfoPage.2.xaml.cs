@@ -6,13 +6,17 @@ using Xamarin.Forms.Xaml;
 
 namespace MemberShip.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChangeMyInfoPage : ContentPage
     {
-        public ChangeMyInfoPage()
-        {
-            InitializeComponent();
-        }
+        private CustomEntry txt_Birth;
+        private DatePicker pic_Birth;
+        private CustomEntry handphoneEntry;
+        private CheckBox privateCheckBox;
+        private CheckBox buisnessCheckBox;
+        private CustomEntry cashEntry;
+        private Label lbl_StoreNM;
+        private CustomPicker storePicker;
+        private Grid joinView;
 
         private void InitializeComponent()
         {
@@ -467,7 +471,7 @@ namespace MemberShip.Views
 
         async void Handle_TextChanged(object sender, TextChangedEventArgs e)
         {
-            ChangeMyInfoViewModel viewModel = this.BindingContext as ChangeMyInfoViewModel;
+            ChangeMyInfoPageModel viewModel = this.BindingContext as ChangeMyInfoPageModel;
 
             if (e != null && e.OldTextValue != null && e.NewTextValue != null)
             {
@@ -477,16 +481,6 @@ namespace MemberShip.Views
                     viewModel.AddressSearchCommand.Execute(null);
             }
         }
-
-        void pic_Birth_DateSelected(object sender, DateChangedEventArgs e)
-        {
-            var pic = sender as DatePicker;
-            // The picker only fills the text entry, so the BIRTHDAY binding on txt_Birth is the
-            // one value that gets saved.
-            this.txt_Birth.Text = pic.Date.ToStringYYYYMMDD();
-
-        }
-
     }
 
     public class SelectGridColumnConverter : IValueConverter

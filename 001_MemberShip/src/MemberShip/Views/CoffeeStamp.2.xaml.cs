@@ -1,10 +1,3 @@
-using MemberShip.Helpers;
-using MemberShip.Helpers.Popup;
-using MemberShip.Models;
-using MemberShip.Resources;
-using MemberShip.ViewModels;
-using MemberShip.Views.Popup;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,8 +5,6 @@ namespace MemberShip.Views
 {
     public partial class CoffeeStamp : ContentPage
     {
-        private SalesEventViewMode _viewModel;
-
         private Image img_title_bg;
         private Label lbl_EventDate;
         private Label lbl_TitleMsg;
@@ -21,25 +12,6 @@ namespace MemberShip.Views
         private Button btn_CuponReceive;
         private Button btn_MoveToCupon;
         private StackLayout st_Stamp;
-
-        public CoffeeStamp()
-        {
-            // Builds the whole view tree in code and assigns the named fields, so it must run
-            // before anything below touches them.
-            InitializeComponent();
-
-            if (ApplicationInfo.Instance.Setting.bUseFcmToken)
-            {
-                var nav = new NavigationPage(new FirebaseFCM());
-                // The modal push is not awaited, so the rest of construction continues while it is
-                // shown.
-                _ = Navigation?.PushModalAsync(nav);
-            }
-
-            _viewModel = new SalesEventViewMode(SalesEventViewMode.EventType.Stamp);
-            BindingContext = _viewModel;
-            this.ImgAutoSize();
-        }
 
         private void InitializeComponent()
         {
@@ -260,7 +232,7 @@ namespace MemberShip.Views
             {
                 BackgroundColor = Color.Transparent
             };
-            headerLayout.Children.Add(header);
+            headerLayout.Children.Add(header, Constraint.Constant(0), Constraint.Constant(0));
 
             var stampInfo = new Label
             {
@@ -297,7 +269,7 @@ namespace MemberShip.Views
             };
             st_Stamp.SetBinding(BindableLayout.ItemsSourceProperty, "SalesEvent_Stamps");
             BindableLayout.SetEmptyView(st_Stamp, "등록된 이벤트가 없습니다!");
-            BindableLayout.SetItemTemplate(st_Stamp, new DataTemplate(LoadStampTemplate));
+            BindableLayout.SetItemTemplate(st_Stamp, new DataTemplate(CreateStampTemplate));
 
             var stampPanel = new StackLayout
             {
@@ -393,37 +365,6 @@ namespace MemberShip.Views
         {
             var extension = new ImageResourceExtension { Source = source };
             return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
-        }
-
-        protected override void OnAppearing()
-        {
-            // Reloads on every appearance, so counts are current after returning from the coupon
-            // box.
-            _viewModel.Refresh();
-
-            // For non-members the rules line is replaced by the sign-up notice; nothing here
-            // restores it on later appearances.
-            if (LoginInfo.Instance.LoginType.Equals(LoginInfo.LoginTypeChoice.nonMembership))
-            {
-                lbl_TitleMsg.IsVisible = true;
-                lbl_TitleMsg.Margin = new Thickness(0, 0, 0, 40);
-                lbl_TitleMsg.Text = CString.noMembershipMsg;
-            }
-
-            base.OnAppearing();
-        }
-
-        private void btn_CuponReceive_Clicked(object sender, System.EventArgs e)
-        {
-            // The popup gets the view model's own claim and invite-popup members, so claiming acts
-            // on this page's view model state.
-            _ = PopupNavigation.Instance.PushAsync(new GetCoffeeCuponPopup(new GetCoffeeCuponPopup.OutPutEvent { CuponReceive = _viewModel.Coupon_Get, ExistInviteCuponPopup = _viewModel.ExistInviteCuponPopup }));
-        }
-
-        private void btn_MoveToCupon_Clicked(object sender, System.EventArgs e)
-        {
-            var NextPage = new MyCuponListPage();
-            _ = Navigation.PushAsync(NextPage);
         }
     }
 }

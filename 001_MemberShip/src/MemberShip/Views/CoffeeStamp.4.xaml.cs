@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 
 using MemberShip;
-using MemberShip.DataModels;
 
 using System.Runtime.CompilerServices;
 using Plugin.DeviceInfo;
@@ -15,135 +14,14 @@ using Rg.Plugins.Popup.Extensions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using ZXing.Net.Mobile.Forms;
-using ZXing.Mobile;
 using ZXing;
 
 namespace MemberShip.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CoffeeStamp : ContentPage
 	{
-		int Stamp_Visible_Count;
-		View View_Dataview;
-
-		public CoffeeStamp()
-		{
-            InitializeComponent();
-
-			// Nexus tablets get a 4/4 screen share minus 225, others 4/5 minus 200. Integer
-			// division on ScreenHeight applies only if it is an integer type.
-			if(DeviceInfo.Model.Contains("Nexus") == true) // 넥서스 패드
-            {
-				dataviewRow.BindingContext = new { RowHeight = (App.ScreenHeight / 4) * 4 - 225 };
-			}
-			else // 아이패드 등
-			{
-				// Example: with ScreenHeight 1000 the row height is 200 * 4 - 200 = 600.
-				dataviewRow.BindingContext = new { RowHeight = (App.ScreenHeight / 5) * 4 - 200 };
-			}
-
-			Stamp_Visible_Count = 0;
-			View_Dataview = null;
-		}
-		protected override void OnAppearing()
-		{
-			try
-			{
-				base.OnAppearing();
-				// Redraw only when an earlier call left a positive count and a view, so a first
-				// appearance with nothing loaded does nothing.
-				if (Stamp_Visible_Count > 0 && View_Dataview != null)
-					Dataview_Set(View_Dataview, Stamp_Visible_Count);
-			}
-			catch
-			{
-
-			}
-		}
-		public void Datalist_Load(MemberAccount account)
-        {
-			// Resetting the count here means OnAppearing skips Dataview_Set until something raises
-			// it again.
-			Stamp_Visible_Count = 0;
-
-			List<View> Dataviews = grid_item.Children.ToList();
-
-			// The child index passed to SetStampData follows the order the children were added to
-			// grid_item. Reordering the children changes which data each one gets.
-			for (int i = 0; i < Dataviews.Count; i++)
-			{
-				(BindingContext as MemberViewModel).SetStampData(Dataviews[i], i);
-			}
-		}
-		public void Dataview_Set(View view, int index)
-        {
-			// Zero or negative indexes leave the view untouched.
-			if (index <= 0)
-				return;
-
-			// Indexes above 10 are clamped to 10. Only 1 to 5 match a branch, so 6 to 10 fall
-			// through with nothing assigned.
-			if (index > 10) // 최대 10개
-			{
-				index = 10;
-			}
-
-			View KindView = null;
-			View LineView = null;
-
-			if (index == 1)
-			{
-				KindView = view; LineView = null;   
-			}
-			else if (index == 2)
-			{
-				KindView = view; LineView = null;
-			}
-			else if (index == 3)
-			{
-				KindView = view; LineView = null;
-			}
-			else if (index == 4)
-			{
-				KindView = view; LineView = null;
-			}
-			else if (index == 5)
-			{
-				KindView = view; LineView = null;
-			}
-		}
 		private async void ImageButton_Clicked(object sender, EventArgs e)
 		{
-		}
-
-		public void OnCoffeeStampSearch(string text, View view)
-        {
-			foreach (View child in grid_item.Children)
-            {
-				if (child == view)
-                {
-
-					// Each grid position maps to a fixed capture number and a fixed child index.
-					// Column 0 maps to 2, 1 to 3, 3 to 4, 5 to 5 and 7 to 6. Row and column must
-					// be read from the matched child, so positions that are not listed trigger no
-					// capture.
-					if ((int)view.GetValue(Grid.RowProperty) == 0 && (int)view.GetValue(Grid.ColumnProperty) == 0)
-						OnStampCapture(text, view, 2, grid_item.Children[0]);
-
-					if ((int)view.GetValue(Grid.RowProperty) == 0 && (int)view.GetValue(Grid.ColumnProperty) == 1)
-						OnStampCapture(text, view, 3, grid_item.Children[1]);
-
-					if ((int)view.GetValue(Grid.RowProperty) == 0 && (int)view.GetValue(Grid.ColumnProperty) == 3)
-						OnStampCapture(text, view, 4, grid_item.Children[3]);
-
-					if ((int)view.GetValue(Grid.RowProperty) == 0 && (int)view.GetValue(Grid.ColumnProperty) == 5)
-						OnStampCapture(text, view, 5, grid_item.Children[5]);
-
-					if ((int)view.GetValue(Grid.RowProperty) == 0 && (int)view.GetValue(Grid.ColumnProperty) == 7)
-						OnStampCapture(text, view, 6, grid_item.Children[7]);
-
-				}
-            }
 		}
 
 		private Grid CreateStampTemplate()
@@ -255,7 +133,7 @@ namespace MemberShip.Views
 				{
 					Image lineImage = new Image
 					{
-						Source = LoadResourceImage("MemberShip.Image.img_stamp_line_horizontal.png"),
+						Source = ImageFromResource("MemberShip.Image.img_stamp_line_horizontal.png"),
 						HorizontalOptions = LayoutOptions.FillAndExpand,
 						VerticalOptions = LayoutOptions.FillAndExpand,
 						Aspect = Aspect.AspectFit
@@ -269,7 +147,7 @@ namespace MemberShip.Views
 
 			Image leftLine = new Image
 			{
-				Source = LoadResourceImage("MemberShip.Image.img_stamp_line_vertical.png"),
+				Source = ImageFromResource("MemberShip.Image.img_stamp_line_vertical.png"),
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				Aspect = Aspect.AspectFit
@@ -283,7 +161,7 @@ namespace MemberShip.Views
 
 			Image rightLine = new Image
 			{
-				Source = LoadResourceImage("MemberShip.Image.img_stamp_line_vertical.png"),
+				Source = ImageFromResource("MemberShip.Image.img_stamp_line_vertical.png"),
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				Aspect = Aspect.AspectFit
@@ -295,13 +173,5 @@ namespace MemberShip.Views
 
 			return grid;
 		}
-
-		private static ImageSource LoadResourceImage(string source)
-		{
-			// ProvideValue is called with a null service provider. The resource name must match an
-			// embedded resource in the assembly that ImageResourceExtension resolves against.
-			return (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
-		}
-
 	}
 }

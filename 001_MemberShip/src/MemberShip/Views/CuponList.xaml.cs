@@ -121,8 +121,8 @@ namespace MemberShip.Views
                         }
                         else
                         {
-                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_l.png", null);
-                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_r.png", null);
+                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_l.png", typeof(App));
+                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_r.png", typeof(App));
 
                             m_STD_WalletPont[i].CustomURL_YN = false;
                         }
@@ -144,8 +144,8 @@ namespace MemberShip.Views
                         }
                         else
                         {
-                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_l.png", null);
-                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_r.png", null);
+                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_l.png", typeof(App));
+                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_r.png", typeof(App));
 
                             m_STD_WalletPont[i].CustomURL_YN = false;
                         }

@@ -11,7 +11,7 @@ namespace MemberShip.Views
             // resolve against the new model.
             InitializeComponent();
             BindingContext = new ViewModel.DeliveryReceiptListPageModel();
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             Helper.Insert_MenuClick_History(new Data.DTO_MenuClick_History() { PageNM_Eng = "DeliveryReceiptListPage", PageNM_Kor = "배달접수내역" });
         }
         protected override void OnAppearing()

@@ -30,16 +30,6 @@ namespace MemberShip.Views
         private CustomEntry addr2Entry;
 
         /// <summary>
-        /// All bindings use relative paths and no BindingContext is set here, so the page's
-        /// BindingContext must supply RequestModel, the picker lists and the scan, search and
-        /// request commands.
-        /// </summary>
-        public DeliveryRequestPage ()
-		{
-			InitializeComponent ();
-        }
-
-        /// <summary>
         /// Builds the whole layout in code. Grid row 0 scrolls the form and row 1 keeps the 70-unit
         /// request button fixed below it.
         /// </summary>

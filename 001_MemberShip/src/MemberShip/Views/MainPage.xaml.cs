@@ -21,6 +21,7 @@ namespace MemberShip.Views
 		public MainPage()
 		{
 			InitializeComponent();
+			card_event.ItemTemplate = CreateEventCardTemplate();
 
             img_event_title.HeightRequest = App.ScreenWidth;
 			img_event_title.WidthRequest = App.ScreenWidth;

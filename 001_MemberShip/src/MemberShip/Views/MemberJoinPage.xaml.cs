@@ -23,7 +23,7 @@ namespace MemberShip.Views
             buisnessCheckBox.CheckedChanged += CheckBox_CheckedChanged;
             maleCheckBox.CheckedChanged += GenderCheckBox_CheckedChanged;
             femaleCheckBox.CheckedChanged += GenderCheckBox_CheckedChanged;
-            this.On<iOS>().SetUseSafeArea(true);
+            this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
 
             // At construction txt_Birth.Text holds only what the XAML set, so this sync to the

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using MemberShip;
 using MemberShip.Model;
 using Xamarin.Forms.Internals;
-using MemberShip.ViewModels;
 
 namespace MemberShip.Views
 {
@@ -15,11 +14,6 @@ namespace MemberShip.Views
     {
         private static readonly Color AccentColor = Color.FromRgb(65, 106, 207);
         private static readonly Color SeparatorColor = Color.FromRgb(246, 246, 246);
-
-        public MyPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the whole layout in code and declares this method here, so the constructor calls

@@ -3,9 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using MemberShip.Service;
 using Newtonsoft.Json;
-using MemberShip.Class;
 using MemberShip.Data;
 using MemberShip.ViewModel;
 

@@ -22,7 +22,7 @@ namespace MemberShip.Views
         {
             InitializeComponent();
             BindingContext = new PointPageViewModel();
-            Page.On<iOS>().SetUseSafeArea(true);
+            On<iOS>().SetUseSafeArea(true);
 
             Helper.Insert_MenuClick_History(new Data.DTO_MenuClick_History()
             {

@@ -1,4 +1,3 @@
-using BRIVIRIO.MemberShip.Common;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

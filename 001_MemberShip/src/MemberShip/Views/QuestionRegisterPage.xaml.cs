@@ -16,7 +16,7 @@ namespace MemberShip.Views
             // The bindings on this page resolve against this view model: BoardData.title and
             // BoardData.cntt for the inputs, RegisterCommand for the submit button.
             BindingContext = new QuestionRegisterPageModel();
-            Page.SetUseSafeArea(On<iOS>(), true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             // Runs in the constructor, so a visit is recorded only when the page is created, not
             // each time it reappears.
             Helper.Insert_MenuClick_History(new DTO_MenuClick_History { PageNM_Eng = "QuestionRegisterPage", PageNM_Kor = "질문등록" });

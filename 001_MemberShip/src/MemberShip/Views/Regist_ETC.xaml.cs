@@ -5,7 +5,6 @@ using System.Linq;
 
 using MemberShip.Data;
 
-using MemberShip.Dto.StampStory;
 using System.Collections.ObjectModel;
 using MemberShip.Util;
 using MemberShip.Popups;

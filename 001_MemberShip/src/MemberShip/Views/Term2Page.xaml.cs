@@ -3,7 +3,6 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using MemberShip.Data;
-using static MemberShip.Data.Dynamo;
 
 namespace MemberShip.Views
 {

@@ -1,0 +1,9 @@
+// Stand-in for FFImageLoading.Transformations: the rounding settings, drawn by no renderer here.
+using FFImageLoading.Work;
+
+namespace FFImageLoading.Transformations
+{
+    public class RoundedTransformation : ITransformation
+    {
+    }
+}
