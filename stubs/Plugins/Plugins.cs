@@ -126,7 +126,7 @@ namespace Plugin.FirebasePushNotification
 
     public static class CrossFirebasePushNotification
     {
-        public static FirebasePushNotificationManager Current { get; } = new FirebasePushNotificationManager();
+        public static FirebasePushNotificationManager Current { get; private set; } = new FirebasePushNotificationManager();
     }
 }
 

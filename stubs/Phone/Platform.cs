@@ -1,0 +1,153 @@
+// The phone stand-in's platform part: what a phone's platform project gives Xamarin.Forms
+// (main thread, timers, sizes, resources), here on one console thread.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace Phone
+{
+    /// <summary>The main thread: work posted to it runs when the phone pumps.</summary>
+    public class MainThread : SynchronizationContext
+    {
+        readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+
+        public Thread Thread { get; private set; }
+
+        /// <summary>Makes the calling thread the main thread.</summary>
+        public void Enter()
+        {
+            Thread = Thread.CurrentThread;
+            SetSynchronizationContext(this);
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => _queue.Add(() => d(state));
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (Thread.CurrentThread == Thread)
+                d(state);
+            else
+                Task.Factory.StartNew(() => d(state), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).Wait();
+        }
+
+        public void Invoke(Action action) => _queue.Add(action);
+
+        /// <summary>Runs posted work until none comes for quietMs, or until timeoutMs.</summary>
+        public void Pump(int quietMs, int timeoutMs, Func<bool> done = null)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            while (DateTime.UtcNow < end)
+            {
+                if (done != null && done())
+                    return;
+                if (_queue.TryTake(out var action, done != null ? 20 : quietMs))
+                    action();
+                else if (done == null)
+                    return;
+            }
+        }
+    }
+
+    class PlatformServices : IPlatformServices
+    {
+        readonly MainThread _main;
+
+        public PlatformServices(MainThread main)
+        {
+            _main = main;
+        }
+
+        public bool IsInvokeRequired => Thread.CurrentThread != _main.Thread;
+
+        public string RuntimePlatform => Device.Android;
+
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+        public void BeginInvokeOnMainThread(Action action) => _main.Invoke(action);
+
+        public Ticker CreateTicker() => new PhoneTicker(_main);
+
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+        public string GetHash(string input) => GetMD5Hash(input);
+
+        public string GetMD5Hash(string input)
+        {
+            var sb = new StringBuilder();
+            foreach (var b in MD5.HashData(Encoding.UTF8.GetBytes(input)))
+                sb.Append(b.ToString("x2"));
+            return sb.ToString();
+        }
+
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        {
+            switch (size)
+            {
+                case NamedSize.Micro: return 10;
+                case NamedSize.Small: return 12;
+                case NamedSize.Large: return 18;
+                case NamedSize.Title: return 24;
+                default: return 14;
+            }
+        }
+
+        public Color GetNamedColor(string name) => Color.Default;
+
+        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+        {
+            using (var client = new HttpClient())
+                return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken));
+        }
+
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+
+        public void OpenUriAction(Uri uri) => Console.WriteLine("[browser] opened " + uri);
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ => _main.Invoke(() =>
+            {
+                if (!callback())
+                    timer.Dispose();
+            }), null, interval, interval);
+        }
+
+        public void QuitApplication()
+        {
+        }
+
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
+            new SizeRequest(new Size(Math.Min(widthConstraint, 360), 40));
+    }
+
+    /// <summary>Drives animations at 60 frames a second on the main thread.</summary>
+    class PhoneTicker : Ticker
+    {
+        readonly MainThread _main;
+        Timer _timer;
+
+        public PhoneTicker(MainThread main)
+        {
+            _main = main;
+        }
+
+        protected override void EnableTimer() =>
+            _timer = new Timer(_ => _main.Invoke(() => SendSignals()), null, 16, 16);
+
+        protected override void DisableTimer() => _timer?.Dispose();
+    }
+
+    class SystemResources : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+}
