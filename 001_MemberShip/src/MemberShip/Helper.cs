@@ -26,7 +26,7 @@ namespace MemberShip
     /// </summary>
     public class Helper
     {
-        static string API_URL = "https://www.pointservice.example/CustomerAPI/api/PointApp/"; // API 주소
+        static string API_URL = Environment.GetEnvironmentVariable("POINTAPP_API_URL") ?? "https://www.pointservice.example/CustomerAPI/api/PointApp/"; // API 주소
         /// <summary>
         /// Suffix appended to most endpoint names. While it is empty the URL is API_URL plus the
         /// bare name, and SendFindPwSMS posts to send_sms_other.
@@ -603,7 +603,7 @@ namespace MemberShip
                 string confmKey = "YOUR_JUSO_CONFIRM_KEY";
 
                 // The keyword is URL-escaped, and null is sent as an empty keyword.
-                string apiUrl = "http://www.juso.go.kr/addrlink/addrLinkApi.do?currentPage=" + currentPage + "&resultType=json&countPerPage=" + countPerPage + "&keyword=" + Uri.EscapeDataString(keyword ?? string.Empty) + "&confmKey=" + confmKey;
+                string apiUrl = (Environment.GetEnvironmentVariable("JUSO_API_URL") ?? "http://www.juso.go.kr/addrlink/addrLinkApi.do") + "?currentPage=" + currentPage + "&resultType=json&countPerPage=" + countPerPage + "&keyword=" + Uri.EscapeDataString(keyword ?? string.Empty) + "&confmKey=" + confmKey;
 
                 var request = WebRequest.Create(apiUrl);
 

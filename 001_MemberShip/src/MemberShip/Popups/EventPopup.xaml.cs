@@ -179,7 +179,7 @@ namespace MemberShip.Popups
             result = "break";
             // The target page is created by reflection, so the type from SearchPageType needs a
             // public parameterless constructor, or Activator.CreateInstance throws.
-            NavigationExtensions.PushAsync(this.Navigation, Activator.CreateInstance(PageType) as Page, false);
+            NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, Activator.CreateInstance(PageType) as Page, false);
             await PopupNavigation.Instance.PopAsync(false);
         }
 

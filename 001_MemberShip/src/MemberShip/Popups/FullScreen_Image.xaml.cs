@@ -69,7 +69,7 @@ namespace MemberShip.Popups
             try
             {
                 var WebAPI_URL = new WebAPI_URL();
-                var url = WebAPI_URL.Get_GetMethod_OutSide("http://webedi.retail-net.example/RetailWF/api/Korcham", "GetGtinInfomationDetail",
+                var url = WebAPI_URL.Get_GetMethod_OutSide(Environment.GetEnvironmentVariable("KORCHAM_API_URL") ?? "http://webedi.retail-net.example/RetailWF/api/Korcham", "GetGtinInfomationDetail",
                     new List<string>() { skucode });
 
                 // The response arrives as a JSON string literal wrapping the real JSON, so escaped
