@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Essentials on the phone stand-in: the real package throws off a phone.
 // Preferences live in a JSON file (PHONE_PREFS, else ~/.membership-phone/prefs.json), so a saved
-// login survives a restart; Launcher and Browser print what they open; Geolocation gives the
-// stand-in device's location (PHONE_LOCATION "lat,lon", else Seoul City Hall).
+// login survives a restart, and FileSystem.AppDataDirectory is that file's folder; Launcher, Browser
+// and Share print what they open or share; Geolocation gives the stand-in device's location
+// (PHONE_LOCATION "lat,lon", else Seoul City Hall).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +16,7 @@ namespace Xamarin.Essentials
     {
         static readonly object Gate = new object();
 
-        static string FilePath =>
+        internal static string FilePath =>
             Environment.GetEnvironmentVariable("PHONE_PREFS")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".membership-phone", "prefs.json");
 
@@ -92,6 +93,58 @@ namespace Xamarin.Essentials
         {
             Console.WriteLine("[browser] opened " + uri);
             return Task.FromResult(true);
+        }
+
+        public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode)
+        {
+            return OpenAsync(new Uri(uri), launchMode);
+        }
+    }
+
+    /// <summary>The stand-in device is an Android phone, as in Plugin.DeviceInfo's stand-in.</summary>
+    public sealed class DevicePlatform
+    {
+        DevicePlatform()
+        {
+        }
+
+        public static DevicePlatform Android { get; } = new DevicePlatform();
+    }
+
+    public static class DeviceInfo
+    {
+        public static DevicePlatform Platform => DevicePlatform.Android;
+    }
+
+    /// <summary>The app's files live beside the preferences file.</summary>
+    public static class FileSystem
+    {
+        public static string AppDataDirectory => Directory.CreateDirectory(Path.GetDirectoryName(Preferences.FilePath)).FullName;
+    }
+
+    public class ShareFile
+    {
+        public ShareFile(string fullPath)
+        {
+            FullPath = fullPath;
+        }
+
+        public string FullPath { get; }
+    }
+
+    public class ShareFileRequest
+    {
+        public string Title { get; set; }
+
+        public ShareFile File { get; set; }
+    }
+
+    public static class Share
+    {
+        public static Task RequestAsync(ShareFileRequest request)
+        {
+            Console.WriteLine("[share] " + request.Title + ": " + request.File.FullPath);
+            return Task.CompletedTask;
         }
     }
 
