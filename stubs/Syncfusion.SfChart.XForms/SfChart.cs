@@ -2,7 +2,6 @@
 // (bound values included) but draws nothing, so it cannot save an image of itself.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;

@@ -23,8 +23,9 @@ namespace Membership
 
         public static string BaseImageUrl { get; } = "https://cdn.syncfusion.com/essential-ui-kit-for-xamarin.forms/common/uikitimages/";
 
-        public static string AzureBackendUrl =
-            DeviceInfo.Platform == DevicePlatform.Android ? "http://10.0.2.2:5000" : "http://localhost:5000";
+        // AZURE_BACKEND_URL, when set, points the member store at another backend.
+        public static string AzureBackendUrl = Environment.GetEnvironmentVariable("AZURE_BACKEND_URL") ?? (
+            DeviceInfo.Platform == DevicePlatform.Android ? "http://10.0.2.2:5000" : "http://localhost:5000");
 
         public static bool UseMockDataStore = false;
 

@@ -13,8 +13,6 @@ using Membership.Services;
 using System.Net.Http;
 using Xamarin.Essentials;
 using System.Linq.Expressions;
-using Syncfusion.DataSource.Extensions;
-using Syncfusion.XForms.TextInputLayout;
 
 namespace Membership.ViewModels
 {

@@ -6,7 +6,7 @@ using Xamarin.Forms.Internals;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 
-using Syncfusion.SfListView.XForms;
+using Syncfusion.ListView.XForms;
 
 using Membership.Models;
 using Membership.Views;

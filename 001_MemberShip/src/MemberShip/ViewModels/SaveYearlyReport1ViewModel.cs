@@ -3,7 +3,6 @@ using Syncfusion.Drawing;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.SfDataGrid.XForms.Exporting;
-using Syncfusion.SfGridConverter.XForms;
 using System.Threading.Tasks;
 using Syncfusion.SfDataGrid.XForms;
 using System.Collections.Generic;
@@ -347,6 +346,10 @@ namespace Membership.ViewModels
             void Save(string filename, string contentType, MemoryStream stream);
         }
         public interface ISaveWindows
+        {
+            Task Save(string filename, string contentType, MemoryStream stream);
+        }
+        public interface ISaveWindowsPhone
         {
             Task Save(string filename, string contentType, MemoryStream stream);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 
 namespace Membership.Views {

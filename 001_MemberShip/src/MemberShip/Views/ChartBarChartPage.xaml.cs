@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Membership.ViewModels;
 using Membership.Models;
+using Syncfusion.SfChart.XForms;
 using Xamarin.Forms.Xaml;
 
 namespace Membership.Views

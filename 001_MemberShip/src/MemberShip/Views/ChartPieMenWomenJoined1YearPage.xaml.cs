@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Membership.ViewModels;
 using Membership.Models;
+using Syncfusion.SfChart.XForms;
 
 namespace Membership.Views
 {

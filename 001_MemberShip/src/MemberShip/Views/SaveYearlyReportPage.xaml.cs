@@ -1,4 +1,3 @@
-using Membership.Extensions;
 using Membership.Models;
 using Membership.Services;
 using Membership.ViewModels;

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using static Membership.ViewModels.SaveYearlyReport1ViewModel;
 
 namespace Membership.Views
 {
