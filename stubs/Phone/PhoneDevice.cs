@@ -20,7 +20,7 @@ namespace Phone
         public const int ScreenWidth = 360, ScreenHeight = 740;
 
         static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
-            .GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            .GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         readonly MainThread _main;
         readonly List<object> _alerts = new List<object>();

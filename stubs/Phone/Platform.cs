@@ -107,7 +107,7 @@ namespace Phone
                 return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken));
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Storage();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[browser] opened " + uri);
 
@@ -144,6 +144,27 @@ namespace Phone
             _timer = new Timer(_ => _main.Invoke(() => SendSignals()), null, 16, 16);
 
         protected override void DisableTimer() => _timer?.Dispose();
+    }
+
+    /// <summary>The app's own storage (the image cache), in a temporary folder.</summary>
+    class Storage : IIsolatedStorageFile
+    {
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "membership-phone-store");
+
+        static string At(string path) => Path.Combine(Root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(At(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(At(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(At(path), mode, access, share));
     }
 
     class SystemResources : ISystemResourcesProvider

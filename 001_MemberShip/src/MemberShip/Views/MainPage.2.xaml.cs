@@ -29,9 +29,9 @@ namespace MemberShip.Views
 
                 var cardTap = new TapGestureRecognizer();
                 cardTap.Tapped += Event_CardView_Tapped;
-                // An empty Binding binds to the BindingContext itself, so the tap handler receives
+                // A "." Binding binds to the BindingContext itself, so the tap handler receives
                 // the whole card item as its CommandParameter rather than one property.
-                cardTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding());
+                cardTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
                 cardImage.GestureRecognizers.Add(cardTap);
 
                 return new ContentView
