@@ -50,8 +50,11 @@ namespace Phone
         public void Start()
         {
             _main.Enter();
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
+            for (int n = PopupNavigation.Instance.PopupStack.Count; n > 0; n--)
+            {
                 PopupNavigation.Instance.PopAsync();
+                _main.Pump(0, 5000, () => PopupNavigation.Instance.PopupStack.Count < n);
+            }
             typeof(CrossFirebasePushNotification).GetProperty(nameof(CrossFirebasePushNotification.Current))
                 .SetValue(null, new FirebasePushNotificationManager());
             _alerts.Clear();
