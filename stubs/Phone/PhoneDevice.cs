@@ -158,6 +158,7 @@ namespace Phone
             if (top != null)
             {
                 sb.AppendLine("=== " + (top.Title ?? top.GetType().Name) + (top is Rg.Plugins.Popup.Pages.PopupPage ? " (popup)" : "") + " ===");
+                Walk(sb, NavigationPage.GetTitleView(top), 0);
                 foreach (var item in top.ToolbarItems)
                     Add(sb, 0, item, "[" + item.Text + "]");
                 if (top is ContentPage content)
