@@ -7,6 +7,7 @@ dotnet build MemberShip.sln -v q -nologo >/dev/null
 port=${POINTSERVER_PORT:-5080}
 dotnet stubs/PointServer/bin/Debug/net10.0/PointServer.dll --urls "http://127.0.0.1:$port" >/dev/null &
 server=$!
+disown
 trap 'kill $server 2>/dev/null' EXIT
 until curl -s -o /dev/null "http://127.0.0.1:$port/"; do sleep 0.2; done
 export POINTAPP_API_URL="http://127.0.0.1:$port/CustomerAPI/api/PointApp/"

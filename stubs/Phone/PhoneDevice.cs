@@ -26,6 +26,8 @@ namespace Phone
         readonly List<object> _alerts = new List<object>();
         readonly Dictionary<object, View> _itemViews = new Dictionary<object, View>();
         Page _shown;
+        readonly HashSet<VisualElement> _hooked = new HashSet<VisualElement>();
+        VisualElement _dialog;
 
         public MemberShip.App App { get; private set; }
 
@@ -164,6 +166,9 @@ namespace Phone
                 if (top is ContentPage content)
                     Walk(sb, content.Content, 0);
             }
+            Hook(top);
+            if (_dialog != null)
+                Add(sb, 0, _dialog, "*** dialog: " + Describe(_dialog));
             foreach (var alert in _alerts)
             {
                 if (alert is AlertArguments a)
@@ -172,6 +177,29 @@ namespace Phone
                     sb.AppendLine("*** " + s.Title + "  <" + string.Join("/", s.Buttons.Concat(new[] { s.Cancel }).Where(x => x != null)) + ">");
             }
             return sb.ToString();
+        }
+
+        /// <summary>A picker asked for focus opens its dialog, as on a phone, even when it is hidden.</summary>
+        void Hook(Element element)
+        {
+            if ((element is Picker || element is DatePicker) && _hooked.Add((VisualElement)element))
+                ((VisualElement)element).FocusChangeRequested += (s, a) =>
+                {
+                    a.Result = a.Focus;
+                    _dialog = a.Focus ? (VisualElement)s : null;
+                };
+            if (element != null)
+                foreach (var child in ((IElementController)element).LogicalChildren)
+                    Hook(child);
+        }
+
+        static string Describe(VisualElement element)
+        {
+            if (element is DatePicker date)
+                return "<" + date.Date.ToString("yyyy-MM-dd") + ">";
+            var picker = (Picker)element;
+            var options = picker.Items.Select((s, i) => i + ":" + s);
+            return "<" + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : picker.Title) + "> " + string.Join(", ", options);
         }
 
         void Add(StringBuilder sb, int depth, object element, string text)
@@ -192,6 +220,8 @@ namespace Phone
                     var text = label.FormattedText?.ToString() ?? label.Text;
                     if (!string.IsNullOrWhiteSpace(text))
                         Add(sb, depth, label, text.Trim());
+                    else if (label.GestureRecognizers.Count > 0)
+                        Add(sb, depth, label, "(   )");
                     return;
                 case Button button:
                     Add(sb, depth, button, "[" + button.Text + "]");
@@ -210,12 +240,9 @@ namespace Phone
                 case Switch toggle:
                     Add(sb, depth, toggle, toggle.IsToggled ? "(on)" : "(off)");
                     return;
-                case Picker picker:
-                    var options = picker.Items.Select((s, i) => i + ":" + s);
-                    Add(sb, depth, picker, "<" + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : picker.Title) + "> " + string.Join(", ", options));
-                    return;
-                case DatePicker date:
-                    Add(sb, depth, date, "<" + date.Date.ToString("yyyy-MM-dd") + ">");
+                case Picker _:
+                case DatePicker _:
+                    Add(sb, depth, element, Describe((VisualElement)element));
                     return;
                 case ZXingBarcodeImageView barcode:
                     Add(sb, depth, barcode, "[" + barcode.BarcodeFormat + " " + barcode.BarcodeValue + "]");
@@ -370,6 +397,7 @@ namespace Phone
                 default:
                     throw new ArgumentException("view " + n + " is no picker");
             }
+            _dialog = null;
             Settle();
         }
 

@@ -74,7 +74,8 @@ namespace MemberShip.Views
                 return;
             }
 
-            var page = new Terms1Page(termsData);
+            // The second row is the third-party terms.
+            Page page = Grid.GetRow((BindableObject)sender) == 1 ? new Terms2Page(termsData) : (Page)new Terms1Page(termsData);
             ((NavigationPage)Application.Current.MainPage).PushAsync(page);
         }
 
