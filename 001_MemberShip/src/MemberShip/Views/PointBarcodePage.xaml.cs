@@ -21,7 +21,7 @@ namespace MemberShip.Views
             Helper.Insert_MenuClick_History(new DTO_MenuClick_History()
             {
                 PageNM_Kor = "포인트적립",
-                PageNM_Eng = "NoticePage"
+                PageNM_Eng = "PointBarcodePage"
             });
         }
         protected override void OnAppearing()
