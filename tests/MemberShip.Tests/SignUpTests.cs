@@ -8,11 +8,20 @@ namespace MemberShip.Tests
     public class SignUpTests
     {
         /// <summary>Opens sign-up, types name and phone and confirms the code the app sent.</summary>
-        static PhoneDevice Verify(string name, string phoneNumber)
+        static PhoneDevice Verify(string name, string phoneNumber, bool pickGangnam = false)
         {
             var phone = Harness.Launch();
             phone.Tap(phone.Find("[회원가입]"));
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("숲속베이커리 마포점")), phone.Screen());
+            if (pickGangnam)
+            {
+                phone.Tap(phone.Find("숲속베이커리 마포점"));
+                Assert.IsType<Popups.Store_Si_Do_Gun_Gu>(phone.Top);
+                phone.Pick(phone.Find("<시·도>"), "0");
+                phone.Pick(phone.Find("<시·군·구>"), "0");
+                phone.Tap(phone.Find("item 1:"));
+                Assert.Contains("2. 달빛커피 강남역점", phone.Screen());
+            }
             phone.Type(phone.Find("(이름)"), name);
             phone.Type(phone.Find("(휴대폰번호)"), phoneNumber);
             phone.Tap(phone.Find("[인증요청]"));
@@ -62,7 +71,7 @@ namespace MemberShip.Tests
         [Fact]
         public void EachStepRefusesWhatItsRulesDoNotAllow()
         {
-            var phone = Verify("홍길동", "01077778888");
+            var phone = Verify("홍길동", "01077778888", pickGangnam: true);
             Assert.True(phone.WaitFor(() => phone.Top is Views.Regist_Password), phone.Screen());
             TypePasswords(phone, "Tea12!x", "Tea12!y");
             Assert.Contains("*** 비밀번호확인: 비밀번호가 일치하지 않습니다.", phone.Screen());
