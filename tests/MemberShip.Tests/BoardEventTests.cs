@@ -39,6 +39,10 @@ namespace MemberShip.Tests
             Assert.DoesNotContain("배달 서비스 지역 확대", screen);
             Assert.DoesNotContain("영수증 하단의 바코드", screen);
 
+            phone.Type(phone.Find("(검색어를 입력해주세요)"), "적립");
+            Assert.Contains("앱 포인트 적립 방법 안내", phone.Screen());
+            Assert.DoesNotContain("강남역점 리모델링 휴점 안내", phone.Screen());
+
             phone.Tap(phone.Find("앱 포인트 적립 방법 안내"));
             Assert.Contains("영수증 하단의 바코드", phone.Screen());
             Assert.DoesNotContain("리모델링으로 휴점합니다", phone.Screen());
@@ -64,6 +68,9 @@ namespace MemberShip.Tests
             Assert.Contains("커피 스탬프는 어떻게 모으나요?", screen);
             Assert.DoesNotContain("배달 요청은 어떻게 하나요?", screen);
             Assert.DoesNotContain("무료 음료 쿠폰", screen);
+
+            phone.Type(phone.Find("(검색어를 입력해주세요)"), "스탬프");
+            Assert.DoesNotContain("포인트는 언제 적립되나요?", phone.Screen());
 
             phone.Tap(phone.Find("커피 스탬프는 어떻게 모으나요?"));
             Assert.Contains("무료 음료 쿠폰으로 교환", phone.Screen());

@@ -1,4 +1,5 @@
 using MemberShip.Data;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -22,7 +23,10 @@ namespace MemberShip.ViewModel
 
         public ICommand SearchFaqCommand => new Command<string>((searchText) =>
             {
+                FaqDataList = new System.Collections.ObjectModel.ObservableCollection<FaqData>(allFaqs.Where(f => (f.title + " " + f.cntt).Contains(searchText ?? "")));
             });
+
+        private System.Collections.ObjectModel.ObservableCollection<FaqData> allFaqs = new System.Collections.ObjectModel.ObservableCollection<FaqData>();
 
 
         public FaqPageModel()
@@ -37,6 +41,7 @@ namespace MemberShip.ViewModel
         public void GetFaqData()
         {
             FaqDataList = Helper.GetFaqData(Constants.LoginCustomer.JOIN_STR_ORG_CD);
+            allFaqs = FaqDataList ?? allFaqs;
         }
 
     }

@@ -1,6 +1,7 @@
 using MemberShip.Data;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -20,6 +21,7 @@ namespace MemberShip.ViewModel
             }
         }
         private ObservableCollection<BoardData> boardDataList;
+        private ObservableCollection<BoardData> allBoards = new ObservableCollection<BoardData>();
 
         public Customer Customer
         {
@@ -51,7 +53,7 @@ namespace MemberShip.ViewModel
             {
                 return new Command<string>(new Action<string>((searchText) =>
                 {
-
+                    BoardDataList = new ObservableCollection<BoardData>(allBoards.Where(b => (b.title + " " + b.cntt).Contains(searchText ?? "")));
                 }));
             }
         }
@@ -69,6 +71,7 @@ namespace MemberShip.ViewModel
             {
                 oBoards[0].isexpand = true;
             }
+            allBoards = oBoards ?? new ObservableCollection<BoardData>();
             BoardDataList = oBoards;
         }
     }
