@@ -8,15 +8,7 @@ namespace MemberShip.Tests
     public class BoardEventTests
     {
         /// <summary>The home screen of member 1000000001 (강남역점), its event pop-ups closed.</summary>
-        static PhoneDevice Home()
-        {
-            var phone = Harness.Launch("01012345678", "1000000001");
-            Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            while (phone.WaitFor(() => phone.Top is Popups.EventPopup, 1000))
-                phone.Back();
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("[공지사항]")), phone.Screen());
-            return phone;
-        }
+        static PhoneDevice Home() => Harness.Home("01012345678", "1000000001");
 
         static PhoneDevice MyPage()
         {
@@ -48,8 +40,6 @@ namespace MemberShip.Tests
             Assert.DoesNotContain("리모델링으로 휴점합니다", phone.Screen());
 
             phone.Back();
-            while (phone.WaitFor(() => phone.Top is Popups.EventPopup, 1000))
-                phone.Back();
             phone.Tap(phone.Find("강남역점 리모델링 휴점 안내"));
             Assert.IsType<Views.NoticePage>(phone.Top);
             Assert.Contains("리모델링으로 휴점합니다", phone.Screen());

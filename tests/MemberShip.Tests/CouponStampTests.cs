@@ -9,15 +9,7 @@ namespace MemberShip.Tests
     public class CouponStampTests
     {
         // 01012345678 belongs to 강남역점 (coffee stamps), 01023456789 to 판교점 (purchase stamps).
-        static PhoneDevice Home(string id, string mshpNo)
-        {
-            var phone = Harness.Launch(id, mshpNo);
-            Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            while (phone.Top is Popups.EventPopup)
-                phone.Tap(phone.Find("[닫기]"));
-            Assert.True(phone.WaitFor(() => phone.Top is Views.MainPage && phone.Screen().Contains("[쿠폰함]")), phone.Screen());
-            return phone;
-        }
+        static PhoneDevice Home(string id, string mshpNo) => Harness.Home(id, mshpNo);
 
         static void Open(PhoneDevice phone, string button, string shows)
         {

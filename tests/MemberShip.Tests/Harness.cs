@@ -56,6 +56,22 @@ namespace MemberShip.Tests
             return Restart();
         }
 
+        /// <summary>
+        /// Launches the app with a member's login saved and its server pop-ups marked never to show
+        /// again, and waits for the home screen's data.
+        /// </summary>
+        public static PhoneDevice Home(string loginId, string membershipNo)
+        {
+            Launch();
+            foreach (var popup in State.Popups)
+                State.PopupReads.Add(new PopupRead { EventSeq = popup.EventSeq, MSHP_NO = membershipNo, NeverOpenYN = "Y" });
+            Preferences.Set("MshpNo", membershipNo);
+            Preferences.Set("LoginId", loginId);
+            var phone = Restart();
+            Assert.True(phone.WaitFor(() => (phone.Top?.BindingContext as ViewModel.MainViewModel)?.PointScore != null), phone.Screen());
+            return phone;
+        }
+
         /// <summary>Quits and starts the app again, keeping the server's state and the preferences.</summary>
         public static PhoneDevice Restart()
         {

@@ -15,16 +15,7 @@ namespace MemberShip.Tests
     {
         const string Id = "01012345678", MshpNo = "1000000001";
 
-        static PhoneDevice Home()
-        {
-            var phone = Harness.Launch(Id, MshpNo);
-            Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            phone.Tap(phone.Find("[닫기]"));
-            Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            phone.Tap(phone.Find("[닫기]"));
-            Assert.True(phone.WaitFor(() => phone.Top is Views.MainPage && phone.Screen().Contains("3,250P")), phone.Screen());
-            return phone;
-        }
+        static PhoneDevice Home() => Harness.Home(Id, MshpNo);
 
         static string Printed(Action action)
         {

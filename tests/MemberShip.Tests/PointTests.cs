@@ -19,15 +19,7 @@ namespace MemberShip.Tests
         /// <summary>The home screen of member 1000000001 (saved login), its event pop-ups closed.</summary>
         static PhoneDevice Home()
         {
-            var phone = Harness.Launch("01012345678", MshpNo);
-            CloseEventPopups(phone);
-            return phone;
-        }
-
-        static void CloseEventPopups(PhoneDevice phone)
-        {
-            while (phone.WaitFor(() => phone.Top is Popups.EventPopup, 1500))
-                phone.Back();
+            return Harness.Home("01012345678", MshpNo);
         }
 
         /// <summary>Taps the list row holding text.</summary>
@@ -116,7 +108,6 @@ namespace MemberShip.Tests
             Assert.Equal(total, Member.Point);
 
             phone.Back();
-            CloseEventPopups(phone);
             Assert.True(phone.WaitFor(() => phone.Screen().Contains(total.ToString("#,0") + "P")), phone.Screen());
             phone.Tap(phone.Find("[포인트내역]"));
             Assert.True(phone.WaitFor(() => phone.Screen().Contains(receipt.POINT_DT)), phone.Screen());
