@@ -25,6 +25,7 @@ namespace Phone
         readonly MainThread _main;
         readonly List<object> _alerts = new List<object>();
         readonly Dictionary<object, View> _itemViews = new Dictionary<object, View>();
+        readonly HashSet<DatePicker> _datePickers = new HashSet<DatePicker>();
         Page _shown;
 
         public MemberShip.App App { get; private set; }
@@ -181,7 +182,10 @@ namespace Phone
 
         void Walk(StringBuilder sb, Element element, int depth)
         {
-            if (element is VisualElement ve && !ve.IsVisible)
+            // A date picker asked for focus opens its date dialog, shown even when the picker is hidden.
+            if (element is DatePicker dp && _datePickers.Add(dp))
+                dp.FocusChangeRequested += (s, a) => { ((IElementController)dp).SetValueFromRenderer(IsFocusedKey, a.Focus); a.Result = true; };
+            if (element is VisualElement ve && !ve.IsVisible && !(element is DatePicker && ve.IsFocused))
                 return;
             switch (element)
             {
@@ -365,6 +369,7 @@ namespace Phone
                     break;
                 case DatePicker date:
                     date.Date = DateTime.Parse(value);
+                    ((IElementController)date).SetValueFromRenderer(IsFocusedKey, false);
                     break;
                 default:
                     throw new ArgumentException("view " + n + " is no picker");

@@ -352,6 +352,7 @@ namespace MemberShip.Views
                 Customer.BIRTHDAY = "";
             }
 
+            Customer.DTL_ADDR = txt_Addr2.Text;
             Customer.CASH_BILL_SCPOS_NO = cashEntry.Text;
             // With no receipt number the use type is cleared, whatever box is checked.
             if (string.IsNullOrEmpty(cashEntry.Text))
