@@ -25,7 +25,6 @@ namespace Phone
         readonly MainThread _main;
         readonly List<object> _alerts = new List<object>();
         readonly Dictionary<object, View> _itemViews = new Dictionary<object, View>();
-        readonly HashSet<DatePicker> _datePickers = new HashSet<DatePicker>();
         Page _shown;
         readonly HashSet<VisualElement> _hooked = new HashSet<VisualElement>();
         VisualElement _dialog;
@@ -53,13 +52,19 @@ namespace Phone
         public void Start()
         {
             _main.Enter();
-            for (int n = PopupNavigation.Instance.PopupStack.Count; n > 0; n--)
+            var quiet = DateTime.UtcNow.AddMilliseconds(300);
+            while (DateTime.UtcNow < quiet)
             {
-                PopupNavigation.Instance.PopAsync();
-                _main.Pump(0, 5000, () => PopupNavigation.Instance.PopupStack.Count < n);
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    PopupNavigation.Instance.PopAsync();
+                    quiet = DateTime.UtcNow.AddMilliseconds(300);
+                }
+                _main.Pump(0, 20, () => false);
             }
             typeof(CrossFirebasePushNotification).GetProperty(nameof(CrossFirebasePushNotification.Current))
                 .SetValue(null, new FirebasePushNotificationManager());
+            _main.Clear();
             _alerts.Clear();
             _shown = null;
             MemberShip.App.ScreenWidth = ScreenWidth;
@@ -211,10 +216,7 @@ namespace Phone
 
         void Walk(StringBuilder sb, Element element, int depth)
         {
-            // A date picker asked for focus opens its date dialog, shown even when the picker is hidden.
-            if (element is DatePicker dp && _datePickers.Add(dp))
-                dp.FocusChangeRequested += (s, a) => { ((IElementController)dp).SetValueFromRenderer(IsFocusedKey, a.Focus); a.Result = true; };
-            if (element is VisualElement ve && !ve.IsVisible && !(element is DatePicker && ve.IsFocused))
+            if (element is VisualElement ve && !ve.IsVisible)
                 return;
             switch (element)
             {
@@ -397,7 +399,6 @@ namespace Phone
                     break;
                 case DatePicker date:
                     date.Date = DateTime.Parse(value);
-                    ((IElementController)date).SetValueFromRenderer(IsFocusedKey, false);
                     break;
                 default:
                     throw new ArgumentException("view " + n + " is no picker");

@@ -40,6 +40,14 @@ namespace Phone
 
         public void Invoke(Action action) => _queue.Add(action);
 
+        /// <summary>Drops the work still waiting, as a process that ends does.</summary>
+        public void Clear()
+        {
+            while (_queue.TryTake(out _))
+            {
+            }
+        }
+
         /// <summary>Runs posted work until none comes for quietMs, or until timeoutMs.</summary>
         public void Pump(int quietMs, int timeoutMs, Func<bool> done = null)
         {

@@ -23,9 +23,7 @@ namespace MemberShip.Tests
         /// <summary>Launches with a saved login and opens my page from the home screen.</summary>
         static PhoneDevice OpenMyPage(string id = Id, string no = No)
         {
-            var phone = Harness.Launch(id, no);
-            Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            ClosePopups(phone);
+            var phone = Harness.Home(id, no);
             phone.Tap(phone.Find("[마이페이지]"));
             Assert.True(phone.WaitFor(() => phone.Top is Views.MyPage), phone.Screen());
             return phone;
@@ -266,7 +264,7 @@ namespace MemberShip.Tests
 
             phone.Tap(At(phone, "여자") - 1);
             phone.Tap(phone.Find("1990-03-15"));
-            phone.Pick(phone.Find("<1990-03-15>"), "1985-07-20");
+            phone.Pick(phone.Find("*** dialog: <1990-03-15>"), "1985-07-20");
             SearchAddress(phone, "[주소", "판교역로", "경기도 성남시 분당구 판교역로 235");
             phone.Type(phone.Find("(나머지주소)"), "8층");
             Assert.False(HasProfileCoupon());
