@@ -161,8 +161,8 @@ namespace MemberShip.Tests
             Assert.True(phone.WaitFor(() => phone.Top is Views.ShoppingBasketPage), phone.Screen());
             Assert.Contains("row 6:", phone.Screen());
             Assert.Contains("프랑코 페달 대용량 분리수거함", phone.Screen());
-            phone.Tap(phone.Find("[주문하기]"));
-            Assert.Contains("*** Menu: 주문하기", phone.Screen());
+            phone.Tap(phone.Find("row 2:") + 1);
+            Assert.Contains("*** Menu: 항목이 선택되었습니다.", phone.Screen());
 
             phone = PopupFor("MainPage_Temp");
             Assert.True(phone.WaitFor(() => phone.TopPage is Views.MainPage_Temp), phone.Screen());
