@@ -27,8 +27,9 @@ namespace MemberShip.Tests
         /// <summary>My page → 배달 접수내역 of the delivery member (saved login), then its apply button when apply.</summary>
         static PhoneDevice DeliveryList(bool apply = false)
         {
+            State.Popups.ForEach(p => State.PopupReads.Add(new PopupRead { EventSeq = p.EventSeq, MSHP_NO = MshpNo, NeverOpenYN = "Y" }));
             var phone = Harness.Restart();
-            CloseEventPopups(phone);
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("[마이페이지]")), phone.Screen());
             phone.Tap(phone.Find("[마이페이지]"));
             phone.Tap(phone.Find("배달 접수내역"));
             Assert.True(phone.WaitFor(() => phone.Top is Views.DeliveryReceiptListPage), phone.Screen());
