@@ -86,6 +86,7 @@ namespace MemberShip.Tests
             phone.Type(phone.Find("(ID(핸드폰번호))"), id);
             phone.Type(phone.Find("(비밀번호)"), password);
             phone.Tap(phone.Find("[로그인]"));
+            phone.WaitFor(() => phone.Alerts.Count > 0 || !(phone.Top is Views.LoginPage));
         }
     }
 }
