@@ -40,6 +40,8 @@ namespace MemberShip.Tests
         /// <summary>Launches the app with no saved login.</summary>
         public static PhoneDevice Launch()
         {
+            // Lets the last app's background work (its home screen's pop-up lookup) land before it ends.
+            _phone?.Settle(1000);
             var seed = ServerState.Load();
             foreach (var field in typeof(ServerState).GetFields(BindingFlags.Public | BindingFlags.Instance))
                 field.SetValue(State, field.GetValue(seed));
