@@ -1,9 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using Phone;
 using PointServer;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -40,8 +42,13 @@ namespace MemberShip.Tests
         /// <summary>Launches the app with no saved login.</summary>
         public static PhoneDevice Launch()
         {
-            // Lets the last app's background work (its home screen's pop-up lookup) land before it ends.
-            _phone?.Settle(1000);
+            // Lets the last app's home screen finish its loading and pop-up lookup before the app ends.
+            var busy = typeof(ViewModel.MainViewModel).GetField("bPOP_UP", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (var home in _phone?.App.MainPage?.Navigation.NavigationStack.OfType<Views.MainPage>() ?? Enumerable.Empty<Views.MainPage>())
+            {
+                var model = (ViewModel.MainViewModel)home.BindingContext;
+                _phone.WaitFor(() => model.PointScore != null && (!(bool)busy.GetValue(model) || PopupNavigation.Instance.PopupStack.Count > 0));
+            }
             var seed = ServerState.Load();
             foreach (var field in typeof(ServerState).GetFields(BindingFlags.Public | BindingFlags.Instance))
                 field.SetValue(State, field.GetValue(seed));
