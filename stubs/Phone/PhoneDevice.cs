@@ -1,7 +1,6 @@
 // The phone stand-in: starts the app as its platform project would and shows the top popup or
 // page as text, a number for each view; typed commands stand for touch.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

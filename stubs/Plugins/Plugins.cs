@@ -94,8 +94,6 @@ namespace Plugin.FirebasePushNotification
 
         public string Token { get; private set; }
 
-        public IReadOnlyList<string> SubscribedTopics => _topics;
-
         public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;
 
         public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationAction;
