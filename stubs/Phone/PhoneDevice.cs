@@ -2,12 +2,14 @@
 // page as text, a number for each view; typed commands stand for touch.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using MemberShip.Barcode;
 using Plugin.FirebasePushNotification;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using ZXing.Net.Mobile.Forms;
@@ -47,7 +49,13 @@ namespace Phone
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => _alerts.Add(a));
         }
 
-        /// <summary>Starts the app as a phone does on launch: a new process, App created, OnStart sent.</summary>
+        /// <summary>The phone's push token, kept across launches and logouts beside the preferences.</summary>
+        static string TokenFile => Path.Combine(FileSystem.AppDataDirectory, "push-token");
+
+        /// <summary>
+        /// Starts the app as a phone does on launch: a new process, App created, OnStart sent, and on
+        /// the first launch the phone's push token issued.
+        /// </summary>
         public void Start()
         {
             _main.Enter();
@@ -61,8 +69,9 @@ namespace Phone
                 }
                 _main.Pump(0, 20, () => false);
             }
+            var token = File.Exists(TokenFile) ? File.ReadAllText(TokenFile) : null;
             typeof(CrossFirebasePushNotification).GetProperty(nameof(CrossFirebasePushNotification.Current))
-                .SetValue(null, new FirebasePushNotificationManager());
+                .SetValue(null, new FirebasePushNotificationManager(token));
             _main.Clear();
             _alerts.Clear();
             _shown = null;
@@ -70,6 +79,19 @@ namespace Phone
             MemberShip.App.ScreenHeight = ScreenHeight;
             App = new MemberShip.App();
             App.SendStart();
+            if (token == null)
+                IssueToken();
+            else
+                Settle();
+        }
+
+        /// <summary>The messaging service issues the phone a new push token and tells the app.</summary>
+        public void IssueToken()
+        {
+            _main.Enter();
+            var token = Guid.NewGuid().ToString("N");
+            File.WriteAllText(TokenFile, token);
+            CrossFirebasePushNotification.Current.SendTokenRefresh(token);
             Settle();
         }
 
@@ -232,7 +254,7 @@ namespace Phone
                     Add(sb, depth, button, "[" + button.Text + "]");
                     return;
                 case ImageButton imageButton:
-                    Add(sb, depth, imageButton, "[image button]");
+                    Add(sb, depth, imageButton, "[image button" + Name(imageButton.Source) + "]");
                     return;
                 case InputView input:
                     var value = input is Entry e && e.IsPassword && !string.IsNullOrEmpty(e.Text) ? new string('*', e.Text.Length) : (string)input.GetValue(InputView.TextProperty);
@@ -257,7 +279,7 @@ namespace Phone
                     return;
                 case Image image:
                     if (Tappable(image) != null)
-                        Add(sb, depth, image, "[image]");
+                        Add(sb, depth, image, "[image" + Name(image.Source) + "]");
                     return;
                 case ListView list:
                     var cells = list.TemplatedItems;
@@ -299,6 +321,31 @@ namespace Phone
                         Walk(sb, child, depth);
                     return;
             }
+        }
+
+        /// <summary>" " and an image's file, URL or resource (name.png), else nothing.</summary>
+        static string Name(ImageSource source)
+        {
+            var name = source is FileImageSource file ? file.File
+                : source is UriImageSource uri ? uri.Uri?.ToString()
+                : source is StreamImageSource stream ? Resource(stream.Stream)
+                : null;
+            return name == null ? "" : " " + name;
+        }
+
+        /// <summary>ImageSource.FromResource keeps the resource's name only in the lambdas it makes.</summary>
+        static string Resource(Delegate lambda)
+        {
+            var target = lambda?.Target;
+            foreach (var field in target?.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) ?? new FieldInfo[0])
+            {
+                var value = field.GetValue(target);
+                if (value is string resource)
+                    return string.Join(".", resource.Split('.').TakeLast(2));
+                if (value is Delegate inner && Resource(inner) is string name)
+                    return name;
+            }
+            return null;
         }
 
         View ItemView(ItemsView owner, object item)
@@ -440,7 +487,7 @@ namespace Phone
             Settle();
         }
 
-        /// <summary>Answers the oldest alert: ok, cancel, or an action sheet's button text.</summary>
+        /// <summary>Answers the oldest alert: ok, cancel, or a button's text.</summary>
         public void Answer(string answer)
         {
             _main.Enter();
@@ -449,7 +496,7 @@ namespace Phone
             var alert = _alerts[0];
             _alerts.RemoveAt(0);
             if (alert is AlertArguments a)
-                a.SetResult(answer == "ok" && a.Accept != null);
+                a.SetResult(a.Accept != null && (answer == "ok" || answer == a.Accept));
             else if (alert is ActionSheetArguments s)
                 s.SetResult(answer == "cancel" ? s.Cancel : answer);
             Settle();

@@ -14,10 +14,13 @@ using Xamarin.Forms.Internals;
 
 namespace Phone
 {
-    /// <summary>The main thread: work posted to it runs when the phone pumps.</summary>
+    /// <summary>
+    /// The main thread: work posted to it runs when the phone pumps. A repeating timer's ticks run
+    /// too but are no pending work: they don't keep the phone from being idle.
+    /// </summary>
     public class MainThread : SynchronizationContext
     {
-        readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+        readonly BlockingCollection<(Action Action, bool Tick)> _queue = new BlockingCollection<(Action, bool)>();
 
         public Thread Thread { get; private set; }
 
@@ -28,7 +31,7 @@ namespace Phone
             SetSynchronizationContext(this);
         }
 
-        public override void Post(SendOrPostCallback d, object state) => _queue.Add(() => d(state));
+        public override void Post(SendOrPostCallback d, object state) => _queue.Add((() => d(state), false));
 
         public override void Send(SendOrPostCallback d, object state)
         {
@@ -38,7 +41,7 @@ namespace Phone
                 Task.Factory.StartNew(() => d(state), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).Wait();
         }
 
-        public void Invoke(Action action) => _queue.Add(action);
+        public void Invoke(Action action, bool tick = false) => _queue.Add((action, tick));
 
         /// <summary>Drops the work still waiting, as a process that ends does.</summary>
         public void Clear()
@@ -48,16 +51,22 @@ namespace Phone
             }
         }
 
-        /// <summary>Runs posted work until none comes for quietMs, or until timeoutMs.</summary>
+        /// <summary>Runs posted work until none but ticks comes for quietMs, or until timeoutMs.</summary>
         public void Pump(int quietMs, int timeoutMs, Func<bool> done = null)
         {
             var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            var quiet = DateTime.UtcNow.AddMilliseconds(quietMs);
             while (DateTime.UtcNow < end)
             {
                 if (done != null && done())
                     return;
-                if (_queue.TryTake(out var action, done != null ? 20 : quietMs))
-                    action();
+                var wait = done != null ? 20 : (int)(quiet - DateTime.UtcNow).TotalMilliseconds;
+                if (wait >= 0 && _queue.TryTake(out var work, wait))
+                {
+                    work.Action();
+                    if (!work.Tick)
+                        quiet = DateTime.UtcNow.AddMilliseconds(quietMs);
+                }
                 else if (done == null)
                     return;
             }
@@ -149,7 +158,7 @@ namespace Phone
         }
 
         protected override void EnableTimer() =>
-            _timer = new Timer(_ => _main.Invoke(() => SendSignals()), null, 16, 16);
+            _timer = new Timer(_ => _main.Invoke(() => SendSignals(), true), null, 16, 16);
 
         protected override void DisableTimer() => _timer?.Dispose();
     }

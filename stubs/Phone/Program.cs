@@ -27,6 +27,7 @@ while ((line = Console.ReadLine()) != null)
                 break;
             case "sleep": phone.Sleep(); break;
             case "resume": phone.Resume(); break;
+            case "token": phone.IssueToken(); break;
             case "wait": phone.Settle(int.Parse(parts[1])); break;
             case "quit": return;
             default: phone.Answer(line.Trim()); break;

@@ -92,6 +92,12 @@ namespace Plugin.FirebasePushNotification
     {
         readonly List<string> _topics = new List<string>();
 
+        /// <summary>The manager of a phone that holds token already, or none yet.</summary>
+        public FirebasePushNotificationManager(string token = null)
+        {
+            Token = token;
+        }
+
         public string Token { get; private set; }
 
         public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;

@@ -107,7 +107,7 @@ namespace MemberShip.Tests
             phone.Tap(phone.Find("벚꽃 라떼 시즌 한정 출시") - 1);
             Assert.IsType<Views.EventDetailPage>(phone.Top);
             Assert.Contains("한정 판매합니다", phone.Screen());
-            var pictures = phone.Items.Where(x => x.Text == "[image]").Select(x => (Image)x.Element).ToList();
+            var pictures = phone.Items.Select(x => x.Element).OfType<Image>().ToList();
             Assert.Equal(2, pictures.Count);
 
             phone.Tap(phone.Items.FindIndex(x => x.Element == pictures[1]) + 1);

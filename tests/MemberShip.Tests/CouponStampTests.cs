@@ -74,7 +74,7 @@ namespace MemberShip.Tests
             Open(phone, "[행사정복]", "●스템프: 3개");
             Assert.Contains("●쿠폰: 0개", phone.Screen());
 
-            var slot = phone.Find("[image button]");
+            var slot = phone.Find("[image button");
             phone.Tap(slot);
             Assert.Contains("쿠폰이 정상적으로 발급 되었습니다!.", phone.Screen());
             phone.Answer("ok");
