@@ -24,15 +24,12 @@ namespace Syncfusion.Drawing
 
     public struct SizeF
     {
-        public SizeF(float width, float height)
+        public SizeF(float width)
         {
             Width = width;
-            Height = height;
         }
 
         public float Width { get; }
-
-        public float Height { get; }
     }
 }
 
@@ -85,7 +82,7 @@ namespace Syncfusion.Pdf
 
         public SizeF GetClientSize()
         {
-            return new SizeF(Width - 2 * Margin, Height - 2 * Margin);
+            return new SizeF(Width - 2 * Margin);
         }
     }
 

@@ -18,32 +18,13 @@ namespace Membership.Converters
         }
     }
 
-    /// <summary>The parameter gives the two texts as "text if true|text if false".</summary>
-    public class BooleanToStringConverter : IValueConverter
+    /// <summary>CatalogListPage.xaml declares it as a resource; no binding uses it.</summary>
+    public class BooleanToStringConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            var texts = (parameter as string ?? "True|False").Split('|');
-            return value is true ? texts[0] : texts[texts.Length - 1];
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
-        }
     }
 
-    /// <summary>A number as the same thickness on every side.</summary>
-    public class IntToThicknessConverter : IValueConverter
+    /// <summary>CatalogListPage.xaml declares it as a resource; no binding uses it.</summary>
+    public class IntToThicknessConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return new Thickness(System.Convert.ToDouble(value, culture));
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
-        }
     }
 }

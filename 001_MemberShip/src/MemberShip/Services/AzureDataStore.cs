@@ -15,7 +15,6 @@ namespace Membership.Services
     public class AzureDataStore : IDataStore<Item>
     {
         readonly HttpClient client = new HttpClient { BaseAddress = new Uri(App.AzureBackendUrl + "/") };
-        IEnumerable<Item> items = new List<Item>();
 
         public async Task<bool> AddItemAsync(Item item)
         {
@@ -26,9 +25,7 @@ namespace Membership.Services
 
         public async Task<IEnumerable<Item>> GetItemsAsync(bool forceRefresh = false)
         {
-            if (forceRefresh)
-                items = JsonConvert.DeserializeObject<List<Item>>(await client.GetStringAsync("api/item"));
-            return items;
+            return JsonConvert.DeserializeObject<List<Item>>(await client.GetStringAsync("api/item"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Membership.Models;
 using Membership.Services;
@@ -7,7 +6,8 @@ using Xamarin.Forms;
 
 namespace Membership.ViewModels
 {
-    public class BaseViewModel : INotifyPropertyChanged
+    /// <summary>The program's BaseViewModel gives PropertyChanged and OnPropertyChanged.</summary>
+    public class BaseViewModel : MemberShip.ViewModel.BaseViewModel
     {
         /// <summary>The store the app registered at start (App.2.xaml.cs).</summary>
         public IDataStore<Item> DataStore => DependencyService.Get<IDataStore<Item>>();
@@ -35,13 +35,6 @@ namespace Membership.ViewModels
             backingStore = value;
             OnPropertyChanged(propertyName);
             return true;
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = "")
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
