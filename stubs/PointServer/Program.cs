@@ -1,14 +1,13 @@
 // Entry point of the servers' stand-in (Server.cs): loads seed.json and serves on the url given by
-// --urls, POINTSERVER_URL or http://127.0.0.1:5080, then prints the settings that point the app at it.
+// --urls (start.sh) or http://127.0.0.1:5080, then prints the settings that point the app at it.
 namespace PointServer;
 
 public static class Program
 {
     public static void Main(string[] args)
     {
-        var i = Array.FindIndex(args, a => a.StartsWith("--urls"));
-        var url = i < 0 ? Environment.GetEnvironmentVariable("POINTSERVER_URL") ?? "http://127.0.0.1:5080"
-            : args[i].Contains('=') ? args[i].Substring(args[i].IndexOf('=') + 1) : args[i + 1];
+        var i = Array.IndexOf(args, "--urls");
+        var url = i < 0 ? "http://127.0.0.1:5080" : args[i + 1];
         var app = Server.Build(ServerState.Load(), url);
         app.Start();
         var at = Server.Address(app);
