@@ -10,14 +10,6 @@ namespace MemberShip.Tests
         /// <summary>The home screen of member 1000000001 (강남역점), its event pop-ups closed.</summary>
         static PhoneDevice Home() => Harness.Home("01012345678", "1000000001");
 
-        static PhoneDevice MyPage()
-        {
-            var phone = Home();
-            phone.Tap(phone.Find("[마이페이지]"));
-            Assert.IsType<Views.MyPage>(phone.Top);
-            return phone;
-        }
-
         [Fact]
         public void NoticesOfTheStoreNewestFirstATapExpandsOneAndTheHomeNoticeOpensExpanded()
         {
@@ -49,7 +41,7 @@ namespace MemberShip.Tests
         [Fact]
         public void FaqListsTheStoresEntriesAndATapShowsTheAnswer()
         {
-            var phone = MyPage();
+            var phone = MyPageTests.OpenMyPage();
             phone.Tap(phone.Find("자주하는 질문"));
 
             var screen = phone.Screen();
@@ -69,7 +61,7 @@ namespace MemberShip.Tests
         [Fact]
         public void QuestionsShowTheirAnswersAndARegisteredQuestionJoinsTheList()
         {
-            var phone = MyPage();
+            var phone = MyPageTests.OpenMyPage();
             phone.Tap(phone.Find("나의 질문"));
             Assert.IsType<Views.QuestionPage>(phone.Top);
             Assert.DoesNotContain("배달 시간 변경 문의", phone.Screen());

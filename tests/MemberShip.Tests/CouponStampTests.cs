@@ -9,7 +9,6 @@ namespace MemberShip.Tests
     public class CouponStampTests
     {
         // 01012345678 belongs to 강남역점 (coffee stamps), 01023456789 to 판교점 (purchase stamps).
-        static PhoneDevice Home(string id, string mshpNo) => Harness.Home(id, mshpNo);
 
         static void Open(PhoneDevice phone, string button, string shows)
         {
@@ -28,7 +27,7 @@ namespace MemberShip.Tests
         [Fact]
         public void CouponListShowsBothTabsAndTheStaffConfirmUsesTheCoupon()
         {
-            var phone = Home("01012345678", "1000000001");
+            var phone = Harness.Home("01012345678", "1000000001");
             Open(phone, "[쿠폰함]", "커피스탬프 무료 음료");
             Assert.Contains("아메리카노 1잔 무료", phone.Screen());
             Assert.DoesNotContain("생일 축하 케이크 할인", phone.Screen());
@@ -53,7 +52,7 @@ namespace MemberShip.Tests
         [Fact]
         public void ACouponUsedSinceLoadingOrNotYetStartedIsRefused()
         {
-            var phone = Home("01012345678", "1000000001");
+            var phone = Harness.Home("01012345678", "1000000001");
             Open(phone, "[쿠폰함]", "아메리카노 1잔 무료");
             Harness.State.Coupons.Single(c => c.BarCoode == "900000000001").UsedDate = "2024-01-01 10:00:00";
 
@@ -70,7 +69,7 @@ namespace MemberShip.Tests
         [Fact]
         public void PurchaseStampsGiveTheDueCouponOnceAndItJoinsTheCouponList()
         {
-            var phone = Home("01023456789", "1000000002");
+            var phone = Harness.Home("01023456789", "1000000002");
             Open(phone, "[행사정복]", "●스템프: 3개");
             Assert.Contains("●쿠폰: 0개", phone.Screen());
 
@@ -89,7 +88,7 @@ namespace MemberShip.Tests
         [Fact]
         public void PurchaseStampsWithNoRunningEventSayWhy()
         {
-            var phone = Home("01023456789", "1000000002");
+            var phone = Harness.Home("01023456789", "1000000002");
             Harness.State.SalesEvents.ForEach(e => e.UseYN = "N");
 
             Open(phone, "[행사정복]", "진행중인 이벤트가 없습니다!");
@@ -99,7 +98,7 @@ namespace MemberShip.Tests
         [Fact]
         public void EventItemsOpenTheirPictureWithTheProductDetailsWhenTheLookupKnowsThem()
         {
-            var phone = Home("01023456789", "1000000002");
+            var phone = Harness.Home("01023456789", "1000000002");
             Open(phone, "[행사정복]", "●스템프: 3개");
             Open(phone, "[행사상품]", "하우스 블렌드 원두 200g");
             Assert.Contains("콜드브루 원액 500ml", phone.Screen());
@@ -120,7 +119,7 @@ namespace MemberShip.Tests
         [Fact]
         public void CoffeeStampsExchangeAFullCardForACouponAndReload()
         {
-            var phone = Home("01012345678", "1000000001");
+            var phone = Harness.Home("01012345678", "1000000001");
             Open(phone, "[커피스탬프]", "받을 수 있는 쿠폰 : 1개");
             Assert.Contains("스탬프가 10개 모이면 커피쿠폰이 1개씩 생겨요!", phone.Screen());
             Assert.True(Stamped(phone, "9"));

@@ -18,18 +18,9 @@ namespace MemberShip.Tests
 
         static string ReceiptNum(string store, string tranNo) => State.Receipts.Single(r => r.TRAN_STORE == store && r.TRAN_NO == tranNo).ReceiptNum;
 
-        static void CloseEventPopups(PhoneDevice phone)
+        /// <summary>Home screen → my page → 배달 접수내역, then its apply button when apply.</summary>
+        static void DeliveryList(PhoneDevice phone, bool apply = false)
         {
-            while (phone.WaitFor(() => phone.Top is Popups.EventPopup, 1500))
-                phone.Back();
-        }
-
-        /// <summary>My page → 배달 접수내역 of the delivery member (saved login), then its apply button when apply.</summary>
-        static PhoneDevice DeliveryList(bool apply = false)
-        {
-            State.Popups.ForEach(p => State.PopupReads.Add(new PopupRead { EventSeq = p.EventSeq, MSHP_NO = MshpNo, NeverOpenYN = "Y" }));
-            var phone = Harness.Restart();
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("[마이페이지]")), phone.Screen());
             phone.Tap(phone.Find("[마이페이지]"));
             phone.Tap(phone.Find("배달 접수내역"));
             Assert.True(phone.WaitFor(() => phone.Top is Views.DeliveryReceiptListPage), phone.Screen());
@@ -38,7 +29,6 @@ namespace MemberShip.Tests
                 phone.Tap(phone.Find("[배달접수]"));
                 Assert.IsType<Views.DeliveryRequestPage>(phone.Top);
             }
-            return phone;
         }
 
         /// <summary>The number of the check box in front of the label.</summary>
@@ -48,19 +38,12 @@ namespace MemberShip.Tests
             return phone.Items.FindIndex(i => i.Text == label);
         }
 
-        static void SavedLogin(string id, string mshpNo)
-        {
-            Preferences.Set("MshpNo", mshpNo);
-            Preferences.Set("LoginId", id);
-        }
-
         [Fact]
         public void ScannedReceiptWithASearchedAddressIsRequestedAndListed()
         {
-            Harness.Launch();
-            SavedLogin(Id, MshpNo);
+            var phone = Harness.Home(Id, MshpNo);
             var receipt = ReceiptNum("0404", "0117");
-            var phone = DeliveryList(apply: true);
+            DeliveryList(phone, apply: true);
 
             phone.Tap(phone.Find("영수증스캔"));
             phone.Scan(receipt);
@@ -88,13 +71,12 @@ namespace MemberShip.Tests
         [Fact]
         public void ListShowsTheMembersRequestsWithTheServersState()
         {
-            Harness.Launch();
-            SavedLogin(Id, MshpNo);
+            var phone = Harness.Home(Id, MshpNo);
             var mine = State.Deliveries.Single();
             mine.FNSH_YN = "배송완료";
             State.Deliveries.Add(new Delivery { DELI_SEQ = "2", ReceiptNum = ReceiptNum("0404", "0009"), DELI_STORE = "0404", MSHP_NO = "2000000003", DELI_DT = Tomorrow, TT = "11", FNSH_YN = "접수" });
 
-            var phone = DeliveryList();
+            DeliveryList(phone);
 
             var date = DateTime.ParseExact(mine.DELI_DT, "yyyyMMdd", null).ToString("yyyy.MM.dd");
             Assert.Contains(mine.ReceiptNum, phone.Screen());
@@ -108,13 +90,12 @@ namespace MemberShip.Tests
         [Fact]
         public void ClosedSlotsAreMarkedAndTheRequestChecksRefuseMissingOrClosedChoices()
         {
-            Harness.Launch();
-            SavedLogin(Id, MshpNo);
+            var phone = Harness.Home(Id, MshpNo);
             var hour = DateTime.Now.Hour.ToString();
             State.DeliverySlots.Add(new DeliverySlot { STORE_CD = "0404", TT = hour, TT_NM = hour + "시", OrderLimit = 9 });
             for (int i = 0; i < 3; i++)
                 State.Deliveries.Add(new Delivery { ReceiptNum = "x" + i, DELI_STORE = "0404", MSHP_NO = "2000000003", DELI_DT = Tomorrow, TT = "11" });
-            var phone = DeliveryList(apply: true);
+            DeliveryList(phone, apply: true);
             var request = phone.Find("[배송요청]");
 
             Assert.Contains(hour + "시 - 마감", phone.Screen());
@@ -148,7 +129,8 @@ namespace MemberShip.Tests
         {
             Harness.Launch();
             State.Popups.ForEach(p => p.UseYN = p.PageNM_Eng == page ? "Y" : "N");
-            SavedLogin("01067890123", "2000000004");
+            Preferences.Set("MshpNo", "2000000004");
+            Preferences.Set("LoginId", "01067890123");
             var phone = Harness.Restart();
             Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
             phone.Tap(phone.Find("[보러가기]"));
@@ -167,7 +149,7 @@ namespace MemberShip.Tests
 
             phone = PopupFor("MainPage_Temp");
             Assert.True(phone.WaitFor(() => phone.TopPage is Views.MainPage_Temp), phone.Screen());
-            CloseEventPopups(phone);
+            MyPageTests.ClosePopups(phone);
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("500P")), phone.Screen());
             Assert.Contains("한도윤님", phone.Screen());
         }

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xunit;
 
