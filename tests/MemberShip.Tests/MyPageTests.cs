@@ -63,10 +63,11 @@ namespace MemberShip.Tests
             Assert.Contains("김민준님", screen);
             Assert.Contains("3,250p", screen);
             Assert.Contains("300p", screen);
-            // 내정보 수정하기, 비밀번호 변경하기, 나의 질문 and 자주하는 질문 open in the tests of their screens.
             var entries = new (string, Type)[]
             {
-                ("포인트내역", typeof(Views.PointPage)), ("공지사항", typeof(Views.NoticePage)), ("이벤트", typeof(Views.EventListPage))
+                ("내정보 수정하기", typeof(Views.ChangeMyInfoPage)), ("포인트내역", typeof(Views.PointPage)),
+                ("비밀번호 변경하기", typeof(Views.ChangePasswordPage)), ("공지사항", typeof(Views.NoticePage)),
+                ("이벤트", typeof(Views.EventListPage)), ("나의 질문", typeof(Views.QuestionPage)), ("자주하는 질문", typeof(Views.FaqPage))
             };
             foreach (var (entry, page) in entries)
             {
@@ -92,6 +93,10 @@ namespace MemberShip.Tests
             ClosePopups(phone);
             phone.Tap(phone.Find("[마이페이지]"));
             Assert.DoesNotContain("이벤트", phone.Screen());
+
+            // 마포점 delivers: the entry shows and opens the delivery list.
+            phone = OpenMyPage("01034567890", "2000000001");
+            Open(phone, "배달 접수내역", typeof(Views.DeliveryReceiptListPage));
         }
 
         [Fact]
@@ -189,6 +194,9 @@ namespace MemberShip.Tests
             Assert.Equal("new12!pw", Harness.State.Accounts.Single(a => a.mem_id == Id).Mem_pw);
 
             phone.Tap(phone.Find("로그아웃"));
+            phone.LogIn(Id, "Coffee12!");
+            Assert.Contains("비밀번호가 일치하지 않습니다.", phone.Screen());
+            phone.Answer("ok");
             phone.LogIn(Id, "new12!pw");
             ClosePopups(phone);
             Assert.IsType<Views.MainPage>(phone.Top);
