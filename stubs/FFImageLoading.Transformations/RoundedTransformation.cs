@@ -1,4 +1,4 @@
-// Stand-in for FFImageLoading.Transformations: the rounding settings, drawn by no renderer here.
+// Stand-in for FFImageLoading.Transformations: the rounding transformation, drawn by no renderer here.
 using FFImageLoading.Work;
 
 namespace FFImageLoading.Transformations

@@ -14,9 +14,6 @@ namespace PanCardView
             BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(CarouselView), null,
                 propertyChanged: (b, o, n) => BindableLayout.SetItemTemplate(b, (DataTemplate)n));
 
-        public static readonly BindableProperty SelectedIndexProperty =
-            BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(CarouselView), -1, BindingMode.TwoWay);
-
         public IEnumerable ItemsSource
         {
             get { return (IEnumerable)GetValue(ItemsSourceProperty); }
@@ -29,11 +26,7 @@ namespace PanCardView
             set { SetValue(ItemTemplateProperty, value); }
         }
 
-        public int SelectedIndex
-        {
-            get { return (int)GetValue(SelectedIndexProperty); }
-            set { SetValue(SelectedIndexProperty, value); }
-        }
+        public int SelectedIndex { get; set; } = -1;
     }
 }
 

@@ -67,11 +67,10 @@ namespace Phone
                     PopupNavigation.Instance.PopAsync();
                     quiet = DateTime.UtcNow.AddMilliseconds(300);
                 }
-                _main.Pump(0, 20, () => false);
+                _main.Run(20);
             }
             var token = File.Exists(TokenFile) ? File.ReadAllText(TokenFile) : null;
-            typeof(CrossFirebasePushNotification).GetProperty(nameof(CrossFirebasePushNotification.Current))
-                .SetValue(null, new FirebasePushNotificationManager(token));
+            CrossFirebasePushNotification.Current = new FirebasePushNotificationManager(token);
             _main.Clear();
             _alerts.Clear();
             _shown = null;
@@ -133,7 +132,7 @@ namespace Phone
                 Refresh();
                 if (done())
                     return true;
-                _main.Pump(20, 200, () => false);
+                _main.Run(200);
             }
             Refresh();
             return done();
@@ -257,9 +256,8 @@ namespace Phone
                     Add(sb, depth, imageButton, "[image button" + Name(imageButton.Source) + "]");
                     return;
                 case InputView input:
-                    var value = input is Entry e && e.IsPassword && !string.IsNullOrEmpty(e.Text) ? new string('*', e.Text.Length) : (string)input.GetValue(InputView.TextProperty);
-                    var hint = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder;
-                    Add(sb, depth, input, "{" + value + "}" + (string.IsNullOrEmpty(hint) ? "" : " (" + hint + ")"));
+                    var value = input is Entry e && e.IsPassword && !string.IsNullOrEmpty(e.Text) ? new string('*', e.Text.Length) : input.Text;
+                    Add(sb, depth, input, "{" + value + "}" + (string.IsNullOrEmpty(input.Placeholder) ? "" : " (" + input.Placeholder + ")"));
                     return;
                 case CheckBox check:
                     Add(sb, depth, check, check.IsChecked ? "[x]" : "[ ]");
@@ -361,11 +359,12 @@ namespace Phone
             return view;
         }
 
-        static TapGestureRecognizer Tappable(Element element)
+        /// <summary>The element or the nearest of its parents that has a tap recognizer.</summary>
+        static View Tappable(Element element)
         {
             for (; element != null; element = element.Parent)
-                if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
-                    return tap;
+                if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                    return view;
             return null;
         }
 
@@ -414,11 +413,8 @@ namespace Phone
                     item.Item1.SelectedItem = item.Item2;
                     break;
                 case Element element:
-                    var tap = Tappable(element) ?? throw new ArgumentException("view " + n + " does not respond to a tap");
-                    var target = element;
-                    while (!((View)target).GestureRecognizers.Contains(tap))
-                        target = target.Parent;
-                    tap.SendTapped((View)target);
+                    var target = Tappable(element) ?? throw new ArgumentException("view " + n + " does not respond to a tap");
+                    target.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(target);
                     break;
             }
             Settle();
@@ -428,7 +424,7 @@ namespace Phone
         {
             var input = Item(n) as InputView ?? throw new ArgumentException("view " + n + " takes no text");
             ((IElementController)input).SetValueFromRenderer(IsFocusedKey, true);
-            input.SetValue(InputView.TextProperty, text);
+            input.Text = text;
             (input as Entry)?.SendCompleted();
             (input as SearchBar)?.OnSearchButtonPressed();
             ((IElementController)input).SetValueFromRenderer(IsFocusedKey, false);

@@ -33,14 +33,6 @@ namespace Phone
 
         public override void Post(SendOrPostCallback d, object state) => _queue.Add((() => d(state), false));
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Thread.CurrentThread == Thread)
-                d(state);
-            else
-                Task.Factory.StartNew(() => d(state), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).Wait();
-        }
-
         public void Invoke(Action action, bool tick = false) => _queue.Add((action, tick));
 
         /// <summary>Drops the work still waiting, as a process that ends does.</summary>
@@ -52,24 +44,28 @@ namespace Phone
         }
 
         /// <summary>Runs posted work until none but ticks comes for quietMs, or until timeoutMs.</summary>
-        public void Pump(int quietMs, int timeoutMs, Func<bool> done = null)
+        public void Pump(int quietMs, int timeoutMs)
         {
             var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
             var quiet = DateTime.UtcNow.AddMilliseconds(quietMs);
             while (DateTime.UtcNow < end)
             {
-                if (done != null && done())
+                var wait = (int)(quiet - DateTime.UtcNow).TotalMilliseconds;
+                if (wait < 0 || !_queue.TryTake(out var work, wait))
                     return;
-                var wait = done != null ? 20 : (int)(quiet - DateTime.UtcNow).TotalMilliseconds;
-                if (wait >= 0 && _queue.TryTake(out var work, wait))
-                {
-                    work.Action();
-                    if (!work.Tick)
-                        quiet = DateTime.UtcNow.AddMilliseconds(quietMs);
-                }
-                else if (done == null)
-                    return;
+                work.Action();
+                if (!work.Tick)
+                    quiet = DateTime.UtcNow.AddMilliseconds(quietMs);
             }
+        }
+
+        /// <summary>Runs posted work for ms, however quiet.</summary>
+        public void Run(int ms)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(ms);
+            while (DateTime.UtcNow < end)
+                if (_queue.TryTake(out var work, 20))
+                    work.Action();
         }
     }
 
@@ -143,7 +139,7 @@ namespace Phone
         }
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
-            new SizeRequest(new Size(Math.Min(widthConstraint, 360), 40));
+            new SizeRequest(new Size(Math.Min(widthConstraint, PhoneDevice.ScreenWidth), 40));
     }
 
     /// <summary>Drives animations at 60 frames a second on the main thread.</summary>

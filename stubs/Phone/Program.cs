@@ -16,10 +16,10 @@ while ((line = Console.ReadLine()) != null)
     {
         switch (parts[0])
         {
-            case "tap": phone.Tap(int.Parse(parts[1])); break;
+            case "tap":
+            case "check": phone.Tap(int.Parse(parts[1])); break;
             case "type": phone.Type(int.Parse(parts[1]), parts.Length > 2 ? parts[2] : ""); break;
             case "pick": phone.Pick(int.Parse(parts[1]), parts[2]); break;
-            case "check": phone.Tap(int.Parse(parts[1])); break;
             case "back": phone.Back(); break;
             case "scan": phone.Scan(parts[1]); break;
             case "push":

@@ -21,7 +21,7 @@ namespace Plugin.Media.Abstractions
 
     public class MediaFile : IDisposable
     {
-        public string Path { get; internal set; }
+        public string Path { get; }
 
         public void Dispose()
         {

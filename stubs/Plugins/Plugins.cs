@@ -68,11 +68,6 @@ namespace ZXing.Net.Mobile.Forms
 
 namespace Plugin.FirebasePushNotification.Abstractions
 {
-    public class FirebasePushNotificationDataEventArgs : EventArgs
-    {
-        public IDictionary<string, object> Data { get; set; }
-    }
-
     public class FirebasePushNotificationResponseEventArgs : EventArgs
     {
         public string Identifier { get; set; }
@@ -90,10 +85,8 @@ namespace Plugin.FirebasePushNotification
 {
     public class FirebasePushNotificationManager
     {
-        readonly List<string> _topics = new List<string>();
-
         /// <summary>The manager of a phone that holds token already, or none yet.</summary>
-        public FirebasePushNotificationManager(string token = null)
+        public FirebasePushNotificationManager(string token)
         {
             Token = token;
         }
@@ -104,20 +97,19 @@ namespace Plugin.FirebasePushNotification
 
         public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationAction;
 
-        public event EventHandler<FirebasePushNotificationDataEventArgs> OnNotificationDeleted;
+        public event EventHandler OnNotificationDeleted;
 
         public event EventHandler<FirebasePushNotificationTokenEventArgs> OnTokenRefresh;
 
+        /// <summary>Topics are the messaging service's part: nothing here sends to a topic.</summary>
         public void Subscribe(string topic)
         {
-            if (!_topics.Contains(topic))
-                _topics.Add(topic);
         }
 
         /// <summary>The platform's part: a notification was tapped.</summary>
         public void SendOpened(IDictionary<string, object> data)
         {
-            OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs { Identifier = "", Data = data });
+            OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs { Data = data });
         }
 
         /// <summary>The platform's part: the messaging service issued a new token.</summary>
@@ -128,9 +120,10 @@ namespace Plugin.FirebasePushNotification
         }
     }
 
+    /// <summary>Current is set by the phone stand-in on each launch, as a new process has a new one.</summary>
     public static class CrossFirebasePushNotification
     {
-        public static FirebasePushNotificationManager Current { get; private set; } = new FirebasePushNotificationManager();
+        public static FirebasePushNotificationManager Current { get; set; }
     }
 }
 
@@ -138,16 +131,12 @@ namespace Plugin.DeviceInfo.Abstractions
 {
     public enum Platform
     {
-        Unknown,
-        Android,
-        iOS
+        Android
     }
 
     public enum Idiom
     {
-        Unknown,
-        Phone,
-        Tablet
+        Phone
     }
 }
 
@@ -177,14 +166,11 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
         Camera
     }
 
     public enum PermissionStatus
     {
-        Unknown,
-        Denied,
         Granted
     }
 }

@@ -10,14 +10,7 @@ namespace Rg.Plugins.Popup.Pages
 {
     public class PopupPage : ContentPage
     {
-        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty =
-            BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
-
-        public bool CloseWhenBackgroundIsClicked
-        {
-            get { return (bool)GetValue(CloseWhenBackgroundIsClickedProperty); }
-            set { SetValue(CloseWhenBackgroundIsClickedProperty, value); }
-        }
+        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
         protected override bool OnBackButtonPressed()
         {

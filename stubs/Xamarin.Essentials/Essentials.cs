@@ -83,8 +83,7 @@ namespace Xamarin.Essentials
 
     public enum BrowserLaunchMode
     {
-        SystemPreferred,
-        External
+        SystemPreferred
     }
 
     public static class Browser
@@ -150,11 +149,7 @@ namespace Xamarin.Essentials
 
     public enum PermissionStatus
     {
-        Unknown,
-        Denied,
-        Disabled,
-        Granted,
-        Restricted
+        Granted
     }
 
     public static class Permissions
@@ -186,12 +181,7 @@ namespace Xamarin.Essentials
 
     public enum GeolocationAccuracy
     {
-        Default,
-        Lowest,
-        Low,
-        Medium,
-        High,
-        Best
+        Medium
     }
 
     public class GeolocationRequest
@@ -231,10 +221,6 @@ namespace Xamarin.Essentials
 
     public enum NetworkAccess
     {
-        Unknown,
-        None,
-        Local,
-        ConstrainedInternet,
         Internet
     }
 
