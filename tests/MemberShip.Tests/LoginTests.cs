@@ -25,8 +25,7 @@ namespace MemberShip.Tests
             phone.LogIn("01012345678", "Coffee12!");
 
             Assert.True(phone.WaitFor(() => phone.Top is Popups.EventPopup), phone.Screen());
-            phone.Back();
-            phone.Back();
+            MyPageTests.ClosePopups(phone);
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("김민준님") && phone.Screen().Contains("3,250P")), phone.Screen());
             Assert.IsType<Views.MainPage>(phone.Top);
             Assert.Equal("1000000001", Preferences.Get("MshpNo", ""));
