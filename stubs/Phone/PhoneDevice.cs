@@ -24,6 +24,7 @@ namespace Phone
             .GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         readonly MainThread _main;
+        readonly ServerCalls _calls = new ServerCalls();
         readonly List<object> _alerts = new List<object>();
         readonly Dictionary<object, View> _itemViews = new Dictionary<object, View>();
         Page _shown;
@@ -108,17 +109,18 @@ namespace Phone
             Settle();
         }
 
-        /// <summary>Runs the main thread until the app is idle, then lays out the screen.</summary>
+        /// <summary>Runs the main thread until the app is idle and has its server's replies (10 s at most), then lays out the screen.</summary>
         public void Settle(int ms = 300)
         {
             _main.Enter();
             var end = DateTime.UtcNow.AddMilliseconds(ms);
+            var latest = end.AddSeconds(10);
             do
             {
                 Refresh();
                 _main.Pump(30, 10000);
             }
-            while (DateTime.UtcNow < end);
+            while (DateTime.UtcNow < end || _calls.Busy && DateTime.UtcNow < latest);
             Refresh();
         }
 

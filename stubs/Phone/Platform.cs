@@ -2,6 +2,7 @@
 // (main thread, timers, sizes, resources), here on one console thread.
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
@@ -66,6 +67,36 @@ namespace Phone
             while (DateTime.UtcNow < end)
                 if (_queue.TryTake(out var work, 20))
                     work.Action();
+        }
+    }
+
+    /// <summary>
+    /// The app's calls to its server, seen through the runtime's HTTP events: the app makes them
+    /// off the main thread, so a screen is shown only after the replies have come back.
+    /// </summary>
+    class ServerCalls : EventListener
+    {
+        int _open;
+        DateTime _lastReply;
+
+        /// <summary>A call is open, or a reply came less than 300 ms ago and may still be on its way to the screen.</summary>
+        public bool Busy => _open > 0 || DateTime.UtcNow < _lastReply.AddMilliseconds(300);
+
+        protected override void OnEventSourceCreated(EventSource source)
+        {
+            if (source.Name == "System.Net.Http")
+                EnableEvents(source, EventLevel.Informational);
+        }
+
+        protected override void OnEventWritten(EventWrittenEventArgs e)
+        {
+            if (e.EventName == "RequestStart")
+                Interlocked.Increment(ref _open);
+            else if (e.EventName == "RequestStop")
+            {
+                _lastReply = DateTime.UtcNow;
+                Interlocked.Decrement(ref _open);
+            }
         }
     }
 
