@@ -292,15 +292,13 @@ namespace Membership.ViewModels
                     Items.Add(new ItemGroup("December", DecItemList));
                 }
 
-                // These assignments write the backing fields directly, so none of them raises a
-                // change notice and bound totals stay unchanged until something else refreshes
-                // them.
-                yt = items.Count;
-                yrTotalStr = yt.ToString();
-                yearlyTotal = yt;
+                YT = items.Count;
+                YrTotalStr = YT.ToString();
+                YearlyTotal = YT;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {

@@ -149,6 +149,7 @@ namespace Membership.ViewModels
                 long memberId;
 
 
+                YearlyReportItems.Add(new YearlyReportItem { MonthName = "Jan: " + item01.Length.ToString(), MemberName = "", DateJoined = DateTime.Today, MemberId = 0, MemberDisplayColor = Color.DarkBlue, LblFontSize = 20 });
                 foreach (Item item in item01)
                 {
                     mMonthName = "";
@@ -168,11 +169,10 @@ namespace Membership.ViewModels
                 YearlyReportItems.Add(new YearlyReportItem
                 {
                     MonthName = "Feb: " + item02.Length.ToString(),
-                    MemberName = "Try2",
+                    MemberName = "",
                     DateJoined = DateTime.Today,
                     MemberId = 0,
                     MemberDisplayColor = Color.DarkBlue,
-                    ReportItem = new Item { LastName = "Feblst", FirstName = "Febfst" },
                     LblFontSize = 20
                 });
 
@@ -351,13 +351,14 @@ namespace Membership.ViewModels
                 GroupedReportItemList.Add(glist12);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {
-                // This runs after success and after a swallowed exception alike, so IsBusy is
-                // always reset and the command can run again.
+                // This runs after success and after a failure alike, so IsBusy is always reset
+                // and the command can run again.
                 IsBusy = false;
             }
         }
