@@ -11,8 +11,7 @@ namespace Membership.Views
     public partial class FilteredItemsPage : ContentPage
     {
         /// <summary>
-        /// Stays null when the view model constructor throws; OnAppearing then dereferences it
-        /// without a check.
+        /// Stays null when the view model constructor throws; OnAppearing then loads nothing.
         /// </summary>
         FilteredItemsViewModel viewModel;
 
@@ -48,6 +47,8 @@ namespace Membership.Views
         protected async override void OnAppearing()
         {
             base.OnAppearing();
+            if (viewModel == null)
+                return;
 
             // Loads only while the list is empty, so returning from a detail page keeps the
             // existing list; pull-to-refresh reloads through LoadItemsCommand.

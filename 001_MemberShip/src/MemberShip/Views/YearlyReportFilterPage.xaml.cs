@@ -99,6 +99,7 @@ namespace Membership.Views
 
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = "") {
 
+            base.OnPropertyChanged(propertyName);
             var handler = PropertyChanged;
 
             if (handler == null)

@@ -20,7 +20,7 @@ namespace Membership.Views
             {
                 // The view model built in XAML is replaced here, so bindings and the list source
                 // point at this instance; if construction throws, viewModel stays null and
-                // OnAppearing will fail on viewModel.Items.
+                // OnAppearing and the year buttons do nothing.
                 BindingContext = viewModel = new YearlyReportViewModel(year);
                 ItemsListView.ItemsSource = viewModel.GroupedReportItemList;
             }
@@ -61,6 +61,8 @@ namespace Membership.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (viewModel == null)
+                return;
             // surprisingly, the control DOESN'T load the table with the page it receives as an argument, so we need to do this
             // BUT we have to first check whether the items list is empty (otherwise we refresh EVERY time!!!) 
             if (viewModel.Items.Count == 0)
@@ -90,6 +92,8 @@ namespace Membership.Views
         // clicking this button causes certain parts of the header layout to change
         private void Button_Clicked(object sender, EventArgs e)
         {
+            if (viewModel == null)
+                return;
             var targetBtn = sender as Button;
             // Any button text other than the two known years falls back to the current year.
             string targetYearStr = DateTime.Today.Year.ToString(); // set to default if we don't match it with the if-block below!!!

@@ -23,8 +23,7 @@ namespace Membership.Views.Catalog
             }
             catch (Exception ex)
             {
-                // If construction fails, viewModel stays null and OnAppearing will throw when it
-                // reads it.
+                // If construction fails, viewModel stays null and OnAppearing does nothing.
                 DisplayAlert("ItemsPage", unhandledErrorMsg + "\n" + ex.Message, "OK");
             }
         }
@@ -33,6 +32,8 @@ namespace Membership.Views.Catalog
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            if (viewModel == null)
+                return;
             // Enable/Disable the Add Member ToolBarItem depending no what we are doing with the members here...Signup or or some other activity
             AddMemberToolbarItem.IsEnabled = viewModel.AddMemberToolbarIsEnabled;
             // An active search takes precedence: its filter is re-run on every appearance so the
