@@ -130,6 +130,8 @@ namespace Membership.ViewModels {
         /// </summary>
         async void SaveButtonClicked(object obj)
         {
+            FirstNameEntryHasError = false;
+            LastNameEntryHasError = false;
             // Trimming before the check means a name made only of spaces counts as empty.
             if (NewItem.FirstName != null)
             {
@@ -199,8 +201,16 @@ namespace Membership.ViewModels {
                     }
                 }
             }
-            // Runs whether or not a photo was uploaded.
-            await storeNewMemberToDbAsync(NewItem);
+            // Runs whether or not a photo was uploaded. If the store fails, the form stays open.
+            try
+            {
+                await storeNewMemberToDbAsync(NewItem);
+            }
+            catch (Exception ex)
+            {
+                await App.Current.MainPage.DisplayAlert("Add Member", ex.Message, "OK");
+                return;
+            }
 
             // CPVM is dereferenced here, so a caller that saves must pass a catalog view model;
             // the constructor default is null.
@@ -263,7 +273,8 @@ namespace Membership.ViewModels {
             if (!string.IsNullOrEmpty(newMemberObject.LastName)) { newMemberObject.LastName = char.ToUpper(newMemberObject.LastName[0]) + newMemberObject.LastName.Substring(1); }
 
             // Stored only after the dates are filled and the text is tidied.
-            await DataStore.AddItemAsync(newMemberObject);
+            if (!await DataStore.AddItemAsync(newMemberObject))
+                throw new InvalidOperationException("The member was not saved.");
         }
         public Xamarin.Forms.Command TakeAPhotoButtonCommand
         {

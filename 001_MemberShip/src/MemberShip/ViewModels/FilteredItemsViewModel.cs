@@ -58,12 +58,12 @@ namespace Membership.ViewModels
                     Searching = true;
                     // The compare ignores case but not surrounding spaces, since only the
                     // emptiness test trims the search text.
-                    exactItems = exactItems.Where(x => x.FirstName.ToUpper() == fName.ToUpper());
+                    exactItems = exactItems.Where(x => x.FirstName?.ToUpper() == fName.ToUpper());
                 }
                 if (lName != null && lName.Trim().Length > 0)
                 {
                     Searching = true;
-                    exactItems = exactItems.Where(x => x.LastName.ToUpper() == lName.ToUpper());
+                    exactItems = exactItems.Where(x => x.LastName?.ToUpper() == lName.ToUpper());
                 }
 
                 // Newest joiners first, in both the exact and the similar lists.
@@ -84,12 +84,12 @@ namespace Membership.ViewModels
                     Searching = true;
                     // Contains makes this a superset of the exact matches; "ann" matches Ann,
                     // Joanne and Annette.
-                    similarItems = similarItems.Where(x => x.FirstName.ToUpper().Contains(fName.ToUpper()));
+                    similarItems = similarItems.Where(x => (x.FirstName ?? "").ToUpper().Contains(fName.ToUpper()));
                 }
                 if (lName != null && lName.Trim().Length > 0)
                 {
                     Searching = true;
-                    similarItems = similarItems.Where(x => x.LastName.ToUpper().Contains(lName.ToUpper()));
+                    similarItems = similarItems.Where(x => (x.LastName ?? "").ToUpper().Contains(lName.ToUpper()));
                 }
 
                 similarItems = similarItems.OrderByDescending(m => m.Joined);
@@ -122,10 +122,9 @@ namespace Membership.ViewModels
                 MatchesCountStr = Items.Count.ToString() + " Results";
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
-               
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {

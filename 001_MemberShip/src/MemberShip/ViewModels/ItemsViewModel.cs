@@ -127,11 +127,20 @@ namespace Membership.ViewModels
 
 
                 // The item is shown and sorted before the save finishes, then sorted again
-                // afterward.
+                // afterward; if the save fails, it is taken off the list again.
                 Items.Add(item);
                 SortItemsByDateDescending();
 
-                await DataStore.AddItemAsync(item);
+                try
+                {
+                    if (!await DataStore.AddItemAsync(item))
+                        throw new InvalidOperationException("The member was not saved.");
+                }
+                catch (Exception ex)
+                {
+                    Items.Remove(item);
+                    await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
+                }
                 SortItemsByDateDescending();
 
 
@@ -175,7 +184,7 @@ namespace Membership.ViewModels
             try
             {
                 // The list is cleared before the fetch, so if the fetch fails it stays empty and
-                // the error is swallowed.
+                // the error is shown.
                 Items.Clear();
                 var sortedMembers = (await DataStore.GetItemsAsync(true)).OrderByDescending(m => m.Joined).ToArray();
                 foreach (Item item in sortedMembers)
@@ -184,8 +193,9 @@ namespace Membership.ViewModels
                     Items.Add(item);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {
