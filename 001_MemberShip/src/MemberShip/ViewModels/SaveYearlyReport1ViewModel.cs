@@ -139,8 +139,8 @@ namespace Membership.ViewModels
             // resolved through DependencyService at call time.
             if (Device.RuntimePlatform == "UWP" || Device.RuntimePlatform == "WPF")
             {
-                await SaveToDesktopPdfFile(pdfFilename, stream);
-                await Navigation.PopModalAsync();
+                if (await SaveToDesktopPdfFile(pdfFilename, stream))
+                    await Navigation.PopModalAsync();
             }
             else if (Device.RuntimePlatform == "Android")
             {
@@ -170,20 +170,22 @@ namespace Membership.ViewModels
                 await Navigation.PopModalAsync();
             }
         }
-        async Task SaveToDesktopPdfFile(string fileName, MemoryStream stream)
+        async Task<bool> SaveToDesktopPdfFile(string fileName, MemoryStream stream)
         {
             await CheckFileReadWriteAsync();
             // Added the desktop version
             try
             {
                 // DependencyService.Get returns null when no implementation is registered. The
-                // resulting exception is swallowed by the catch below, along with any save error.
+                // resulting exception is shown by the catch below, along with any save error.
                 await DependencyService.Get<ISaveWindows>().Save(fileName, "application/pdf", stream);
             }
             catch (Exception)
             {
-               
+                await App.Current.MainPage.DisplayAlert("SaveToDesktopPdfFile", "Unable to save the file.", "OK");
+                return false;
             }
+            return true;
         }
         async Task SaveToPdfFile(string fileName, MemoryStream stream)
         {
@@ -221,9 +223,7 @@ namespace Membership.ViewModels
             // this is an easy way to get the AppDataDirectory and
             // provide a simple filename childPath to get a dynamically created
             // childPath.
-            const string childPath = @"MembershipDataGrid.pdf";
-            // This shares a fixed file name, not the yearly report name that SavePdfClicked
-            // writes.
+            const string childPath = @"MembershipYearlyReport.pdf";
             string filePath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, childPath);
 
             string shareTitle = "Share The PDF File";
@@ -235,18 +235,19 @@ namespace Membership.ViewModels
             // if we are here, the PDF exists
             await App.Current.MainPage.DisplayAlert("Attempting to Share", filePath + " does exist", "OK");
 
-            await SharePdfFile(shareTitle, filePath);
+            if (!await SharePdfFile(shareTitle, filePath))
+                return;
             await App.Current.MainPage.DisplayAlert("", "PDF shared", "OK");
             await Navigation.PopModalAsync();
         }
-        async Task SharePdfFile(string shareTitle, string filePath)
+        async Task<bool> SharePdfFile(string shareTitle, string filePath)
         {
             bool bUnableToShare = false;
             // An empty or whitespace path gets its own alert and never reaches the share sheet.
             if (string.IsNullOrWhiteSpace(filePath))
             {
                 await App.Current.MainPage.DisplayAlert("SharePdfFile", "Unable to share. No filename was provided.", "OK");
-                return;
+                return false;
             }
             try
             {
@@ -268,6 +269,7 @@ namespace Membership.ViewModels
                     await App.Current.MainPage.DisplayAlert("SharePdfFile", "Unable to share filePath.", "OK");
                 }
             }
+            return !bUnableToShare;
         }
 
         // BROWSE
@@ -281,18 +283,19 @@ namespace Membership.ViewModels
             // this is an easy way to get the AppDataDirectory and
             // provide a simple filename childPath to get a dynamically created
             // childPath.
-            const string childPath = @"MembershipDataGrid.pdf";
+            const string childPath = @"MembershipYearlyReport.pdf";
             string filePath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, childPath);
-            await BrowseToPdfFile(filePath);
+            if (!await BrowseToPdfFile(filePath))
+                return;
             await App.Current.MainPage.DisplayAlert("", "PDF browsed", "OK");
             await Navigation.PopModalAsync();
         }
-        async Task BrowseToPdfFile(string filePath)
+        async Task<bool> BrowseToPdfFile(string filePath)
         {
             bool bUnableToBrowse = false;
             try
             {
-                await Browser.OpenAsync(@"file:///D:/Data/Dev/Membership/Membership%20Screens/MembershipDataGrid_210928.pdf", BrowserLaunchMode.SystemPreferred);
+                await Browser.OpenAsync(new Uri(filePath), BrowserLaunchMode.SystemPreferred);
             }
             catch (Exception)
             {
@@ -306,6 +309,7 @@ namespace Membership.ViewModels
                     await App.Current.MainPage.DisplayAlert("BrowseToPdfFile", "Unable to browse to the file.", "OK");
                 }
             }
+            return !bUnableToBrowse;
         }
 
         public async Task CheckFileReadWriteAsync()
