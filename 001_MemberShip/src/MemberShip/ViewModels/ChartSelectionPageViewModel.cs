@@ -792,8 +792,8 @@ namespace Membership.ViewModels
 
             try
             {
-                // The list is cleared before the fetch, so if the fetch throws, Items stays empty
-                // and the charts count nothing.
+                // The list is cleared before the fetch, so if the fetch throws, Items stays empty,
+                // the charts count nothing and the error is shown.
                 Items.Clear();
                 var items = await DataStore.GetItemsAsync(true);
                 foreach (var item in items)
@@ -803,9 +803,10 @@ namespace Membership.ViewModels
             }
             catch (Exception ex)
             {
-                // The error is only written to debug output and is not rethrown, so callers always
-                // see this task complete normally.
+                // The error is shown and not rethrown, so callers always see this task complete
+                // normally.
                 Debug.WriteLine(ex);
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {

@@ -131,13 +131,12 @@ namespace Membership.Views
             string chartFailedTitle = "Bar Chart Two Year Page";
             string chartFailedMsg = "Failed attempting to save the chart.\nPlease check application permissions.";
 
+            // The current background values are stored here so they can be put back after the
+            // image is saved, or after a failed save.
+            Brush prevBackground = Chart.Background;
+            Color prevAreaBackgroundColor = Chart.AreaBackgroundColor;
             try
             {
-                // The current background values are stored here so they can be put back after the
-                // image is saved.
-                Brush prevBackground = Chart.Background;
-                Color prevAreaBackgroundColor = Chart.AreaBackgroundColor;
-
                 // The white fill is applied only for the capture, so the saved image has a white
                 // background whatever the page theme.
                 Chart.Background = new SolidColorBrush(Color.White);
@@ -172,6 +171,8 @@ namespace Membership.Views
             {
                 // The exception is discarded; the user sees only the permissions message.
                 _ = ex;
+                Chart.Background = prevBackground;
+                Chart.AreaBackgroundColor = prevAreaBackgroundColor;
                 await DisplayAlert(chartFailedTitle, chartFailedMsg, "OK");
             }
         }

@@ -116,15 +116,15 @@ namespace Membership.Views
             String chartFailedTitle = "PieChart Members Joined By Gender Page";
             String chartFailedMsg = "Failed attempting to save the chart.\nPlease check application permissions.";
 
+            // Both background values are captured before whitening so they can be put back
+            // after the image is written, or after a failed save.
+            var brushBeforeSaveChart = Chart.Background;
+            var colorBeforeSaveChart = Chart.AreaBackgroundColor;
             try
             {
                 // The saved chart image background needs to appear neatly in print or email 
                 // against a white background so we will temporarily modify the 2 different background values
                 // of the chart itself while saving.  Next we return them back to their initial setting below.
-                var brushBeforeSaveChart = Chart.Background;
-                // Both background values are captured before whitening so they can be put back
-                // after the image is written.
-                var colorBeforeSaveChart = Chart.AreaBackgroundColor;
                 Chart.Background = new Xamarin.Forms.SolidColorBrush(Xamarin.Forms.Color.White);
                 Chart.AreaBackgroundColor = Xamarin.Forms.Color.White;
 
@@ -136,7 +136,7 @@ namespace Membership.Views
                 Chart.SaveAsImage(filename);
 
                 // The original brush is restored on every platform once the save succeeds; if the
-                // save throws, the chart keeps its white backgrounds.
+                // save throws, the catch below restores both backgrounds.
                 Chart.Background = brushBeforeSaveChart;
                 if (Device.RuntimePlatform == "iOS")
                 {
@@ -161,6 +161,8 @@ namespace Membership.Views
             catch (Exception ex)
             {
                 _ = ex;
+                Chart.Background = brushBeforeSaveChart;
+                Chart.AreaBackgroundColor = colorBeforeSaveChart;
 
                 await DisplayAlert(chartFailedTitle, chartFailedMsg, "OK");
             }
