@@ -40,10 +40,19 @@ namespace Membership.ViewModels
         /// </summary>
         async void CreatePdfClicked(object obj)
         {
-            var items = (from m in await DataStore.GetItemsAsync(true)
+            List<Item> items;
+            try
+            {
+                items = (from m in await DataStore.GetItemsAsync(true)
                          where m.Joined.Year.ToString() == yearToDisplayStr
                          orderby m.Joined
                          select m).ToList();
+            }
+            catch (Exception ex)
+            {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
+                return;
+            }
 
             List<YearlyMbrWithMonthNbr> mbrList = new List<YearlyMbrWithMonthNbr>();
             int monthInt;
