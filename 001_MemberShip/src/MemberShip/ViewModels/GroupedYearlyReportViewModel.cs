@@ -40,10 +40,19 @@ namespace Membership.ViewModels
         /// </summary>
         async void CreatePdfClicked(object obj)
         {
-            var items = (from m in await DataStore.GetItemsAsync(true)
+            List<Item> items;
+            try
+            {
+                items = (from m in await DataStore.GetItemsAsync(true)
                          where m.Joined.Year.ToString() == yearToDisplayStr
                          orderby m.Joined
                          select m).ToList();
+            }
+            catch (Exception ex)
+            {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
+                return;
+            }
 
             List<YearlyMbrWithMonthNbr> mbrList = new List<YearlyMbrWithMonthNbr>();
             int monthInt;
@@ -292,15 +301,13 @@ namespace Membership.ViewModels
                     Items.Add(new ItemGroup("December", DecItemList));
                 }
 
-                // These assignments write the backing fields directly, so none of them raises a
-                // change notice and bound totals stay unchanged until something else refreshes
-                // them.
-                yt = items.Count;
-                yrTotalStr = yt.ToString();
-                yearlyTotal = yt;
+                YT = items.Count;
+                YrTotalStr = YT.ToString();
+                YearlyTotal = YT;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await App.Current.MainPage.DisplayAlert(Title, ex.Message, "OK");
             }
             finally
             {
