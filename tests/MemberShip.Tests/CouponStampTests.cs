@@ -86,6 +86,23 @@ namespace MemberShip.Tests
         }
 
         [Fact]
+        public void TheNextDueCouponOfARowIsIssuedAfterTheFirst()
+        {
+            var phone = Harness.Home("01023456789", "1000000002");
+            Harness.State.SalesEvents.Single().ItemUnit = "1";
+            Open(phone, "[행사정복]", "●스템프: 2개");
+
+            var slot = phone.Find("[image button");
+            phone.Tap(slot);
+            phone.Answer("ok");
+            phone.Tap(slot);
+
+            Assert.Contains("쿠폰이 정상적으로 발급 되었습니다!.", phone.Screen());
+            Assert.Contains("●쿠폰: 2개", phone.Screen());
+            Assert.Single(Harness.State.Coupons, c => c.MSHP_NO == "1000000002" && c.CPON_NO == "C102");
+        }
+
+        [Fact]
         public void PurchaseStampsWithNoRunningEventSayWhy()
         {
             var phone = Harness.Home("01023456789", "1000000002");

@@ -117,11 +117,28 @@ namespace MemberShip.Tests
             phone.Answer("ok");
 
             phone.Pick(phone.Find("0:11:00"), "1");
+            phone.Tap(request);
+            Assert.Contains("*** 오류: 박스수량, 봉지수량 둘중하나는 입력하여야 합니다.", phone.Screen());
+            phone.Answer("ok");
             phone.Type(phone.Find("(박스 수)"), "");
             phone.Type(phone.Find("(봉지 수)"), "");
             phone.Tap(request);
             Assert.Contains("*** 오류: 박스수량, 봉지수량 둘중하나는 입력하여야 합니다.", phone.Screen());
             Assert.Equal(4, State.Deliveries.Count);
+        }
+
+        [Fact]
+        public void RequestTimesAreThoseOfTheMembersStore()
+        {
+            var phone = Harness.Home(Id, MshpNo);
+            State.Members.Single(m => m.MSHP_NO == MshpNo).JOIN_STR_ORG_CD = "0405";
+            State.DeliverySlots.Add(new DeliverySlot { STORE_CD = "0405", TT = "12", TT_NM = "12:30", OrderLimit = 9 });
+            DeliveryList(phone, apply: true);
+
+            phone.Pick(phone.Find("0:" + DateTime.Today.ToString("yyyy-MM-dd")), "1");
+
+            Assert.Contains("0:12:30", phone.Screen());
+            Assert.DoesNotContain("15:00", phone.Screen());
         }
 
         /// <summary>The home screen of the 해운대점 member with only the seeded pop-up naming page left in use.</summary>
@@ -173,7 +190,12 @@ namespace MemberShip.Tests
             phone.Tap(phone.Find("[인증확인]"));
             Assert.Contains("*** 인증번호에러: 인증번호를 확인해주세요", phone.Screen());
             phone.Answer("ok");
+            phone.Type(phone.Find("(휴대폰번호)"), "01099990000");
             phone.Type(phone.Find("(인증번호)"), code);
+            phone.Tap(phone.Find("[인증확인]"));
+            Assert.Contains("*** 인증번호에러: 인증번호를 확인해주세요", phone.Screen());
+            phone.Answer("ok");
+            phone.Type(phone.Find("(휴대폰번호)"), "01078901234");
             phone.Tap(phone.Find("[인증확인]"));
             phone.Answer("ok");
             phone.Type(phone.Find("(비밀번호)"), "Join12!a");

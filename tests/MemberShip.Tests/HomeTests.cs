@@ -70,7 +70,7 @@ namespace MemberShip.Tests
             Harness.Launch();
             var android = Harness.State.AppVersions.Single(v => v.Platform_NM == "Android");
             android.Must_Update = "Y";
-            android.Version = "1.0.1";
+            android.Version = "2.0";
             Preferences.Set("MshpNo", MshpNo);
             Preferences.Set("LoginId", Id);
             var phone = Harness.Restart();

@@ -30,6 +30,7 @@ namespace MemberShip.Tests
             Assert.IsType<Views.MainPage>(phone.Top);
             Assert.Equal("1000000001", Preferences.Get("MshpNo", ""));
             Assert.Equal("01012345678", Preferences.Get("LoginId", ""));
+            Assert.Equal("", Preferences.Get("Mem_pw", ""));
         }
 
         [Fact]

@@ -158,6 +158,20 @@ namespace MemberShip.Tests
         }
 
         [Fact]
+        public void ChangeMyInfoOfAMemberWithNoJoinStoreSaves()
+        {
+            var phone = OpenMyPage();
+            Member().JOIN_STR_ORG_CD = "";
+            Open(phone, "내정보 수정하기", typeof(Views.ChangeMyInfoPage));
+
+            phone.Type(phone.Find("(19950101)"), "19920101");
+            phone.Tap(phone.Find("[수정하기]"));
+
+            Assert.Contains("수정이 완료되었습니다.", phone.Screen());
+            Assert.Equal(("19920101", ""), (Member().BIRTHDAY, Member().JOIN_STR_ORG_CD));
+        }
+
+        [Fact]
         public void WithdrawalAfterConfirmMarksTheMemberAndShowsLogin()
         {
             var phone = OpenMyPage();
@@ -187,6 +201,13 @@ namespace MemberShip.Tests
 
             phone.Type(phone.Find("(새 비밀번호)"), "new12!pw");
             phone.Type(phone.Find("(새 비밀번호 확인)"), "new12!pw");
+            phone.Type(phone.Find("(현재 비밀번호)"), "Wrong12!");
+            phone.Tap(phone.Find("[수정하기]"));
+            Assert.Contains("*** 비밀번호확인: 비밀번호가 일치하지 않습니다.", phone.Screen());
+            phone.Answer("ok");
+            Assert.Equal("Coffee12!", Harness.State.Accounts.Single(a => a.mem_id == Id).Mem_pw);
+
+            phone.Type(phone.Find("(현재 비밀번호)"), "Coffee12!");
             phone.Tap(phone.Find("[수정하기]"));
             Assert.Contains("패스워드변경완료", phone.Screen());
             phone.Answer("ok");

@@ -7,7 +7,7 @@ namespace MemberShip.Tests
     /// <summary>Sign-up (phone, password, birthday, terms) and finding a password.</summary>
     public class SignUpTests
     {
-        /// <summary>Opens sign-up, types name and phone and confirms the code the app sent.</summary>
+        /// <summary>Opens sign-up, types name and phone, then the code the SMS brought, and confirms it.</summary>
         static PhoneDevice Verify(string name, string phoneNumber, bool pickGangnam = false)
         {
             var phone = Harness.Launch();
@@ -27,8 +27,9 @@ namespace MemberShip.Tests
             phone.Tap(phone.Find("[인증요청]"));
             Assert.Contains("*** 문자전송완료", phone.Screen());
             phone.Answer("ok");
-            var code = ((Xamarin.Forms.Entry)phone.Items[phone.Find("(인증번호)") - 1].Element).Text;
-            Assert.Contains(Harness.State.SmsOutbox, m => m["PhoneNum"] == phoneNumber && m["Msg"].Contains(code));
+            Assert.Contains("{} (인증번호)", phone.Screen());
+            var code = Harness.State.SmsOutbox.Last(m => m["PhoneNum"] == phoneNumber)["Msg"].Substring(1, 6);
+            phone.Type(phone.Find("(인증번호)"), code);
             phone.Tap(phone.Find("[인증확인]"));
             Assert.Contains("*** 인증번호확인", phone.Screen());
             phone.Answer("ok");

@@ -304,10 +304,9 @@ namespace MemberShip
                     var WebVer = AppVersion.Version;
                     var AppVer = CrossDeviceInfo.Current.AppVersion.ToString();
 
-                    // Versions compare as integers with the dots removed, so "1.10" becomes 110
-                    // and "1.9" becomes 19. Segments of different widths can order wrongly, for
-                    // example "2.0" (20) against "1.10" (110).
-                    if (Function_Util.ConvertInt(WebVer.Replace(".", "")) > Function_Util.ConvertInt(AppVer.Replace(".", "")))
+                    // Versions compare part by part, so "2.0" is above "1.10" and "1.10" above
+                    // "1.9".
+                    if (new Version(WebVer) > new Version(AppVer))
                     {
                         // The alert and the store launch run on the main thread because the check
                         // can be reached from push and lifecycle callbacks. The alert has only a

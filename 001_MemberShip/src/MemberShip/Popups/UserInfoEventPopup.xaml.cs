@@ -34,17 +34,17 @@ namespace MemberShip.Popups
             InitializeComponent();
 
             // Reloads the customer from the stored membership number when none is cached or the
-            // store code is missing.
+            // store code is missing; the cached one stays when the lookup finds none.
             if (Constants.LoginCustomer == null || string.IsNullOrEmpty(Constants.LoginCustomer.JOIN_STR_ORG_CD))
             {
                 string MshpNo = Xamarin.Essentials.Preferences.Get("MshpNo", "");
                 string LastLoginId = Xamarin.Essentials.Preferences.Get("LoginId", "");
 
-                Constants.LoginCustomer = Helper.GetCustomerSearch(MshpNo).FirstOrDefault();
+                Constants.LoginCustomer = Helper.GetCustomerSearch(MshpNo).FirstOrDefault() ?? Constants.LoginCustomer;
             }
 
             // Uses the customer's join store code to look up the event image for this popup.
-            DTO_EventPOP EventPOP = Helper.GetEventPOP_URL(Constants.LoginCustomer.JOIN_STR_ORG_CD, "UserInfoEvent");
+            DTO_EventPOP EventPOP = Helper.GetEventPOP_URL(Constants.LoginCustomer?.JOIN_STR_ORG_CD, "UserInfoEvent");
 
             // With no event or no URL the image is left empty, but the buttons still show.
             if (EventPOP != null && !string.IsNullOrEmpty(EventPOP.EventPOP_ImgURL))

@@ -56,15 +56,20 @@ namespace MemberShip.Util
             }
             catch (Exception e)
             {
-                // This call is not wrapped in a try. If the secondary probe also fails, the
-                // exception leaves Check_Domain and reaches the caller of Get_GetMethod or
-                // Post_GetMethod, because those call it before their own try blocks.
-                WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
-                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
+                // If the secondary probe also fails, the secondary URL is still returned, so the
+                // caller's own request fails inside its try and returns the error message.
+                try
+                {
+                    WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
+                    System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
-                string Response = loResponseStream.ReadToEnd();
-                loResponseStream.Close();
+                    StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                    string Response = loResponseStream.ReadToEnd();
+                    loResponseStream.Close();
+                }
+                catch (WebException)
+                {
+                }
 
                 strRtn = strB;
             }
@@ -180,8 +185,8 @@ namespace MemberShip.Util
             }
 
             string strRtn = string.Empty;
-            // Like the GET helper, this probes the service first, and a double probe failure
-            // throws before the try block.
+            // Like the GET helper, this probes the service first; a double probe failure leaves
+            // the request below to fail and report it.
             string strUrl = Check_Domain() + "/" + Route + "/" + MethodNM;
 
             // 웹서버에 보낼 POST 데이터   
@@ -241,8 +246,9 @@ namespace MemberShip.Util
                 }
                 else
                 {
-                    // A non-empty JSON body is copied verbatim into the error log.
-                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (wex.ToString().Replace("'", "")) + "::P:: " + Parameter + "||" + msg;
+                    // A non-empty body is logged by its size only, since it may hold passwords or
+                    // personal data.
+                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (wex.ToString().Replace("'", "")) + "::P:: " + bytes.Length + " bytes||" + msg;
                 }
 
                 _DTO_ErrorLog.RuntimePlatform = Device.RuntimePlatform;
@@ -263,7 +269,7 @@ namespace MemberShip.Util
                 }
                 else
                 {
-                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (pVEx.ToString().Replace("'", "")) + "::P:: " + Parameter;
+                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (pVEx.ToString().Replace("'", "")) + "::P:: " + bytes.Length + " bytes";
                 }
 
                 _DTO_ErrorLog.RuntimePlatform = Device.RuntimePlatform;
@@ -312,19 +318,26 @@ namespace MemberShip.Util
             }
             catch (Exception e)
             {
-                // Not wrapped in a try, so a failure of both probes throws to the caller.
-                WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
-                System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
+                // A failure of both probes returns the exception message.
+                try
+                {
+                    WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
+                    System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
-                string Response = loResponseStream.ReadToEnd();
-                loResponseStream.Close();
+                    StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                    string Response = loResponseStream.ReadToEnd();
+                    loResponseStream.Close();
 
-                request.Close();
-                loResponseStream.Dispose();
-                request.Dispose();
+                    request.Close();
+                    loResponseStream.Dispose();
+                    request.Dispose();
 
-                strRtn = strB;
+                    strRtn = strB;
+                }
+                catch (WebException wex)
+                {
+                    strRtn = wex.Message;
+                }
             }
             #endregion
 
@@ -479,7 +492,7 @@ namespace MemberShip.Util
                 }
                 else
                 {
-                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (wex.ToString().Replace("'", "")) + "::P:: " + Parameter + "||" + msg;
+                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (wex.ToString().Replace("'", "")) + "::P:: " + bytes.Length + " bytes||" + msg;
                 }
 
                 _DTO_ErrorLog.RuntimePlatform = Device.RuntimePlatform;
@@ -500,7 +513,7 @@ namespace MemberShip.Util
                 }
                 else
                 {
-                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (pVEx.ToString().Replace("'", "")) + "::P:: " + Parameter;
+                    _DTO_ErrorLog.ErrorMsg = strUrl + " ::: " + (pVEx.ToString().Replace("'", "")) + "::P:: " + bytes.Length + " bytes";
                 }
 
                 _DTO_ErrorLog.RuntimePlatform = Device.RuntimePlatform;

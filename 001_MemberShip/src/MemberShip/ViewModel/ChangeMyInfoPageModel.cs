@@ -371,7 +371,8 @@ public class ChangeMyInfoPageModel : BaseViewModel
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("입력오류", "이름을 입력 해주세요.", "Ok");
                 return;
             }
-            if (reqCustomer != null)
+            // With no store selected the member's join store stays as it is.
+            if (_selectedStore != null)
             {
                 ReqCustomer.JOIN_STR_ORG_CD = _selectedStore.store_code;
             }

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace MemberShip.ViewModel
 {
 /// <summary>
-/// View model for the change-password screen; the current password comes from preferences.
+/// View model for the change-password screen; the current password typed is checked by the server.
 /// </summary>
 public class ChangePasswordPageModel : BaseViewModel
     {
@@ -83,7 +83,14 @@ public class ChangePasswordPageModel : BaseViewModel
                 return;
             }            
 
-            // Only the member id and new password are sent; the Oldpw field is never used here.
+            // The current password is checked by the server before the new one is sent.
+            ResponseData checkData = Helper.LoginCheckByMobile(Customer.mem_id, Oldpw);
+            if (checkData.status == "false")
+            {
+                Xamarin.Forms.Application.Current.MainPage.DisplayAlert("비밀번호확인", checkData.msg, "Ok");
+                return;
+            }
+
             ResponseData responseData = Helper.PwEditByMobile(Customer.mem_id, Newpw);
             if (responseData.status == "success")
             {

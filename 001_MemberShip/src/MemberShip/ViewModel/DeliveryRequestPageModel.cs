@@ -75,7 +75,7 @@ namespace MemberShip.ViewModel
             {
                 _selected_DT = value;
 
-                DeliveryTimes = GetStoreDeliveryTime(Helper.GetStoreDeliveryTime("0404", _selected_DT.DeliveryDate_Value));
+                DeliveryTimes = GetStoreDeliveryTime(Helper.GetStoreDeliveryTime(Customer.JOIN_STR_ORG_CD, _selected_DT.DeliveryDate_Value));
                 OnPropertyChanged(nameof(Selected_DT));
             }
         }
@@ -292,7 +292,7 @@ namespace MemberShip.ViewModel
                 return;
             }
 
-            if (string.IsNullOrEmpty(RequestModel.DELI_BOX_CNT) && string.IsNullOrEmpty(RequestModel.DELI_PACK_CNT))
+            if (Function_Util.ConvertInt(RequestModel.DELI_BOX_CNT) == 0 && Function_Util.ConvertInt(RequestModel.DELI_PACK_CNT) == 0)
             {
                 await Application.Current.MainPage.DisplayAlert("오류", "박스수량, 봉지수량 둘중하나는 입력하여야 합니다.", "Ok");
                 return;

@@ -241,7 +241,7 @@ namespace MemberShip.ViewModel
             }
             Preferences.Set("LoginId", Constants.LoginCustomer.mem_id);
             Preferences.Set("MshpNo", Constants.LoginCustomer.MSHP_NO);
-            Preferences.Set("Mem_pw", Constants.LoginCustomer.Mem_pw);
+            Preferences.Set("Mem_pw", "");
             Preferences.Set("COM_CD", "");
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -19,6 +19,7 @@ namespace MemberShip.ViewModel
     {
         String smsString = "";
         String SendPhoneNum = String.Empty;
+        String SmsPhoneNum = String.Empty;
         private Customer customer;
         public Customer Customer
         {
@@ -217,7 +218,7 @@ namespace MemberShip.ViewModel
         }
         async void OnCertificationNumberConfirm()
         {
-            if (string.IsNullOrEmpty(smsString) || memberJoin.CertificationNumber != smsString)
+            if (string.IsNullOrEmpty(smsString) || memberJoin.CertificationNumber != smsString || SmsPhoneNum != Customer.MOB_NO)
             {
                 await App.Current.MainPage.DisplayAlert("인증번호에러", "인증번호를 확인해주세요", "Ok");
                 return;
@@ -253,6 +254,7 @@ namespace MemberShip.ViewModel
                 }
                 int rNum = (int)(BitConverter.ToUInt32(randomBytes, 0) % 1000000);
                 smsString = rNum.ToString("000000");
+                SmsPhoneNum = Customer.MOB_NO;
                 Helper.SendSMS(new SendSMSData
                 {
                     PhoneNum = Customer.MOB_NO,

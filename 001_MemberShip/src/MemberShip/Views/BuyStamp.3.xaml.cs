@@ -46,25 +46,25 @@ namespace MemberShip.Views
                 return;
             }
 
-            // The coupon picked is the lowest-numbered slot with a non-empty coupon number,
-            // whatever that slot's state. If all five are empty, the alert below is shown.
-            if (!string.IsNullOrEmpty(Cur.CPON_NO_1))
+            // The coupon picked is the lowest-numbered slot in the "coupon_on" state with a
+            // coupon number. If there is none, the alert below is shown.
+            if (Cur.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_1))
             {
                 CuponNum = Cur.CPON_NO_1;
             }
-            else if (!string.IsNullOrEmpty(Cur.CPON_NO_2))
+            else if (Cur.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_2))
             {
                 CuponNum = Cur.CPON_NO_2;
             }
-            else if (!string.IsNullOrEmpty(Cur.CPON_NO_3))
+            else if (Cur.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_3))
             {
                 CuponNum = Cur.CPON_NO_3;
             }
-            else if (!string.IsNullOrEmpty(Cur.CPON_NO_4))
+            else if (Cur.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_4))
             {
                 CuponNum = Cur.CPON_NO_4;
             }
-            else if (!string.IsNullOrEmpty(Cur.CPON_NO_5))
+            else if (Cur.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_5))
             {
                 CuponNum = Cur.CPON_NO_5;
             }
@@ -91,35 +91,35 @@ namespace MemberShip.Views
             {
                 // Uses the same slot order as the selection above, so the slot marked "coupon_get"
                 // is the one whose coupon was just issued.
-                if (!string.IsNullOrEmpty(Cur.CPON_NO_1))
+                if (Cur.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_1))
                 {
                     Cur.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
                     Cur.Stamp_BackColor_1 = "#4F39D6";
                     Cur.Stamp_BorderColor_1 = "#7581F0";
                     Cur.Stamp_Cupon_KBN_1 = "coupon_get";
                 }
-                else if (!string.IsNullOrEmpty(Cur.CPON_NO_2))
+                else if (Cur.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_2))
                 {
                     Cur.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
                     Cur.Stamp_BackColor_2 = "#4F39D6";
                     Cur.Stamp_BorderColor_2 = "#7581F0";
                     Cur.Stamp_Cupon_KBN_2 = "coupon_get";
                 }
-                else if (!string.IsNullOrEmpty(Cur.CPON_NO_3))
+                else if (Cur.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_3))
                 {
                     Cur.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
                     Cur.Stamp_BackColor_3 = "#4F39D6";
                     Cur.Stamp_BorderColor_3 = "#7581F0";
                     Cur.Stamp_Cupon_KBN_3 = "coupon_get";
                 }
-                else if (!string.IsNullOrEmpty(Cur.CPON_NO_4))
+                else if (Cur.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_4))
                 {
                     Cur.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
                     Cur.Stamp_BackColor_4 = "#4F39D6";
                     Cur.Stamp_BorderColor_4 = "#7581F0";
                     Cur.Stamp_Cupon_KBN_4 = "coupon_get";
                 }
-                else if (!string.IsNullOrEmpty(Cur.CPON_NO_5))
+                else if (Cur.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_5))
                 {
                     Cur.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
                     Cur.Stamp_BackColor_5 = "#4F39D6";

@@ -493,7 +493,7 @@ namespace MemberShip.Views
 
             // This changes the parameter grid's column widths as a side effect. The return value
             // is always 0, whichever branch runs.
-            if (value != null && value.ToString() == "true")
+            if (value != null && value.ToString().ToLower() == "true")
             {
                 grid.ColumnDefinitions[0].Width = new GridLength(1, GridUnitType.Star);
                 grid.ColumnDefinitions[1].Width = new GridLength(0.3, GridUnitType.Star);

@@ -198,7 +198,7 @@ namespace MemberShip.Views
             sendSMSData.Msg = "[" + smsString + "]전송된 인증번호를 입력하세요";
 
             Helper.SendSMS(sendSMSData);
-            txVerify.Text = smsString;
+            txVerify.Text = string.Empty;
             await Application.Current.MainPage.DisplayAlert("문자전송완료", "문자전송이 완료되었습니다.", "Ok");
             if (!gr_Verify.IsVisible)
                 gr_Verify.IsVisible = true;
