@@ -211,6 +211,14 @@ namespace MemberShip.Tests
             Assert.Contains("*** 약관확인: 이용약관에 동의하셔야 합니다.", phone.Screen());
             phone.Answer("ok");
             phone.Tap(CheckBoxOf(phone, "전체 동의"));
+            var taken = new Account { mem_id = "01078901234", Mem_pw = "Old12!ab", MOB_NO = "01078901234" };
+            State.Accounts.Add(taken);
+            phone.Tap(phone.Find("[가입하기]"));
+            Assert.Contains("*** 확인필요: 이미 가입된 아이디입니다.", phone.Screen());
+            phone.Answer("ok");
+            Assert.IsType<Views.MemberJoinPage>(phone.TopPage);
+            State.Accounts.Remove(taken);
+            State.Members.RemoveAll(x => x.MOB_NO == "01078901234");
             phone.Tap(phone.Find("[가입하기]"));
 
             Assert.Contains("*** 회원가입완료", phone.Screen());

@@ -97,6 +97,10 @@ namespace MemberShip.Tests
             Assert.Equal("포인트적립", State.MenuClicks.Last(c => c["PageNM_Eng"] == "PointBarcodePage")["PageNM_Kor"]);
             phone.Tap(phone.Find("바코드 스캔하기"));
             Assert.IsType<Views.BarcodePageView>(phone.Top);
+            // The camera reads the receipt twice while the app is still busy with the first reading.
+            var camera = (Barcode.BarcodeView)phone.Items[phone.Find("[camera") - 1].Element;
+            camera.SendBarcodeDetected(new ZXing.Result(receipt.ReceiptNum, null, null, ZXing.BarcodeFormat.CODE_128));
+            System.Threading.Thread.Sleep(1100);
             phone.Scan(receipt.ReceiptNum);
             Assert.True(phone.WaitFor(() => phone.Top is Views.PointBarcodePage), phone.Screen());
             Assert.Contains("{" + receipt.ReceiptNum + "}", phone.Screen());

@@ -11,6 +11,7 @@ namespace MemberShip.Tests
         static PhoneDevice Verify(string name, string phoneNumber, bool pickGangnam = false)
         {
             var phone = Harness.Launch();
+            App.m_Regist_Customer = null; // as in a new process, no earlier sign-up is held
             phone.Tap(phone.Find("[회원가입]"));
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("숲속베이커리 마포점")), phone.Screen());
             if (pickGangnam)
@@ -48,6 +49,9 @@ namespace MemberShip.Tests
         {
             var phone = Verify("홍길동", "01077778888");
             Assert.True(phone.WaitFor(() => phone.Top is Views.Regist_Password), phone.Screen());
+            phone.Back();
+            phone.Type(phone.Find("(이름)"), "홍길순");
+            phone.Tap(phone.Find("[계속]"));
             TypePasswords(phone, "Tea12!x", "Tea12!x");
             phone.Tap(phone.Find("(   )"));
             phone.Pick(phone.Find("*** dialog"), "1991-05-06");
@@ -57,16 +61,23 @@ namespace MemberShip.Tests
             Assert.IsType<Views.Terms2Page>(phone.Top);
             phone.Back();
             phone.Tap(1);
+            var taken = new PointServer.Account { mem_id = "01077778888", Mem_pw = "Old12!ab", MOB_NO = "01077778888" };
+            Harness.State.Accounts.Add(taken);
+            phone.Tap(phone.Find("[완료]"));
+            Assert.Contains("*** 확인필요: 이미 가입된 아이디입니다.", phone.Screen());
+            phone.Answer("ok");
+            Harness.State.Accounts.Remove(taken);
+            Harness.State.Members.RemoveAll(m => m.MOB_NO == "01077778888");
             phone.Tap(phone.Find("[완료]"));
             Assert.Contains("*** 회원가입완료", phone.Screen());
             phone.Answer("ok");
 
             var member = Harness.State.Members.Single(m => m.MOB_NO == "01077778888");
-            Assert.Equal(("홍길동", "0404", "19910506"), (member.MSHP_NM, member.JOIN_STR_ORG_CD, member.BIRTHDAY));
+            Assert.Equal(("홍길순", "0404", "19910506"), (member.MSHP_NM, member.JOIN_STR_ORG_CD, member.BIRTHDAY));
             Assert.IsType<Views.LoginPage>(phone.Top);
             phone.LogIn("01077778888", "Tea12!x");
             Assert.True(phone.WaitFor(() => phone.TopPage is Views.MainPage), phone.Screen());
-            Assert.Equal("홍길동", Constants.LoginCustomer.MSHP_NM);
+            Assert.Equal("홍길순", Constants.LoginCustomer.MSHP_NM);
         }
 
         [Fact]

@@ -267,10 +267,9 @@ namespace MemberShip
                     // unless the top page belongs to the sign-up or find id/password flow. This
                     // keeps those flows alive across a resume.
                     Page LastPg = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
-                    // The Title.Contains calls throw when a top page has a null Title. The catch
-                    // below then shows the login screen.
+                    // A top page with a null Title counts as any other page.
                     if (LastPg != null && LastPg.Title != "회원가입" && LastPg.Title != "아이디/비번찿기"
-                           && !LastPg.Title.Contains("회원가입") && !LastPg.Title.Contains("기타정보"))
+                           && !(LastPg.Title ?? "").Contains("회원가입") && !(LastPg.Title ?? "").Contains("기타정보"))
                     {
                         MainPage = new NavigationPage(new LoginPage()) { BarBackgroundColor = Color.FromHex("#ffffff"), BarTextColor = Color.Black };
                     }

@@ -407,9 +407,8 @@ namespace MemberShip.Data
             get { return rowHeight; }
             set
             {
-                // Compares only Value, so a switch between absolute and star units with the same
-                // number raises no notice and is not stored; 40 absolute to 40 star is ignored.
-                if (rowHeight.Value != value.Value)
+                // Compares value and unit, so 40 absolute to 40 star is stored and notified.
+                if (!rowHeight.Equals(value))
                 {
                     rowHeight = value;
                     OnPropertyChanged();

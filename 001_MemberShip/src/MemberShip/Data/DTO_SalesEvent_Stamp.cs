@@ -437,9 +437,9 @@ namespace MemberShip.Data
             }
             set
             {
-                // Only the numeric Value is compared. A new length with the same number but a
-                // different unit type is dropped, and no notification is raised.
-                if (rowHeight.Value != value.Value)
+                // Value and unit type are compared, so a new unit with the same number is stored
+                // and notified.
+                if (!rowHeight.Equals(value))
                 {
                     rowHeight = value;
                     this.OnPropertyChanged(nameof(RowHeight));

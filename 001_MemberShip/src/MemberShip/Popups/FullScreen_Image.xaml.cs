@@ -72,14 +72,10 @@ namespace MemberShip.Popups
                 var url = WebAPI_URL.Get_GetMethod_OutSide(Environment.GetEnvironmentVariable("KORCHAM_API_URL") ?? "http://webedi.retail-net.example/RetailWF/api/Korcham", "GetGtinInfomationDetail",
                     new List<string>() { skucode });
 
-                // The response arrives as a JSON string literal wrapping the real JSON, so escaped
-                // quotes become single quotes and escaped newlines are parked as "|" while all
-                // backslashes are stripped, then restored as "\n". Any literal "|" in the data is
-                // also turned into "\n" by the last replace.
-                url = url.Replace(@"\\\""", "'").Replace(@"\\n", "|").Replace(@"\", "").Replace("|", @"\n");
-                // Drops the outer quote characters of the string literal; a response shorter than
-                // two characters makes Substring throw, which the catch below swallows.
-                url = url.Substring(1, url.Length - 2); // remove first and end "
+                // The response arrives as a JSON string literal wrapping the real JSON, so it is
+                // read as a string first; a reply that is no string literal throws, which the catch
+                // below swallows.
+                url = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(url);
 
                 var jsonSerializerSettings = new Newtonsoft.Json.JsonSerializerSettings();
                 // Makes deserialization throw if anything follows the first JSON object, so a
@@ -134,9 +130,9 @@ namespace MemberShip.Popups
                 else
                 {
                     // Each country is rendered as name(values joined by ","); a null values list
-                    // throws and ends the whole listing through the caller's catch.
+                    // gives name().
                     result.countries.ForEach(item =>
-                        tempList.Add(item.name + "(" + string.Join(",", item.values.ToArray()) + ")"));
+                        tempList.Add(item.name + "(" + string.Join(",", item.values == null ? new[] { "" } : item.values.ToArray()) + ")"));
                     val += string.Join(",", tempList.ToArray());
                     tempList.Clear();
                 }
@@ -226,12 +222,12 @@ namespace MemberShip.Popups
                 {
                     if (result.nutrient.total != null)
                     {
-                        // Total nutrition ends without a newline, so the first contents entry
-                        // starts on the same line as the unit.
+                        // Total nutrition ends with a newline, so the first contents entry starts
+                        // on its own line.
                         val += "중량 : " + (result.nutrient.total.weight == null ? "" : result.nutrient.total.weight) + "\n";
                         val += "열량 : " + (result.nutrient.total.calories == null ? "" : result.nutrient.total.calories) + "\n";
                         val += "수량 : " + (result.nutrient.total.quantity == null ? "" : result.nutrient.total.quantity) + "\n";
-                        val += "단위 : " + (result.nutrient.total.unit == null ? "" : result.nutrient.total.unit);
+                        val += "단위 : " + (result.nutrient.total.unit == null ? "" : result.nutrient.total.unit) + "\n";
                     }
                     else
                     {

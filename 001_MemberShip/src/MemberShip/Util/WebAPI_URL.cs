@@ -107,11 +107,10 @@ namespace MemberShip.Util
                 // handles that type, so it reaches the caller.
                 for (int i = 0; i < Parameter.Count; i++)
                 {
-                    // Values are appended without URL escaping, so a value containing "/" adds
-                    // extra path segments.
+                    // Values are URL-escaped, so a value containing "/" stays one path segment.
                     if (!string.IsNullOrEmpty(Parameter[i]))
                     {
-                        stdUrl = stdUrl + "/" + Parameter[i];
+                        stdUrl = stdUrl + "/" + Uri.EscapeDataString(Parameter[i]);
                     }
                     else
                     {
@@ -140,6 +139,7 @@ namespace MemberShip.Util
                 try
                 {
                     msg = new StreamReader(wex.Response.GetResponseStream()).ReadToEnd().ToString();
+                    wex.Response.Close();
                 }
                 catch { }
 
@@ -231,6 +231,7 @@ namespace MemberShip.Util
                 try
                 {
                     msg = new StreamReader(wex.Response.GetResponseStream()).ReadToEnd().ToString();
+                    wex.Response.Close();
                 }
                 catch { }
 
@@ -371,7 +372,7 @@ namespace MemberShip.Util
                 {
                     if (!string.IsNullOrEmpty(Parameter[i]))
                     {
-                        stdUrl = stdUrl + "/" + Parameter[i];
+                        stdUrl = stdUrl + "/" + Uri.EscapeDataString(Parameter[i]);
                     }
                     else
                     {
@@ -394,6 +395,7 @@ namespace MemberShip.Util
                 try
                 {
                     msg = new StreamReader(wex.Response.GetResponseStream()).ReadToEnd().ToString();
+                    wex.Response.Close();
                 }
                 catch { }
 
@@ -479,6 +481,7 @@ namespace MemberShip.Util
                 try
                 {
                     msg = new StreamReader(wex.Response.GetResponseStream()).ReadToEnd().ToString();
+                    wex.Response.Close();
                 }
                 catch { }
 

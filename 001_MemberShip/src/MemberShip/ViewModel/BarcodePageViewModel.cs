@@ -74,6 +74,11 @@ namespace MemberShip.ViewModel
             // must be updated on the main thread.
             Device.BeginInvokeOnMainThread(() =>
             {
+                // A reading queued before the first one stopped the preview is dropped.
+                if (!IsPreviewing)
+                {
+                    return;
+                }
                 BarcodeString = e.Data ?? "";
                 ResultString = "적립화면으로 이동합니다.";
                 // Stops the preview first so no second scan fires while the page is closing.

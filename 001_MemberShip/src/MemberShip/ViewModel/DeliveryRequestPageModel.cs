@@ -216,7 +216,7 @@ namespace MemberShip.ViewModel
                 return;
             }
 
-            if (string.IsNullOrEmpty(customer.MOB_NO))
+            if (string.IsNullOrEmpty(RequestModel.DELI_MOB_NO))
             {
                 await Application.Current.MainPage.DisplayAlert("오류", "핸드폰번호를 입력하세요", "Ok");
                 return;
@@ -307,7 +307,10 @@ namespace MemberShip.ViewModel
 
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
- 
+            else
+            {
+                await Application.Current.MainPage.DisplayAlert("오류", result, "Ok");
+            }
         }
          
         private void OnAddressSearch()

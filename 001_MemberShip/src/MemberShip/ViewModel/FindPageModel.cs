@@ -101,7 +101,7 @@ namespace MemberShip.ViewModel
 
         private void OnFindId()
         {
-            this.FindId = Helper.GetFindId(FindId_NM.Replace(" ", ""), FindId_NO);
+            this.FindId = Helper.GetFindId(FindId_NM?.Replace(" ", ""), FindId_NO);
         }
         private void OnCertificationNumber()
         {

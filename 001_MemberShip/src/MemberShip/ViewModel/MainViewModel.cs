@@ -304,6 +304,7 @@ namespace MemberShip.ViewModel
                         eventData.data.Any())
                     {
                         GetEvent_CardViews(eventData.data.ToObservableCollection<EventData>());
+                        MainEvent = eventData.data.First();
                     }
                     else
                     {
@@ -442,9 +443,9 @@ namespace MemberShip.ViewModel
             }
             else
             {
-                // Pushes the QR pop-up only when the page on top is not already the same type, so
+                // Pushes the QR pop-up only when the pop-up on top is not already the same type, so
                 // repeated taps do not stack copies.
-                if (curNavigation.NavigationStack.Last().GetType() != Qrcode.GetType())
+                if (PopupNavigation.Instance.PopupStack.LastOrDefault()?.GetType() != Qrcode.GetType())
                 {
                     await curNavigation.PushPopupAsync(Qrcode);
                 }

@@ -486,6 +486,7 @@ namespace MemberShip.ViewModel
 
             Customer.mem_id = Customer.MOB_NO;
             Customer.Mem_pw = MemberJoin.Password;
+            Customer.push_token = Constants.FirebaseToken;
 
             if (string.IsNullOrEmpty(Customer.MSHP_NO) == true)
             {
@@ -495,7 +496,12 @@ namespace MemberShip.ViewModel
                     App.Current.MainPage.DisplayAlert("회원가입에러", customer.ErrMsg, "Ok");
                     return;
                 }
-                Helper.SetCustomerInsertByMobile(Customer);
+                ResponseData responseData = Helper.SetCustomerInsertByMobile(Customer);
+                if (responseData.status == "false")
+                {
+                    App.Current.MainPage.DisplayAlert("확인필요", responseData.msg, "Ok");
+                    return;
+                }
             }
             else
             {
@@ -506,8 +512,6 @@ namespace MemberShip.ViewModel
                     return;
                 }
             }
-
-            Customer.push_token = Constants.FirebaseToken;
 
             App.Current.MainPage.DisplayAlert("회원가입완료", "회원가입이 완료되었습니다.5분후 사용이 가능합니다. 로그인 화면으로 이동합니다.", "Ok");
             Application.Current.MainPage.Navigation.PopAsync();

@@ -71,7 +71,7 @@ namespace MemberShip.ViewModel
                 PointSaving responseData = Helper.SetPointSaving(PointBarcodeInfo.ReceiptNumber);
                 if (responseData.AV_ERROR == "0")
                 {
-                    string message = string.Format("포인트가 적립되었습니다.", responseData.OUT_INQ_RESULT);
+                    string message = string.Format("포인트가 적립되었습니다.[{0}]", responseData.OUT_INQ_RESULT);
                     await Application.Current.MainPage.DisplayAlert("Menu", message, "Ok");
                 }
                 else

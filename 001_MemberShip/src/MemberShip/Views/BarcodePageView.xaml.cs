@@ -10,6 +10,8 @@ namespace MemberShip.Views
     public partial class BarcodePageView : ContentPage
     {
         BarcodePageViewModel barcodePageViewModel;
+        // Counts the blink loops started, so a loop left from an earlier appearance stops.
+        int nBlink = 0;
 
         public event EventHandler<string> OnDetected;
 
@@ -44,12 +46,13 @@ namespace MemberShip.Views
 
         async void BlinkScanArea()
         {
+            int nBlinkNo = ++nBlink;
             do
             {
                 await scanArea.FadeTo(0, 500);
                 await scanArea.FadeTo(1, 500);
             }
-            while (barcodePageViewModel.IsPreviewing);
+            while (barcodePageViewModel.IsPreviewing && nBlinkNo == nBlink);
         }
 
         void BarcodePageViewModel_OnDetected(object sender, string e)

@@ -18,6 +18,10 @@ namespace MemberShip.Views
         /// it.
         /// </summary>
         bool bWhile = false;
+        /// <summary>
+        /// Counts the Blink loops started, so a loop left from an earlier appearance stops.
+        /// </summary>
+        int nBlink = 0;
         public PointPage()
         {
             InitializeComponent();
@@ -58,12 +62,13 @@ namespace MemberShip.Views
         /// </summary>
         async void Blink()
         {
+            int nBlinkNo = ++nBlink;
             int nRgb = 255;
             bool bDown = true;
             int nRgb_R_Back = 106;
             int nRgb_G_Back = 65;
             int nRgb_B_Back = 206;
-            while (bWhile)
+            while (bWhile && nBlinkNo == nBlink)
             {
                 await Task.Delay(100);
                 // nRgb overshoots to -5 or 265 before it is clamped, and the clamp flips the

@@ -167,8 +167,8 @@ namespace MemberShip.Views
                 //tablet 회원가입(신규)
                 var resultPos = Helper.SetCustomerInsert(App.m_Regist_Customer);
 
-                // Any non-empty ErrMsg stops sign-up before the mobile insert, whose result is not
-                // checked.
+                // Any non-empty ErrMsg stops sign-up before the mobile insert, and a failed mobile
+                // insert stops it too.
                 if (!string.IsNullOrEmpty(resultPos.ErrMsg))
                 {
                     Application.Current.MainPage.DisplayAlert("회원가입에러", resultPos.ErrMsg, "Ok");
@@ -177,7 +177,12 @@ namespace MemberShip.Views
                 else
                 {
                     //mobile mbr 일괄로가입한다함
-                    Helper.SetCustomerInsertByMobile(App.m_Regist_Customer);
+                    var resultMobile = Helper.SetCustomerInsertByMobile(App.m_Regist_Customer);
+                    if (resultMobile.status == "false")
+                    {
+                        Application.Current.MainPage.DisplayAlert("확인필요", resultMobile.msg, "Ok");
+                        return;
+                    }
                     Application.Current.MainPage.DisplayAlert("회원가입완료", "회원가입이 완료되었습니다.5분후 사용이 가능합니다. 로그인 화면으로 이동합니다.", "Ok");
 
 

@@ -363,7 +363,7 @@ namespace MemberShip.Views
                 App.m_Regist_Customer = Regist_Customer;
                 App.m_Regist_Customer.JOIN_STR_ORG_CD = masterStoreModel.store_code;
             }
-            else if (App.m_Regist_Customer == null)
+            else
             {
                 App.m_Regist_Customer = new Customer();
                 App.m_Regist_Customer.MSHP_NM = this.txtName.Text.Trim();
