@@ -10,7 +10,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.DeviceInfo;
-using MemberShip.Util;
 using System.Diagnostics;
 
 namespace MemberShip
