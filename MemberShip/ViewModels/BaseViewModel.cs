@@ -9,7 +9,7 @@ namespace Membership.ViewModels
     /// <summary>The program's BaseViewModel gives PropertyChanged and OnPropertyChanged.</summary>
     public class BaseViewModel : MemberShip.ViewModel.BaseViewModel
     {
-        /// <summary>The store the app registered at start (App.2.xaml.cs).</summary>
+        /// <summary>The store the app registered at start (MembershipApp.xaml.cs).</summary>
         public IDataStore<Item> DataStore => DependencyService.Get<IDataStore<Item>>();
 
         bool isBusy;
