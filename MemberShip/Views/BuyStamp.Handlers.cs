@@ -34,39 +34,39 @@ namespace MemberShip.Views
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
             // The button's CommandParameter must be a DTO_SalesEvent_Stamp, or the cast throws.
-            DTO_SalesEvent_Stamp Cur = (DTO_SalesEvent_Stamp)((ImageButton)sender).CommandParameter;
+            DTO_SalesEvent_Stamp tappedRow = (DTO_SalesEvent_Stamp)((ImageButton)sender).CommandParameter;
 
-            string EventNum = Cur.EventNum;
+            string EventNum = tappedRow.EventNum;
             string CuponNum = string.Empty;
 
             // Return silently unless at least one of the five slots is in the "coupon_on" state;
             // no alert is shown in that case.
-            if (Cur.Stamp_Cupon_KBN_1 != "coupon_on" && Cur.Stamp_Cupon_KBN_2 != "coupon_on" && Cur.Stamp_Cupon_KBN_3 != "coupon_on" && Cur.Stamp_Cupon_KBN_4 != "coupon_on" && Cur.Stamp_Cupon_KBN_5 != "coupon_on")
+            if (tappedRow.Stamp_Cupon_KBN_1 != "coupon_on" && tappedRow.Stamp_Cupon_KBN_2 != "coupon_on" && tappedRow.Stamp_Cupon_KBN_3 != "coupon_on" && tappedRow.Stamp_Cupon_KBN_4 != "coupon_on" && tappedRow.Stamp_Cupon_KBN_5 != "coupon_on")
             {
                 return;
             }
 
             // The coupon picked is the lowest-numbered slot in the "coupon_on" state with a
             // coupon number. If there is none, the alert below is shown.
-            if (Cur.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_1))
+            if (tappedRow.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_1))
             {
-                CuponNum = Cur.CPON_NO_1;
+                CuponNum = tappedRow.CPON_NO_1;
             }
-            else if (Cur.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_2))
+            else if (tappedRow.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_2))
             {
-                CuponNum = Cur.CPON_NO_2;
+                CuponNum = tappedRow.CPON_NO_2;
             }
-            else if (Cur.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_3))
+            else if (tappedRow.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_3))
             {
-                CuponNum = Cur.CPON_NO_3;
+                CuponNum = tappedRow.CPON_NO_3;
             }
-            else if (Cur.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_4))
+            else if (tappedRow.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_4))
             {
-                CuponNum = Cur.CPON_NO_4;
+                CuponNum = tappedRow.CPON_NO_4;
             }
-            else if (Cur.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_5))
+            else if (tappedRow.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_5))
             {
-                CuponNum = Cur.CPON_NO_5;
+                CuponNum = tappedRow.CPON_NO_5;
             }
             if (string.IsNullOrEmpty(CuponNum))
             {
@@ -91,40 +91,40 @@ namespace MemberShip.Views
             {
                 // Uses the same slot order as the selection above, so the slot marked "coupon_get"
                 // is the one whose coupon was just issued.
-                if (Cur.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_1))
+                if (tappedRow.Stamp_Cupon_KBN_1 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_1))
                 {
-                    Cur.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
-                    Cur.Stamp_BackColor_1 = "#4F39D6";
-                    Cur.Stamp_BorderColor_1 = "#7581F0";
-                    Cur.Stamp_Cupon_KBN_1 = "coupon_get";
+                    tappedRow.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
+                    tappedRow.Stamp_BackColor_1 = "#4F39D6";
+                    tappedRow.Stamp_BorderColor_1 = "#7581F0";
+                    tappedRow.Stamp_Cupon_KBN_1 = "coupon_get";
                 }
-                else if (Cur.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_2))
+                else if (tappedRow.Stamp_Cupon_KBN_2 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_2))
                 {
-                    Cur.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
-                    Cur.Stamp_BackColor_2 = "#4F39D6";
-                    Cur.Stamp_BorderColor_2 = "#7581F0";
-                    Cur.Stamp_Cupon_KBN_2 = "coupon_get";
+                    tappedRow.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
+                    tappedRow.Stamp_BackColor_2 = "#4F39D6";
+                    tappedRow.Stamp_BorderColor_2 = "#7581F0";
+                    tappedRow.Stamp_Cupon_KBN_2 = "coupon_get";
                 }
-                else if (Cur.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_3))
+                else if (tappedRow.Stamp_Cupon_KBN_3 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_3))
                 {
-                    Cur.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
-                    Cur.Stamp_BackColor_3 = "#4F39D6";
-                    Cur.Stamp_BorderColor_3 = "#7581F0";
-                    Cur.Stamp_Cupon_KBN_3 = "coupon_get";
+                    tappedRow.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
+                    tappedRow.Stamp_BackColor_3 = "#4F39D6";
+                    tappedRow.Stamp_BorderColor_3 = "#7581F0";
+                    tappedRow.Stamp_Cupon_KBN_3 = "coupon_get";
                 }
-                else if (Cur.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_4))
+                else if (tappedRow.Stamp_Cupon_KBN_4 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_4))
                 {
-                    Cur.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
-                    Cur.Stamp_BackColor_4 = "#4F39D6";
-                    Cur.Stamp_BorderColor_4 = "#7581F0";
-                    Cur.Stamp_Cupon_KBN_4 = "coupon_get";
+                    tappedRow.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
+                    tappedRow.Stamp_BackColor_4 = "#4F39D6";
+                    tappedRow.Stamp_BorderColor_4 = "#7581F0";
+                    tappedRow.Stamp_Cupon_KBN_4 = "coupon_get";
                 }
-                else if (Cur.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(Cur.CPON_NO_5))
+                else if (tappedRow.Stamp_Cupon_KBN_5 == "coupon_on" && !string.IsNullOrEmpty(tappedRow.CPON_NO_5))
                 {
-                    Cur.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
-                    Cur.Stamp_BackColor_5 = "#4F39D6";
-                    Cur.Stamp_BorderColor_5 = "#7581F0";
-                    Cur.Stamp_Cupon_KBN_5 = "coupon_get";
+                    tappedRow.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_get.png");
+                    tappedRow.Stamp_BackColor_5 = "#4F39D6";
+                    tappedRow.Stamp_BorderColor_5 = "#7581F0";
+                    tappedRow.Stamp_Cupon_KBN_5 = "coupon_get";
                 }
 
                 // The count is parsed back from the label text, so the text must keep the form

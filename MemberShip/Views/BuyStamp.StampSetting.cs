@@ -71,11 +71,11 @@ namespace MemberShip.Views
             // less, the counter starts at 1 and never matches, so no coupon slots appear.
             int nOrderBy = 0;
 
-            // One pass builds one row. Each slot after the first in a row decrements num itself,
-            // and the loop's own num-- then steps past the last detail used. Because of this, no
+            // One pass builds one row. Each slot after the first in a row decrements nDetailIdx itself,
+            // and the loop's own nDetailIdx-- then steps past the last detail used. Because of this, no
             // detail is read twice or skipped. An empty detail list makes nAry -1, so no rows are
             // added.
-            for (int num = nAry; num >= 0; num--)
+            for (int nDetailIdx = nAry; nDetailIdx >= 0; nDetailIdx--)
             {
                 // A new DTO is created per row. Slots that are never reached keep the DTO's
                 // default values, so a short final row leaves its trailing slots unset.
@@ -89,9 +89,9 @@ namespace MemberShip.Views
                 // fills if an earlier detail still remains.
                 if (bReverse == false)
                 {
-                    // Always true inside the loop, because the for condition already requires num
+                    // Always true inside the loop, because the for condition already requires nDetailIdx
                     // >= 0.
-                    if (num >= 0)
+                    if (nDetailIdx >= 0)
                     {
                         nStampIDX++;
 
@@ -107,7 +107,7 @@ namespace MemberShip.Views
 
                             // A coupon slot can only be claimed or shown as received once the
                             // stamp holding it has PurchaseKBN "Y". Otherwise it stays locked.
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 // The slot counts as received if any coupon has CPON_ReceiveYN "Y"
                                 // and an OrderNum equal to this coupon's position.
@@ -161,7 +161,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_1 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_1 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_1 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_1 = "#7581F0";
@@ -177,7 +177,7 @@ namespace MemberShip.Views
 
                         // Slot 1 is joined to slot 2 only when another detail remains to fill slot
                         // 2.
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_1 = true;
                         }
@@ -188,11 +188,11 @@ namespace MemberShip.Views
                     }
 
                     // This check, and the same check before each later slot, stops the row once
-                    // the details run out. Num is decremented only when the slot will really be
+                    // the details run out. nDetailIdx is decremented only when the slot will really be
                     // filled.
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -204,7 +204,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -246,7 +246,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_2 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_2 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_2 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_2 = "#7581F0";
@@ -261,7 +261,7 @@ namespace MemberShip.Views
                         }
 
                         // The link to the next slot is drawn only if another stamp follows.
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_2 = true;
                         }
@@ -271,9 +271,9 @@ namespace MemberShip.Views
                         }
                     }
 
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -285,7 +285,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -327,7 +327,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_3 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_3 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_3 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_3 = "#7581F0";
@@ -341,7 +341,7 @@ namespace MemberShip.Views
                             }
                         }
 
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_3 = true;
                         }
@@ -351,9 +351,9 @@ namespace MemberShip.Views
                         }
                     }
 
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -365,7 +365,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -407,7 +407,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_4 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_4 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_4 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_4 = "#7581F0";
@@ -421,7 +421,7 @@ namespace MemberShip.Views
                             }
                         }
 
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_4 = true;
                         }
@@ -432,9 +432,9 @@ namespace MemberShip.Views
                     }
 
                     // Slot 5 is the turn point of a left-to-right row.
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -446,7 +446,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -488,7 +488,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_5 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_5 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_5 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_5 = "#7581F0";
@@ -507,7 +507,7 @@ namespace MemberShip.Views
                         // the line is on the right side. Left is chosen only when bReverse is
                         // true, which this branch does not reach. If no stamp follows, both lines
                         // are hidden.
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             if (bReverse == true)
                             {
@@ -534,7 +534,7 @@ namespace MemberShip.Views
                 {
                     // Right-to-left row: the current detail goes into slot 5, and later details
                     // fill slots 4, 3, 2 and 1.
-                    if (num >= 0)
+                    if (nDetailIdx >= 0)
                     {
                         nStampIDX++;
 
@@ -548,7 +548,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -590,7 +590,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_5 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_5 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_5 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_5 = "#7581F0";
@@ -607,9 +607,9 @@ namespace MemberShip.Views
 
                     // Each remaining slot only fills while details remain, just as in the
                     // left-to-right row.
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -621,7 +621,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -663,7 +663,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_4 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_4 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_4 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_4 = "#7581F0";
@@ -683,9 +683,9 @@ namespace MemberShip.Views
                         SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_4 = true;
                     }
 
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -697,7 +697,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -739,7 +739,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_3 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_3 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_3 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_3 = "#7581F0";
@@ -757,9 +757,9 @@ namespace MemberShip.Views
                         SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_3 = true;
                     }
 
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -771,7 +771,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -813,7 +813,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_2 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_2 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_2 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_2 = "#7581F0";
@@ -831,9 +831,9 @@ namespace MemberShip.Views
                         SalesEvent_Stamp.Stamp_Line_Horizontal_Visible_2 = true;
                     }
 
-                    if (num - 1 >= 0)
+                    if (nDetailIdx - 1 >= 0)
                     {
-                        num--;
+                        nDetailIdx--;
 
                         nStampIDX++;
 
@@ -847,7 +847,7 @@ namespace MemberShip.Views
                         {
                             nCuponCnt = nCuponCnt + 1;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 if (_SalesEvent_Head.SalesEvent_Cupons.Where(c => c.CPON_ReceiveYN == "Y" && c.OrderNum == nCuponCnt.ToString()).Count() > 0)
                                 {
@@ -889,7 +889,7 @@ namespace MemberShip.Views
                             SalesEvent_Stamp.Stamp_TextVisible_1 = true;
                             SalesEvent_Stamp.Stamp_Cupon_Visible_1 = false;
 
-                            if (_SalesEvent_Head.SalesEvent_Details[num].PurchaseKBN == "Y")
+                            if (_SalesEvent_Head.SalesEvent_Details[nDetailIdx].PurchaseKBN == "Y")
                             {
                                 SalesEvent_Stamp.Stamp_TextColor_1 = "#FFFFFF";
                                 SalesEvent_Stamp.Stamp_BackColor_1 = "#7581F0";
@@ -910,7 +910,7 @@ namespace MemberShip.Views
                         // next. The next row runs left to right and starts at slot 1. The
                         // right-hand line is chosen only when bReverse is false, which this branch
                         // does not reach.
-                        if (num - 1 >= 0)
+                        if (nDetailIdx - 1 >= 0)
                         {
                             if (bReverse == true)
                             {

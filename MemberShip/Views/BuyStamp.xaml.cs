@@ -38,10 +38,10 @@ namespace MemberShip.Views
 
         private DTO_SalesEvent_Head GetSalesEvent_Detail()
         {
-            string data = Preferences.Get("MshpNo", "");
-            string str = Constants.LoginCustomer.JOIN_STR_ORG_CD;
+            string mshpNo = Preferences.Get("MshpNo", "");
+            string storeCode = Constants.LoginCustomer.JOIN_STR_ORG_CD;
 
-            return Helper.GetSalesEvent_Detail(str, data, "BuyStamp");
+            return Helper.GetSalesEvent_Detail(storeCode, mshpNo, "BuyStamp");
         }
 
         private async void LoadMethod()
@@ -78,12 +78,12 @@ namespace MemberShip.Views
                 {
                     // Stamps shown are capped at ItemUnit × CuponCnt, e.g. ItemUnit 5 and CuponCnt
                     // 2 allow at most 10 displayed stamps even if more purchases are marked "Y".
-                    int CouponCnt = Function_Util.ConvertInt(EventDetail.ItemUnit) * Function_Util.ConvertInt(EventDetail.CuponCnt);
+                    int MaxStampCnt = Function_Util.ConvertInt(EventDetail.ItemUnit) * Function_Util.ConvertInt(EventDetail.CuponCnt);
                     int StampCnt = EventDetail.SalesEvent_Details.Where(c => c.PurchaseKBN == "Y").Count();
 
-                    if (StampCnt > CouponCnt)
+                    if (StampCnt > MaxStampCnt)
                     {
-                        lbl_StampCnt.Text = "●스템프: " + CouponCnt.ToString() + "개";
+                        lbl_StampCnt.Text = "●스템프: " + MaxStampCnt.ToString() + "개";
                     }
                     else
                     {
