@@ -96,7 +96,7 @@ namespace MemberShip.Views
         }
         /// <summary>
         /// Builds the zig-zag card for one set of ItemUnit stamps. Cells are numbered 1..ItemUnit
-        /// in shinchk. Rows hold five cells. Even rows (isROw false) fill slots 1→5, and odd rows
+        /// in stampNo. Rows hold five cells. Even rows (isReverseRow false) fill slots 1→5, and odd rows
         /// fill slots 5→1, so the path snakes down the card. The last cell, number ItemUnit, is the
         /// coupon cell. Cells numbered up to Remainder_Cnt are drawn as stamped. Example: ItemUnit
         /// 12 and Remainder_Cnt 7. Row 1 holds 1-5 in slots 1-5. Row 2 holds 6-10 in slots 5-1. Row
@@ -106,19 +106,19 @@ namespace MemberShip.Views
         {
             // Row height is a fifth of the screen width after 90 units of margin. For example, a
             // width of 390 gives 60. 200 is used when ScreenWidth is not yet known.
-            double cont = 200;
+            double rowHeight = 200;
 
             if (App.ScreenWidth > 10)
-                cont = (App.ScreenWidth - 90) / 5;
+                rowHeight = (App.ScreenWidth - 90) / 5;
 
             SalesEvent_Stamps = new List<DTO_CoffeeStamp_Binding>();
-            // shinchk is the 1-based stamp number across the whole card. numberIndex counts toward
-            // itemUnit to find the coupon cell. cuponOrder numbers the coupon cells. isROw flags a
+            // stampNo is the 1-based stamp number across the whole card. numberIndex counts toward
+            // itemUnit to find the coupon cell. cuponOrder numbers the coupon cells. isReverseRow flags a
             // right-to-left row.
-            int shinchk = 0;
+            int stampNo = 0;
             int numberIndex = 0;
             int cuponOrder = 0;
-            bool isROw = false;
+            bool isReverseRow = false;
             int itemUnit = Function_Util.ConvertInt(_CoffeeStamp.ItemUnit);
             // j counts the stamps left to place. Each slot after the first in a row takes one more
             // with j--, so one pass of the loop consumes up to five stamps and yields one row.
@@ -126,17 +126,17 @@ namespace MemberShip.Views
             {
                 var item = new DTO_CoffeeStamp_Binding();
 
-                item.RowHeight = cont;
+                item.RowHeight = rowHeight;
 
-                if (!isROw)
+                if (!isReverseRow)
                 {
                     // This is always true on entry, because the loop condition already holds j >=
                     // 0.
                     if (j >= 0)
                     {
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_1 = shinchk.ToString();
+                        item.Stamp_IDX_1 = stampNo.ToString();
                         // Only the cell where numberIndex reaches itemUnit becomes a coupon cell.
                         // Here that is the final stamp of the set.
                         if (itemUnit == numberIndex)
@@ -145,7 +145,7 @@ namespace MemberShip.Views
                             // The coupon can be claimed ("coupon_get") only when the member's
                             // remainder equals this cell's number, meaning the set is full.
                             // Otherwise it is drawn as locked ("coupon_off").
-                            if ( Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)  //커피 쿠폰 , 스탬프 카운팅 이미지 출력
+                            if ( Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)  //커피 쿠폰 , 스탬프 카운팅 이미지 출력
                             {
                                 item.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_1 = "#B87A58";
@@ -171,7 +171,7 @@ namespace MemberShip.Views
                             item.Stamp_Cupon_Visible_1 = false;
                             // A plain stamp is shown as filled when its number is within the
                             // member's remainder count, and as empty otherwise.
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_1 = "#FFFFFF";
                                 item.Stamp_BackColor_1 = "#D2B17B";
@@ -200,14 +200,14 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_2 = shinchk.ToString();
+                        item.Stamp_IDX_2 = stampNo.ToString();
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_2 = "#B87A58";
@@ -231,7 +231,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_2 = true;
                             item.Stamp_Cupon_Visible_2 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_2 = "#FFFFFF";
                                 item.Stamp_BackColor_2 = "#D2B17B";
@@ -254,15 +254,15 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_3 = shinchk.ToString();
+                        item.Stamp_IDX_3 = stampNo.ToString();
 
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_3 = "#B87A58";
@@ -286,7 +286,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_3 = true;
                             item.Stamp_Cupon_Visible_3 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_3 = "#FFFFFF";
                                 item.Stamp_BackColor_3 = "#D2B17B";
@@ -310,15 +310,15 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_4 = shinchk.ToString();
+                        item.Stamp_IDX_4 = stampNo.ToString();
 
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_4 = "#B87A58";
@@ -343,7 +343,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_4 = true;
                             item.Stamp_Cupon_Visible_4 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_4 = "#FFFFFF";
                                 item.Stamp_BackColor_4 = "#D2B17B";
@@ -366,14 +366,14 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_5 = shinchk.ToString();
+                        item.Stamp_IDX_5 = stampNo.ToString();
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_5 = "#B87A58";
@@ -397,7 +397,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_5 = true;
                             item.Stamp_Cupon_Visible_5 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_5 = "#FFFFFF";
                                 item.Stamp_BackColor_5 = "#D2B17B";
@@ -417,7 +417,7 @@ namespace MemberShip.Views
                         {
                             // A right-to-left row never reaches this slot last, so in practice the
                             // right-side branch is the one taken here.
-                            if (isROw) //3,4번짼 도장 세로 경로
+                            if (isReverseRow) //3,4번짼 도장 세로 경로
                             {
                                 item.Stamp_Line_Vertical_Left_Visible = true;
                                 item.Stamp_Line_Vertical_Right_Visible = false;
@@ -444,13 +444,13 @@ namespace MemberShip.Views
                     // toward slot 1.
                     if (j >= 0)
                     {
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_5 = shinchk.ToString();
+                        item.Stamp_IDX_5 = stampNo.ToString();
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_5 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_5 = "#B87A58";
@@ -474,7 +474,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_5 = true;
                             item.Stamp_Cupon_Visible_5 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_5 = "#FFFFFF";
                                 item.Stamp_BackColor_5 = "#D2B17B";
@@ -494,14 +494,14 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_4 = shinchk.ToString();
+                        item.Stamp_IDX_4 = stampNo.ToString();
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_4 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_4 = "#B87A58";
@@ -525,7 +525,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_4 = true;
                             item.Stamp_Cupon_Visible_4 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_4 = "#FFFFFF";
                                 item.Stamp_BackColor_4 = "#D2B17B";
@@ -545,15 +545,15 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_3 = shinchk.ToString();
+                        item.Stamp_IDX_3 = stampNo.ToString();
 
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_3 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_3 = "#B87A58";
@@ -577,7 +577,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_3 = true;
                             item.Stamp_Cupon_Visible_3 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_3 = "#FFFFFF";
                                 item.Stamp_BackColor_3 = "#D2B17B";
@@ -597,14 +597,14 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
                         numberIndex++;
-                        item.Stamp_IDX_2 = shinchk.ToString();
+                        item.Stamp_IDX_2 = stampNo.ToString();
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_2 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_2 = "#B87A58";
@@ -628,7 +628,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_2 = true;
                             item.Stamp_Cupon_Visible_2 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_2 = "#FFFFFF";
                                 item.Stamp_BackColor_2 = "#D2B17B";
@@ -649,15 +649,15 @@ namespace MemberShip.Views
                     if (j - 1 >= 0)
                     {
                         j--;
-                        shinchk++;
+                        stampNo++;
 
                         numberIndex++;
-                        item.Stamp_IDX_1 = shinchk.ToString();
+                        item.Stamp_IDX_1 = stampNo.ToString();
 
                         if (itemUnit == numberIndex)
                         {   //1개당 스탬프 갯수와 맞을 시  도장, 스탬프 갯수 초기화
                             cuponOrder ++ ;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) == stampNo)
                             {
                                 item.Stamp_Image_1 = ImageSource.FromResource("MemberShip.Image.btn_stamp_coupon_coffee_on.png"); //쿠폰받기 - 회색포인트
                                 item.Stamp_BackColor_1 = "#B87A58";
@@ -681,7 +681,7 @@ namespace MemberShip.Views
                         {
                             item.Stamp_TextVisible_1 = true;
                             item.Stamp_Cupon_Visible_1 = false;
-                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= shinchk)
+                            if (Function_Util.ConvertInt(_CoffeeStamp.Remainder_Cnt) >= stampNo)
                             {
                                 item.Stamp_TextColor_1 = "#FFFFFF";
                                 item.Stamp_BackColor_1 = "#D2B17B";
@@ -701,7 +701,7 @@ namespace MemberShip.Views
                         // left side when more stamps follow.
                         if (j - 1 >= 0)
                         {
-                            if (isROw) //3,4번째 도장 세로 경로
+                            if (isReverseRow) //3,4번째 도장 세로 경로
                             {
                                 item.Stamp_Line_Vertical_Left_Visible = true;
                                 item.Stamp_Line_Vertical_Right_Visible = false;
@@ -723,10 +723,10 @@ namespace MemberShip.Views
                 }
 
                 // Flips the direction for the next row to keep the zig-zag.
-                if (isROw)
-                    isROw = false;
+                if (isReverseRow)
+                    isReverseRow = false;
                 else
-                    isROw = true;
+                    isReverseRow = true;
             }
 
             // The row list is handed to the bindable layout that draws the card. OnSizeAllocated
@@ -751,7 +751,7 @@ namespace MemberShip.Views
         {
             string StoreCode = Constants.LoginCustomer.JOIN_STR_ORG_CD;
             string LoginId = Preferences.Get("LoginId", "");
-            string mashNo = Preferences.Get("MshpNo", "");
+            string mshpNo = Preferences.Get("MshpNo", "");
 
             bool isConfirm = await DisplayAlert("쿠폰발행", "스탬프를 커피 쿠폰으로 교환 하시겠습니까?", "네", "아니요");
             // If the member declines, nothing is sent and the busy state is unchanged.
@@ -763,7 +763,7 @@ namespace MemberShip.Views
 
             DTO_CoffeeStamp _DTO_CoffeeStamp = await Task.Run(() =>
             {
-                return Helper.Insert_CoffeeStamp(StoreCode, LoginId, mashNo);
+                return Helper.Insert_CoffeeStamp(StoreCode, LoginId, mshpNo);
 
             });
 
@@ -783,31 +783,29 @@ namespace MemberShip.Views
             base.OnSizeAllocated(width, height);
             try
             {
-                double bind_WidthRequest = 1024;
-                double bind_HeightRequest = 854;
+                double titleImageWidth = 1024;
+                double titleImageHeight = 854;
 
 
-
-                double bannerWidth = width;
 
                 // For example, a width of 390 gives a height of 390 / 1024 × 854 ≈ 325.
-                img_title_bg.HeightRequest = bannerWidth / bind_WidthRequest * bind_HeightRequest;
+                img_title_bg.HeightRequest = width / titleImageWidth * titleImageHeight;
 
 
                 // The stamp list is null until the first stamp load completes, so resizing is
                 // skipped before then.
                 if (SalesEvent_Stamps != null)
                 {
-                    double cont = 200;
+                    double rowHeight = 200;
 
                     // Uses the new page width, so rows follow the current orientation. This uses
                     // the same formula as StampSetting.
                     if (App.ScreenWidth > 10)
-                        cont = (width - 90) / 5;
+                        rowHeight = (width - 90) / 5;
 
                     for (int n = 0; n < SalesEvent_Stamps.Count; n++)
                     {
-                        SalesEvent_Stamps[n].RowHeight = cont;
+                        SalesEvent_Stamps[n].RowHeight = rowHeight;
                     }
                 }
 
