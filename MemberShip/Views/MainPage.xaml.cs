@@ -25,12 +25,12 @@ namespace MemberShip.Views
 
             img_event_title.HeightRequest = App.ScreenWidth;
 			img_event_title.WidthRequest = App.ScreenWidth;
-			var x = Function_Util.ConvertDouble("500");
-			var y = Function_Util.ConvertDouble("100");
+			var bannerWidth = Function_Util.ConvertDouble("500");
+			var bannerHeight = Function_Util.ConvertDouble("100");
 			double width = Function_Util.ConvertDouble(App.ScreenWidth.ToString());
 			// Banners keep a 500:100 ratio, so a 400-wide screen gives 400 / 500 * 100 = 80.
-			img_ftb.HeightRequest = width / x * y;
-			img_blog.HeightRequest = width / x * y;
+			img_ftb.HeightRequest = width / bannerWidth * bannerHeight;
+			img_blog.HeightRequest = width / bannerWidth * bannerHeight;
 
 			st_delivery.IsVisible = false;
             BindingContext = new MainViewModel();
@@ -69,17 +69,17 @@ namespace MemberShip.Views
 
 		void Event_CardView_Tapped(object sender, EventArgs e)
 		{
-			var _OroginData = (Event_CardView)((TappedEventArgs)e).Parameter;
+			var card = (Event_CardView)((TappedEventArgs)e).Parameter;
 			// The tap parameter must be an Event_CardView, or the cast throws.
-			NavigationExtensions.PushAsync(Navigation, new EventDetailPage(_OroginData.eventData), false);
+			NavigationExtensions.PushAsync(Navigation, new EventDetailPage(card.eventData), false);
 		}
 
 		async void imgPhoto_Tapped(object sender, EventArgs e)
         {
-            var x = (Xamarin.Forms.Image)sender;
-            if ((x != null) && (x.Source != null))
+            var img = (Xamarin.Forms.Image)sender;
+            if ((img != null) && (img.Source != null))
             {
-                var popup = new FullScreen_Image(x.Source, false);
+                var popup = new FullScreen_Image(img.Source, false);
 
                 // Skips the push when a popup of the same type is already on top, so repeated taps
                 // do not stack viewers.
@@ -120,12 +120,11 @@ namespace MemberShip.Views
             // Any failure during resizing is ignored so that layout still completes.
             try
             {
-                var x = Function_Util.ConvertDouble("500");
-                var y = Function_Util.ConvertDouble("100");
+                var bannerWidth = Function_Util.ConvertDouble("500");
+                var bannerHeight = Function_Util.ConvertDouble("100");
 
-                double _width = width;
-                img_ftb.HeightRequest = _width / x * y;
-                img_blog.HeightRequest = _width / x * y;
+                img_ftb.HeightRequest = width / bannerWidth * bannerHeight;
+                img_blog.HeightRequest = width / bannerWidth * bannerHeight;
 
                 img_ftb.WidthRequest = width;
                 img_blog.WidthRequest = width;
@@ -135,33 +134,33 @@ namespace MemberShip.Views
                 {
                     // Only a List<Event_CardView> source works here; any other collection type
                     // throws and is swallowed by the catch.
-                    var z = (List<Event_CardView>)card_event.ItemsSource;
-                    var m = (MainViewModel)BindingContext;
-                    if ((m == null) || (m.Customer == null) || (m.Customer.JOIN_STR_ORG_CD == Constants.LoginCustomer.JOIN_STR_ORG_CD))
+                    var cards = (List<Event_CardView>)card_event.ItemsSource;
+                    var viewModel = (MainViewModel)BindingContext;
+                    if ((viewModel == null) || (viewModel.Customer == null) || (viewModel.Customer.JOIN_STR_ORG_CD == Constants.LoginCustomer.JOIN_STR_ORG_CD))
                     {
-                        for (int i = 0; i < z.Count; i++)
+                        for (int i = 0; i < cards.Count; i++)
                         {
-                            if ((Function_Util.ConvertDouble(z[i].ImgWidth) != 0) && (App.ScreenWidth != 0))
+                            if ((Function_Util.ConvertDouble(cards[i].ImgWidth) != 0) && (App.ScreenWidth != 0))
                             {
-                                var rc_width = Function_Util.ConvertDouble(z[i].ImgWidth);
-                                var rc_height = Function_Util.ConvertDouble(z[i].ImgHeight);
+                                var rc_width = Function_Util.ConvertDouble(cards[i].ImgWidth);
+                                var rc_height = Function_Util.ConvertDouble(cards[i].ImgHeight);
 
                                 // Scales each card's height to the allocated width while keeping
                                 // the image's aspect ratio; an image 1000 wide and 600 high on a
                                 // 400-wide page gets 400 / 1000 * 600 = 240.
-                                z[i].ImgReSizeHeight = ((width / rc_width) * rc_height).ToString();
+                                cards[i].ImgReSizeHeight = ((width / rc_width) * rc_height).ToString();
                             }
                             else
                             {
                                 // A zero or unparsable image width, or a zero screen width, falls
                                 // back to the raw image height instead of dividing by zero.
-                                z[i].ImgReSizeHeight = z[i].ImgHeight;
+                                cards[i].ImgReSizeHeight = cards[i].ImgHeight;
                             }
                         }
                         card_event.SelectedIndex = 0;
-                        // The carousel takes the first card's height, so z[0] must exist; an empty
+                        // The carousel takes the first card's height, so cards[0] must exist; an empty
                         // list throws and is swallowed by the catch below.
-                        card_event.HeightRequest = Function_Util.ConvertDouble(z[0].ImgReSizeHeight);
+                        card_event.HeightRequest = Function_Util.ConvertDouble(cards[0].ImgReSizeHeight);
                     }
                 }
             }
