@@ -43,9 +43,6 @@ namespace MemberShip.Views
             {
                 nRowHeight_1 = App.ScreenWidth / 3;
             }
-            string sColor = string.Empty;
-            string sColorName = string.Empty;
-            Customer Cust = Constants.LoginCustomer;
 
             // Runs the fetch off the UI thread. The page is set busy before this call so the
             // loading overlay shows while it waits.
@@ -80,7 +77,7 @@ namespace MemberShip.Views
                     Data.SalesEvent_Details[i].Complete_Visible = false;
                 }
             }
-            List<DTO_SalesEvent_Detail> List = new List<DTO_SalesEvent_Detail>();
+            List<DTO_SalesEvent_Detail> rows = new List<DTO_SalesEvent_Detail>();
 
             // Packs three products into each CollectionView row. The loop counter also moves
             // forward inside the body, so each pass uses up to three details. For example, 7
@@ -134,12 +131,12 @@ namespace MemberShip.Views
                     Item.Complete_Visible_3 = Data.SalesEvent_Details[i].Complete_Visible;
                 }
 
-                List.Add(Item);
+                rows.Add(Item);
 
             }
             if (Data != null && Data.SalesEvent_Details.Count > 0)
             {
-                lbl_EventDate.Text = "행사 기간 : " + MemberShip.Util.Function_Util.DaySet_NoMSG(Data.ST_DT) + " ~ " + MemberShip.Util.Function_Util.DaySet_NoMSG(Data.ED_DT);
+                lbl_EventDate.Text = "행사 기간 : " + Function_Util.DaySet_NoMSG(Data.ST_DT) + " ~ " + Function_Util.DaySet_NoMSG(Data.ED_DT);
                 lbl_CompleteCnt.Text = "행사 상품을 구매하면 스탬프가 생깁니다!!";
             }
             else
@@ -148,7 +145,7 @@ namespace MemberShip.Views
                 lbl_CompleteCnt.Text = "현재 진행중인 행사가 없습니다!";
             }
 
-            lst_Stamp.ItemsSource = List;
+            lst_Stamp.ItemsSource = rows;
         }
 
         private double GetPercentage(double value, double total, int decimalplaces)
@@ -172,8 +169,8 @@ namespace MemberShip.Views
                         // CommandParameter is bound to the whole row item, so the tapped column
                         // has to be worked out separately.
                         TappedEventArgs teg = (TappedEventArgs)e;
-                        DTO_SalesEvent_Detail dTO = (DTO_SalesEvent_Detail)teg.Parameter;
-                        int idx = dTO.ImageUrl_1.LastIndexOf("/");
+                        DTO_SalesEvent_Detail tappedRow = (DTO_SalesEvent_Detail)teg.Parameter;
+                        int idx = tappedRow.ImageUrl_1.LastIndexOf("/");
 
                         // RetryDelay is 250, 251 or 252 on the three images in the item template,
                         // so it tells which column was tapped. Changing those values in the XAML
@@ -183,37 +180,37 @@ namespace MemberShip.Views
                             // Keeps the file name without folder or extension, e.g.
                             // "a/b/item12.jpg" gives "item12". The catch below leaves fileName
                             // empty if the URL has no "." or the column is empty.
-                            fileName = dTO.ImageUrl_1.Substring(dTO.ImageUrl_1.LastIndexOf("/") + 1);
+                            fileName = tappedRow.ImageUrl_1.Substring(tappedRow.ImageUrl_1.LastIndexOf("/") + 1);
                             fileName = fileName.Substring(0, fileName.LastIndexOf("."));
                         }
                         else if (cachedImage.RetryDelay == 251)
                         {
-                            fileName = dTO.ImageUrl_2.Substring(dTO.ImageUrl_2.LastIndexOf("/") + 1);
+                            fileName = tappedRow.ImageUrl_2.Substring(tappedRow.ImageUrl_2.LastIndexOf("/") + 1);
                             fileName = fileName.Substring(0, fileName.LastIndexOf("."));
                         }
                         else if (cachedImage.RetryDelay == 252)
                         {
-                            fileName = dTO.ImageUrl_3.Substring(dTO.ImageUrl_3.LastIndexOf("/") + 1);
+                            fileName = tappedRow.ImageUrl_3.Substring(tappedRow.ImageUrl_3.LastIndexOf("/") + 1);
                             fileName = fileName.Substring(0, fileName.LastIndexOf("."));
                         }
 
 
                     }
                     catch { }
-                    Popups.FullScreen_Image page = new Popups.FullScreen_Image(cachedImage.Source, false, fileName);
+                    FullScreen_Image page = new FullScreen_Image(cachedImage.Source, false, fileName);
 
                     // Skips the push if a full-screen popup is already on top, so quick repeated
                     // taps open only one.
-                    if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count != 0)
+                    if (PopupNavigation.Instance.PopupStack.Count != 0)
                     {
-                        if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().GetType() != page.GetType())
+                        if (PopupNavigation.Instance.PopupStack.Last().GetType() != page.GetType())
                         {
-                            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(page);
+                            await PopupNavigation.Instance.PushAsync(page);
                         }
                     }
                     else
                     {
-                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(page);
+                        await PopupNavigation.Instance.PushAsync(page);
                     }
                 }
             }
@@ -261,10 +258,10 @@ namespace MemberShip.Views
 
                 // Only works while ItemsSource is the List set in LoadMethod. Assigning another
                 // collection type makes this cast throw.
-                List<DTO_SalesEvent_Detail> Result = (List<DTO_SalesEvent_Detail>)lst_Stamp.ItemsSource;
-                for (int i = 0; i < Result.Count; i++)
+                List<DTO_SalesEvent_Detail> rows = (List<DTO_SalesEvent_Detail>)lst_Stamp.ItemsSource;
+                for (int i = 0; i < rows.Count; i++)
                 {
-                    Result[i].RowHeight_1 = nRowHeight_1;
+                    rows[i].RowHeight_1 = nRowHeight_1;
                 }
             }
         }
