@@ -73,99 +73,99 @@ namespace MemberShip.Views
             string MSHP_NO = Constants.LoginCustomer.MSHP_NO;
             string JOIN_STR_ORG_CD = Constants.LoginCustomer.JOIN_STR_ORG_CD;
 
-            List<CuponUser> m_STD_WalletPont = Helper.CuponUser(mem_id, MSHP_NO, JOIN_STR_ORG_CD);
-            if (m_STD_WalletPont != null)
+            List<CuponUser> m_STD_CuponUserList = Helper.CuponUser(mem_id, MSHP_NO, JOIN_STR_ORG_CD);
+            if (m_STD_CuponUserList != null)
             {
                 // The loop runs backwards so RemoveAt does not shift the items still to be
                 // visited.
-                for (int i = m_STD_WalletPont.Count - 1; i > -1; i--)
+                for (int i = m_STD_CuponUserList.Count - 1; i > -1; i--)
                 {
                     // "CanUse" keeps only coupons whose status is "사용가능"; any other KBN keeps
                     // everything else, including unknown statuses.
                     if (KBN == "CanUse")
                     {
-                        if (m_STD_WalletPont[i].CuponStatus != "사용가능")
+                        if (m_STD_CuponUserList[i].CuponStatus != "사용가능")
                         {
-                            m_STD_WalletPont.RemoveAt(i);
+                            m_STD_CuponUserList.RemoveAt(i);
                         }
                     }
                     else
                     {
-                        if (m_STD_WalletPont[i].CuponStatus == "사용가능")
+                        if (m_STD_CuponUserList[i].CuponStatus == "사용가능")
                         {
-                            m_STD_WalletPont.RemoveAt(i);
+                            m_STD_CuponUserList.RemoveAt(i);
                         }
                     }
                 }
 
-                for (int i = 0; i < m_STD_WalletPont.Count; i++)
+                for (int i = 0; i < m_STD_CuponUserList.Count; i++)
                 {
-                    if (m_STD_WalletPont[i].CuponStatus == "사용가능")
+                    if (m_STD_CuponUserList[i].CuponStatus == "사용가능")
                     {
-                        m_STD_WalletPont[i].ViewUse = true;
-                        m_STD_WalletPont[i].ViewNotUse = false;
+                        m_STD_CuponUserList[i].ViewUse = true;
+                        m_STD_CuponUserList[i].ViewNotUse = false;
 
                         // Custom server images are used only when both the left and right URLs are
                         // present; otherwise both sides fall back to the bundled images, so the
                         // two halves always match.
-                        if (!string.IsNullOrEmpty(m_STD_WalletPont[i].cupon_can_left_URL) &&
-                            !string.IsNullOrEmpty(m_STD_WalletPont[i].cupon_can_right_URL))
+                        if (!string.IsNullOrEmpty(m_STD_CuponUserList[i].cupon_can_left_URL) &&
+                            !string.IsNullOrEmpty(m_STD_CuponUserList[i].cupon_can_right_URL))
                         {
-                            m_STD_WalletPont[i].Image_left_URL = m_STD_WalletPont[i].cupon_can_left_URL;
-                            m_STD_WalletPont[i].Image_right_URL = m_STD_WalletPont[i].cupon_can_right_URL;
+                            m_STD_CuponUserList[i].Image_left_URL = m_STD_CuponUserList[i].cupon_can_left_URL;
+                            m_STD_CuponUserList[i].Image_right_URL = m_STD_CuponUserList[i].cupon_can_right_URL;
 
-                            m_STD_WalletPont[i].CustomURL_YN = true;
+                            m_STD_CuponUserList[i].CustomURL_YN = true;
                             // ViewUse is turned off so the bundled image does not draw over the
                             // custom one in the same grid cell.
-                            m_STD_WalletPont[i].ViewUse = false;
+                            m_STD_CuponUserList[i].ViewUse = false;
                         }
                         else
                         {
-                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_l.png", typeof(App));
-                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_r.png", typeof(App));
+                            m_STD_CuponUserList[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_l.png", typeof(App));
+                            m_STD_CuponUserList[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_r.png", typeof(App));
 
-                            m_STD_WalletPont[i].CustomURL_YN = false;
+                            m_STD_CuponUserList[i].CustomURL_YN = false;
                         }
                     }
                     else
                     {
-                        m_STD_WalletPont[i].TextColor = Color.DimGray;
-                        m_STD_WalletPont[i].ViewUse = false;
-                        m_STD_WalletPont[i].ViewNotUse = true;
+                        m_STD_CuponUserList[i].TextColor = Color.DimGray;
+                        m_STD_CuponUserList[i].ViewUse = false;
+                        m_STD_CuponUserList[i].ViewNotUse = true;
 
-                        if (!string.IsNullOrEmpty(m_STD_WalletPont[i].cupon_can_not_left_URL) &&
-                            !string.IsNullOrEmpty(m_STD_WalletPont[i].cupon_can_not_right_URL))
+                        if (!string.IsNullOrEmpty(m_STD_CuponUserList[i].cupon_can_not_left_URL) &&
+                            !string.IsNullOrEmpty(m_STD_CuponUserList[i].cupon_can_not_right_URL))
                         {
-                            m_STD_WalletPont[i].Image_left_URL = m_STD_WalletPont[i].cupon_can_not_left_URL;
-                            m_STD_WalletPont[i].Image_right_URL = m_STD_WalletPont[i].cupon_can_not_right_URL;
+                            m_STD_CuponUserList[i].Image_left_URL = m_STD_CuponUserList[i].cupon_can_not_left_URL;
+                            m_STD_CuponUserList[i].Image_right_URL = m_STD_CuponUserList[i].cupon_can_not_right_URL;
 
-                            m_STD_WalletPont[i].CustomURL_YN = true;
-                            m_STD_WalletPont[i].ViewNotUse = false;
+                            m_STD_CuponUserList[i].CustomURL_YN = true;
+                            m_STD_CuponUserList[i].ViewNotUse = false;
                         }
                         else
                         {
-                            m_STD_WalletPont[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_l.png", typeof(App));
-                            m_STD_WalletPont[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_r.png", typeof(App));
+                            m_STD_CuponUserList[i].Image_left_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_l.png", typeof(App));
+                            m_STD_CuponUserList[i].Image_right_URL = ImageSource.FromResource("MemberShip.Image.cupon_can_not_r.png", typeof(App));
 
-                            m_STD_WalletPont[i].CustomURL_YN = false;
+                            m_STD_CuponUserList[i].CustomURL_YN = false;
                         }
 
                         // Any status other than "사용완료" is labelled as expired. The suffix is
                         // appended to CuponPrice, which works because the list is fetched fresh on
                         // each call.
-                        if (m_STD_WalletPont[i].CuponStatus == "사용완료")
+                        if (m_STD_CuponUserList[i].CuponStatus == "사용완료")
                         {
-                            m_STD_WalletPont[i].CuponPrice += " (사용완료)";
+                            m_STD_CuponUserList[i].CuponPrice += " (사용완료)";
                         }
                         else
                         {
-                            m_STD_WalletPont[i].CuponPrice += " (기간만료)";
+                            m_STD_CuponUserList[i].CuponPrice += " (기간만료)";
                         }
                     }
                 }
             }
 
-            return m_STD_WalletPont;
+            return m_STD_CuponUserList;
         }
 
         protected override void OnAppearing()
