@@ -21,9 +21,9 @@ namespace MemberShip.Views
 
             this.Title = "기타정보 입력";
 
-            if(App.m_Regist_Customer != null && !string.IsNullOrEmpty(MemberShip.Util.Function_Util.DaySet_NoMSG(App.m_Regist_Customer.BIRTHDAY)))
+            if(App.m_Regist_Customer != null && !string.IsNullOrEmpty(Function_Util.DaySet_NoMSG(App.m_Regist_Customer.BIRTHDAY)))
             {
-                datBirth.Date = DateTime.Parse(MemberShip.Util.Function_Util.DaySet_NoMSG(App.m_Regist_Customer.BIRTHDAY));
+                datBirth.Date = DateTime.Parse(Function_Util.DaySet_NoMSG(App.m_Regist_Customer.BIRTHDAY));
             }
             else
             {
@@ -134,10 +134,8 @@ namespace MemberShip.Views
         /// Fires from the popup. Customer must already be set by GetCustomerData, or the
         /// assignments below have nothing to write to.
         /// </summary>
-        private void AddrFindPopup_OnFindAddressCompleted(object sender, AddressCLS e)
+        private void AddrFindPopup_OnFindAddressCompleted(object sender, AddressCLS addr)
         {
-            AddressCLS addr = e;
-
             lbl_Addr1.Text = addr.roadAddr;
 
             // A road address of three or more space-separated words is split. Word one goes to
@@ -194,12 +192,12 @@ namespace MemberShip.Views
                     return;
                 }
 
-                string MchpNo = Xamarin.Essentials.Preferences.Get("MshpNo", "");
+                string MshpNo = Xamarin.Essentials.Preferences.Get("MshpNo", "");
                 string LoginId = Xamarin.Essentials.Preferences.Get("LoginId", "");
 
                 // If the search returns no row, the next line throws, and the catch below sends
                 // the user to login.
-                Constants.LoginCustomer = Helper.GetCustomerSearch(MchpNo).FirstOrDefault();
+                Constants.LoginCustomer = Helper.GetCustomerSearch(MshpNo).FirstOrDefault();
                 Constants.LoginCustomer.mem_id = LoginId;
 
                 // Converts the display wording of the SMS consent into the "1"/"0" codes before
@@ -213,9 +211,9 @@ namespace MemberShip.Views
                     Constants.LoginCustomer.SMS_RCV_YN = "0";
                 }
 
-                if (!string.IsNullOrEmpty(MemberShip.Util.Function_Util.DaySet_NoMSG(Constants.LoginCustomer.BIRTHDAY)))
+                if (!string.IsNullOrEmpty(Function_Util.DaySet_NoMSG(Constants.LoginCustomer.BIRTHDAY)))
                 {
-                    datBirth.Date = DateTime.Parse(MemberShip.Util.Function_Util.DaySet_NoMSG(Constants.LoginCustomer.BIRTHDAY));
+                    datBirth.Date = DateTime.Parse(Function_Util.DaySet_NoMSG(Constants.LoginCustomer.BIRTHDAY));
                     lbl_Birth.Text = datBirth.Date.ToString("yyyy-MM-dd");
                 }
                 
