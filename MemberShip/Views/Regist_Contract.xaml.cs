@@ -191,12 +191,12 @@ namespace MemberShip.Views
             else
             {
                 //tablet회원가입(이미가입했으나 어플 삭제)
-                var resultPos = Helper.SetCustomerInsertByMobile(App.m_Regist_Customer);
+                var resultMobile = Helper.SetCustomerInsertByMobile(App.m_Regist_Customer);
 
                 // The relink reports failure as the string "false" in status.
-                if (resultPos.status == "false")
+                if (resultMobile.status == "false")
                 {
-                    Application.Current.MainPage.DisplayAlert("확인필요", resultPos.msg, "Ok");
+                    Application.Current.MainPage.DisplayAlert("확인필요", resultMobile.msg, "Ok");
                     return;
                 }
                 else
