@@ -21,7 +21,7 @@ namespace MemberShip.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Regist_Phone : ContentPage
     {
-        string smsString = "";
+        string smsCode = "";
         string SendPhoneNum = string.Empty;
         bool bLocation = false;
         //NEW-390 >> 단순기기변경 프로세스 보완 (20220819)
@@ -191,11 +191,11 @@ namespace MemberShip.Views
                 rng.GetBytes(randomBytes);
             }
             int iRandom = (int)(BitConverter.ToUInt32(randomBytes, 0) % 1000000);
-            smsString = iRandom.ToString("000000");
+            smsCode = iRandom.ToString("000000");
 
             SendSMSData sendSMSData = new SendSMSData();
             sendSMSData.PhoneNum = txtPhone.Text;
-            sendSMSData.Msg = "[" + smsString + "]전송된 인증번호를 입력하세요";
+            sendSMSData.Msg = "[" + smsCode + "]전송된 인증번호를 입력하세요";
 
             Helper.SendSMS(sendSMSData);
             txVerify.Text = string.Empty;
@@ -228,7 +228,7 @@ namespace MemberShip.Views
 
         private async void OnCertificationNumberConfirm()
         {
-            if (this.txVerify.Text != smsString)
+            if (this.txVerify.Text != smsCode)
             {
                 await Application.Current.MainPage.DisplayAlert("인증번호에러", "인증번호를 확인해주세요", "Ok");
                 return;
@@ -402,12 +402,12 @@ namespace MemberShip.Views
             {
                 selMasterStoreModel = (MasterStoreModel)storePicker.SelectedItem;
             }
-            Store_Si_Do_Gun_Gu eventPopup = new Store_Si_Do_Gun_Gu(selMasterStoreModel);
+            Store_Si_Do_Gun_Gu storePopup = new Store_Si_Do_Gun_Gu(selMasterStoreModel);
             if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0 ||
-                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().GetType() != eventPopup.GetType())
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().GetType() != storePopup.GetType())
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(eventPopup);
-                var ret = await eventPopup.PopupClosedTask;
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(storePopup);
+                var ret = await storePopup.PopupClosedTask;
 
 
                 if (ret.Item1 && !string.IsNullOrEmpty(ret.Item2))
