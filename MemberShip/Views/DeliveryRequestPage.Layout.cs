@@ -18,7 +18,7 @@ namespace MemberShip.Views
         private static readonly Color HintColor = Color.FromHex("#B6B6B6");
 
         private Grid reqView;
-        private CustomEntry handphoneEntry;
+        private CustomEntry receiptNumEntry;
         /// <summary>
         /// Bound to RequestModel.DELI_DT but its frame is hidden, so users pick the date from
         /// DeliveryDT_Picker. MaxLength caps typed text at 10 characters.
@@ -61,7 +61,7 @@ namespace MemberShip.Views
             scanTap.SetBinding(TapGestureRecognizer.CommandProperty, "ScanCommand");
             scanLabel.GestureRecognizers.Add(scanTap);
 
-            handphoneEntry = CreateEntry("RequestModel.ReceiptNum", "영수증번호입력", Keyboard.Numeric);
+            receiptNumEntry = CreateEntry("RequestModel.ReceiptNum", "영수증번호입력", Keyboard.Numeric);
 
             txt_DELI_DT = CreateEntry("RequestModel.DELI_DT", "배송일자", Keyboard.Numeric);
             txt_DELI_DT.MaxLength = 10;
@@ -120,7 +120,7 @@ namespace MemberShip.Views
                         Children =
                         {
                             CreateInputFrame(
-                                new StackLayout { Orientation = StackOrientation.Horizontal, Children = { handphoneEntry } },
+                                new StackLayout { Orientation = StackOrientation.Horizontal, Children = { receiptNumEntry } },
                                 new Thickness(5, 0, 0, 0))
                         }
                     },
