@@ -17,7 +17,7 @@ namespace MemberShip.Views
         /// Keeps the Blink loop running; only OnAppearing sets it true and OnDisappearing clears
         /// it.
         /// </summary>
-        bool bWhile = false;
+        bool bKeepBlinking = false;
         /// <summary>
         /// Counts the Blink loops started, so a loop left from an earlier appearance stops.
         /// </summary>
@@ -43,7 +43,7 @@ namespace MemberShip.Views
             lbl_PointBarcode.Text = "포인트 적립하러 가기  GOGO ! >>";
             // Set before Blink starts, otherwise the while check fails at once and the banner
             // never animates.
-            bWhile = true;
+            bKeepBlinking = true;
             Blink();
 
         }
@@ -53,7 +53,7 @@ namespace MemberShip.Views
             base.OnDisappearing();
             // Blink exits only on its next check, so it can still update the banner once after a
             // delay of up to 1.6 s.
-            bWhile = false;
+            bKeepBlinking = false;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace MemberShip.Views
             int nRgb_R_Back = 106;
             int nRgb_G_Back = 65;
             int nRgb_B_Back = 206;
-            while (bWhile && nBlinkNo == nBlink)
+            while (bKeepBlinking && nBlinkNo == nBlink)
             {
                 await Task.Delay(100);
                 // nRgb overshoots to -5 or 265 before it is clamped, and the clamp flips the
