@@ -22,8 +22,7 @@ namespace MemberShip.Views
             privateCheckBox.CheckedChanged += CheckBox_CheckedChanged;
             buisnessCheckBox.CheckedChanged += CheckBox_CheckedChanged;
 
-            Xamarin.Forms.Page page = this;
-            page.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
+            this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
             // An empty birth text leaves the picker at its default date.
             if (!string.IsNullOrEmpty(txt_Birth.Text))
@@ -71,8 +70,6 @@ namespace MemberShip.Views
 
         private void pic_Birth_DateSelected(object sender, DateChangedEventArgs e)
         {
-            var newDate = e.NewDate;
-
             // Stored as yyyyMMdd, e.g. 2001-03-07 becomes "20010307", the form the constructor
             // passes through DaySet_NoMSG before parsing back.
             txt_Birth.Text = e.NewDate.ToString("yyyyMMdd");

@@ -13,7 +13,7 @@ namespace MemberShip.Views
         /// Scales every image height to the screen width before binding; the values are written
         /// into the model's own items, not copies.
         /// </summary>
-        public EventDetailPage(MemberShip.Data.EventData model)
+        public EventDetailPage(EventData model)
         {
             InitializeComponent();
             if(model.Event_Img_lists!=null)
@@ -110,7 +110,7 @@ namespace MemberShip.Views
 
                 if (BindingContext != null)
                 {
-                    MemberShip.Data.EventData model = (MemberShip.Data.EventData)BindingContext;
+                    EventData model = (EventData)BindingContext;
                     if (model.Event_Img_lists != null)
                     {
                         for (int i = 0; i < model.Event_Img_lists.Count; i++)

@@ -117,7 +117,7 @@ namespace MemberShip.Views
         private void CustomEntry_Focused(object sender, FocusEventArgs e)
         {
             // The entry is masked only on iOS and only once it first gains focus.
-            if(Device.RuntimePlatform == "iOS")
+            if(Device.RuntimePlatform == Device.iOS)
             {
                 ((CustomEntry)sender).IsPassword = true;
             }
