@@ -150,8 +150,8 @@ namespace MemberShip.Views
                 double img_title_bg_originialHeight = Function_Util.ConvertDouble("854");
                 // Keeps the title background at its 1024:854 aspect ratio. For example, a width of
                 // 360 gives a scale of about 0.3516 and a height of about 300.3.
-                double scale1 = (width) / img_title_bg_originialWidth;
-                img_title_bg.HeightRequest = scale1 * img_title_bg_originialHeight;
+                double scale = (width) / img_title_bg_originialWidth;
+                img_title_bg.HeightRequest = scale * img_title_bg_originialHeight;
 
                 if (SalesEvent_Stamps != null)
                 {

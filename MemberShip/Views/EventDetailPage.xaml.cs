@@ -28,8 +28,8 @@ namespace MemberShip.Views
                         var ImgHeight = Function_Util.ConvertDouble(model.Event_Img_lists[i].ImgHeight);
                         var ScreenWidth = Function_Util.ConvertDouble(App.ScreenWidth.ToString());
 
-                        var val = ScreenWidth / ImgWidth * ImgHeight;
-                        model.Event_Img_lists[i].ImgReSizeHeight = val.ToString();
+                        var resizedHeight = ScreenWidth / ImgWidth * ImgHeight;
+                        model.Event_Img_lists[i].ImgReSizeHeight = resizedHeight.ToString();
                     }
                     else
                     {
@@ -127,8 +127,8 @@ namespace MemberShip.Views
 
                                     // Keeps the aspect ratio at full page width, e.g. a 1080x1920
                                     // image on a 360-wide page gets 360 / 1080 * 1920 = 640.
-                                    var val = ScreenWidth / ImgWidth * ImgHeight;
-                                    model.Event_Img_lists[i].ImgReSizeHeight = val.ToString();
+                                    var resizedHeight = ScreenWidth / ImgWidth * ImgHeight;
+                                    model.Event_Img_lists[i].ImgReSizeHeight = resizedHeight.ToString();
                                 }
 
                             }
