@@ -1,24 +1,28 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Membership.Models;
+using Membership.ViewModels;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
 
 namespace Membership.Views {
     
     
-    [global::Xamarin.Forms.Internals.PreserveAttribute(AllMembers=true)]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class ChartBarChartMembers2YearsPage : global::Xamarin.Forms.ContentPage {
-        private global::Membership.ViewModels.ChartBarChartMembers2YearsViewModel _viewModel;
+    [Preserve(AllMembers = true)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChartBarChartMembers2YearsPage : ContentPage {
+        private ChartBarChartMembers2YearsViewModel _viewModel;
         private string chartAbbreviation;
         
         public ChartBarChartMembers2YearsPage() {
             chartAbbreviation = "MonthlyMbrsTwoYears";
-            this.InitializeComponent();
+            InitializeComponent();
             try
             {
-                var _viewModel_1 = new global::Membership.ViewModels.ChartBarChartMembers2YearsViewModel(Navigation);
-                 BindingContext = _viewModel = _viewModel_1;
+                BindingContext = _viewModel = new ChartBarChartMembers2YearsViewModel(Navigation);
 
              }
             catch (Exception e)
@@ -41,20 +45,19 @@ namespace Membership.Views {
             string _numericalAxisMax,
             string _numericalAxisInterval,
             // need to receive the two sets of data from the calling form to plot.
-            System.Collections.Generic.List<Models.BarChartSingleYearOfMembers> _ChartSeriesData1,
-            System.Collections.Generic.List<Models.BarChartSingleYearOfMembers> _ChartSeriesData2)
+            List<BarChartSingleYearOfMembers> _ChartSeriesData1,
+            List<BarChartSingleYearOfMembers> _ChartSeriesData2)
         {
             chartAbbreviation = "MonthlyMbrsTwoYears";
-            this.InitializeComponent();
+            InitializeComponent();
             try
             {
-                var _viewModel_1 = new global::Membership.ViewModels.ChartBarChartMembers2YearsViewModel(
+                BindingContext = _viewModel = new ChartBarChartMembers2YearsViewModel(
                     Navigation, _myChartTitle, _myPrimaryAxisTitle, _mySecondaryAxisTitle,
                     _myDataSerieslabel1, _myDataSerieslabel2,
                     _myXBindingPath, _myYBindingPath,
                     _numericalAxisMin, _numericalAxisMax, _numericalAxisInterval,
                     _ChartSeriesData1, _ChartSeriesData2);
-                BindingContext = _viewModel = _viewModel_1;
             }
             catch (Exception e)
             {
@@ -72,16 +75,16 @@ namespace Membership.Views {
         {
             string currentYear, currentMonth;
             string currentDay, currentHour, currentMinute, currentSecond;
-            currentYear = System.DateTime.Now.Year.ToString();
-            currentMonth = System.DateTime.Now.Month.ToString();
+            currentYear = DateTime.Now.Year.ToString();
+            currentMonth = DateTime.Now.Month.ToString();
             if (currentMonth.Length < 2) { currentMonth = "0" + currentMonth; }
-            currentDay = System.DateTime.Now.Day.ToString();
+            currentDay = DateTime.Now.Day.ToString();
             if (currentDay.Length < 2) { currentDay = "0" + currentDay; }
-            currentHour = System.DateTime.Now.Hour.ToString();
+            currentHour = DateTime.Now.Hour.ToString();
             if (currentHour.Length < 2) { currentHour = "0" + currentHour; }
-            currentMinute = System.DateTime.Now.Minute.ToString();
+            currentMinute = DateTime.Now.Minute.ToString();
             if (currentMinute.Length < 2) { currentMinute = "0" + currentMinute; }
-            currentSecond = System.DateTime.Now.Second.ToString();
+            currentSecond = DateTime.Now.Second.ToString();
             if (currentSecond.Length < 2) { currentSecond = "0" + currentSecond; }
 
             string filename = chartAbbreviation + 
@@ -105,20 +108,19 @@ namespace Membership.Views {
                 areaBackgroundColor = Chart.AreaBackgroundColor;
                 Chart.Background = new SolidColorBrush(Color.White);
                 Chart.AreaBackgroundColor = Color.White;
-                var saveChartDelay = Task.Delay(100);
-                await saveChartDelay;
+                await Task.Delay(100);
                 Chart.SaveAsImage(filename);
                 Chart.Background = bg;
-                if (Device.RuntimePlatform == global::Xamarin.Forms.Device.iOS)
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     Chart.AreaBackgroundColor = areaBackgroundColor;
                 }
-                if (Device.RuntimePlatform == global::Xamarin.Forms.Device.Android)
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     string msg = "Chart saved as: " + filename;
                     await DisplayAlert("Chart Saved", msg, "OK");
                 }
-                if (Device.RuntimePlatform == global::Xamarin.Forms.Device.iOS)
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     string msg = "Chart saved to Photos.";
                     await DisplayAlert("Chart Saved", msg, "OK");
