@@ -137,12 +137,12 @@ namespace Membership.ViewModels
 
             // UWP and WPF hand the bytes to the platform's ISaveWindows implementation, which is
             // resolved through DependencyService at call time.
-            if (Device.RuntimePlatform == "UWP" || Device.RuntimePlatform == "WPF")
+            if (Device.RuntimePlatform == Device.UWP || Device.RuntimePlatform == Device.WPF)
             {
                 if (await SaveToDesktopPdfFile(pdfFilename, stream))
                     await Navigation.PopModalAsync();
             }
-            else if (Device.RuntimePlatform == "Android")
+            else if (Device.RuntimePlatform == Device.Android)
             {
                 await SaveToPdfFile(pdfFilename, stream);
                 // This path must match the one SaveToPdfFile builds (AppDataDirectory plus the
@@ -164,7 +164,7 @@ namespace Membership.ViewModels
             }
             // This is a separate if rather than else if, but RuntimePlatform holds a single value,
             // so at most one save branch runs.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 await SaveToIosPdfFile(pdfFilename, stream);
                 await Navigation.PopModalAsync();

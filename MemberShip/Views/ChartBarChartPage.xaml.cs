@@ -133,7 +133,7 @@ namespace Membership.Views
                 Chart.Background = oldbackground;
                 // Only iOS gets the plot-area colour back; on other platforms the plot area stays
                 // white after saving.
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     Chart.AreaBackgroundColor = oldAreaBackgroundColor;
                 }

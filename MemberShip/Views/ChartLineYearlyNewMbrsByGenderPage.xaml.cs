@@ -41,8 +41,8 @@ namespace Membership.Views
                     "Please try again later.";
 
             // Axis Labels
-            if (Device.RuntimePlatform.Equals("UWP") ||
-                Device.RuntimePlatform.Equals("WPF"))
+            if (Device.RuntimePlatform.Equals(Device.UWP) ||
+                Device.RuntimePlatform.Equals(Device.WPF))
             {
                 // "0" always shows at least one digit, so a zero value is labelled "0". On the
                 // other platforms "#" is used, which shows no digit for zero.
@@ -56,9 +56,9 @@ namespace Membership.Views
             //--------------------------------------------------------------------------
             // Needed so data is not cut off at bottom of chart
             //--------------------------------------------------------------------------
-            if (Device.RuntimePlatform.Equals("macOS") ||
-                Device.RuntimePlatform.Equals("UWP") ||
-                Device.RuntimePlatform.Equals("WPF"))
+            if (Device.RuntimePlatform.Equals(Device.macOS) ||
+                Device.RuntimePlatform.Equals(Device.UWP) ||
+                Device.RuntimePlatform.Equals(Device.WPF))
             {
                 Chart.Legend.OverflowMode = ChartLegendOverflowMode.Wrap;
             }
@@ -92,8 +92,8 @@ namespace Membership.Views
         {
             base.OnSizeAllocated(width, height);
 
-            if (Device.RuntimePlatform.Equals("Android") ||
-                Device.RuntimePlatform.Equals("iOS"))
+            if (Device.RuntimePlatform.Equals(Device.Android) ||
+                Device.RuntimePlatform.Equals(Device.iOS))
             {
                 // Layout can report zero or negative sizes before the page is measured. Those
                 // passes are skipped, so the legend keeps its current dock position.
@@ -174,14 +174,14 @@ namespace Membership.Views
                 Chart.Background = background;
                 // The area colour is restored on iOS only. On the other platforms it stays white
                 // after saving.
-                if (Device.RuntimePlatform.Equals("iOS"))
+                if (Device.RuntimePlatform.Equals(Device.iOS))
                 {
                     Chart.AreaBackgroundColor = areaBackgroundColor;
                 }
 
                 // Only Android and iOS show a confirmation. Elsewhere a successful save passes
                 // silently.
-                if (Device.RuntimePlatform.Equals("Android"))
+                if (Device.RuntimePlatform.Equals(Device.Android))
                 {
                     alertTitle = "Chart Saved";
                     alertMsg = "Chart saved as: " + filename;
@@ -189,7 +189,7 @@ namespace Membership.Views
                     await DisplayAlert(alertTitle, alertMsg, "OK");
                 }
 
-                if (Device.RuntimePlatform.Equals("iOS"))
+                if (Device.RuntimePlatform.Equals(Device.iOS))
                 {
                     alertTitle = "Chart Saved";
                     alertMsg = "Chart saved to Photos.";

@@ -34,8 +34,8 @@ namespace Membership.Views
                 BindingContext = _viewModel = new ChartPieMenWomenJoined1YearViewModel(Navigation, _myChartTitle, _pieSeriesData);
 
                 // On desktop platforms the legend wraps so that more colors/names of the pie series labels are displayed
-                if (Device.RuntimePlatform == "macOS" || Device.RuntimePlatform == "UWP"
-                                                      || Device.RuntimePlatform == "WPF")
+                if (Device.RuntimePlatform == Device.macOS || Device.RuntimePlatform == Device.UWP
+                                                      || Device.RuntimePlatform == Device.WPF)
                 {
                         // This replaces the Scroll overflow set in the XAML; desktop platforms are
                         // left out of the resize handling below, so this setting stays.
@@ -59,7 +59,7 @@ namespace Membership.Views
             base.OnSizeAllocated(width, height);
 
             // Made into Android & iOS only because the pie chart does not render well in the initial window sizing
-            if (Device.RuntimePlatform == "Android" || Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.Android || Device.RuntimePlatform == Device.iOS)
             {
                 // Sizing can report zero or negative sizes before layout, so orientation is judged
                 // only from positive sizes.
@@ -138,19 +138,19 @@ namespace Membership.Views
                 // The original brush is restored on every platform once the save succeeds; if the
                 // save throws, the catch below restores both backgrounds.
                 Chart.Background = brushBeforeSaveChart;
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     Chart.AreaBackgroundColor = colorBeforeSaveChart;
                 }
 
                 // A confirmation is shown only on Android and iOS; other platforms get no message
                 // on success.
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     message = "Chart saved as: " + filename;
                     await DisplayAlert("Chart Saved", message, "OK");
                 } 
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     // Note that Apple currently does not provide any semblance of a device folder tree structure
                     // necessary for this particular scenario

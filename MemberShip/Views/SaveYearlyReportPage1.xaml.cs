@@ -62,7 +62,7 @@ namespace Membership.Views
             document.Save(stream);
             document.Close(true);
             // UWP uses its own save service; every other platform goes through ISave.
-            if (Device.RuntimePlatform == "UWP")
+            if (Device.RuntimePlatform == Device.UWP)
                 DependencyService.Get<ISaveWindowsPhone>().Save("DataGrid.pdf",
                 "application/pdf",
                 stream);
