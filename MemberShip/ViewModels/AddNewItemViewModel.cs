@@ -13,7 +13,7 @@ namespace Membership.ViewModels {
     [Preserve(AllMembers = true)]
     public class AddNewItemViewModel : BaseViewModel
     {
-        Xamarin.Forms.INavigation navigation;
+        INavigation navigation;
 
         DateTime selectedBaptizedDate;
         DateTime selectedJoinededDate;
@@ -59,7 +59,7 @@ namespace Membership.ViewModels {
             try
             {
                 // Joined defaults to today. The other dates stay null until the save fills them.
-                NewItem = new Item() { LastName = "", FirstName = "", Email = "", Joined = System.DateTime.Today, };
+                NewItem = new Item() { LastName = "", FirstName = "", Email = "", Joined = DateTime.Today, };
             }
             catch (Exception ex) { }
 
@@ -89,7 +89,7 @@ namespace Membership.ViewModels {
         Command takeAPhotoButtonCommand;
         ImageService imageService = new ImageService();
 
-        public Xamarin.Forms.Command CancelButtonCommand
+        public Command CancelButtonCommand
         {
             get
             {
@@ -114,7 +114,7 @@ namespace Membership.ViewModels {
             await Navigation.PopModalAsync();
         }
 
-        public Xamarin.Forms.Command SaveButtonCommand
+        public Command SaveButtonCommand
         {
             get
             {
@@ -231,14 +231,14 @@ namespace Membership.ViewModels {
             Item newMemberObject = item;
             //NOT NULL SOLUTIONS
             //if null >> make 0001-1-1
-            if (!newMemberObject.ZionBaptismDate.HasValue) { newMemberObject.ZionBaptismDate = System.DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.ZionBaptismDate.HasValue) { newMemberObject.ZionBaptismDate = DateTime.Parse("0001-1-1"); }
             // Missing dates, including ZionBaptismDate above, become DateTime.MinValue
             // (0001-01-01) instead of null.
-            if (!newMemberObject.DOB.HasValue) { newMemberObject.DOB = System.DateTime.Parse("0001-1-1"); }
-            if (!newMemberObject.SpouseDOB.HasValue) { newMemberObject.SpouseDOB = System.DateTime.Parse("0001-1-1"); }
-            if (!newMemberObject.FinalClassDate.HasValue) { newMemberObject.FinalClassDate = System.DateTime.Parse("0001-1-1"); }
-            if (!newMemberObject.CelebrationDate.HasValue) { newMemberObject.CelebrationDate = System.DateTime.Parse("0001-1-1"); }
-            if (!newMemberObject.FollowUpDate.HasValue) { newMemberObject.FollowUpDate = System.DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.DOB.HasValue) { newMemberObject.DOB = DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.SpouseDOB.HasValue) { newMemberObject.SpouseDOB = DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.FinalClassDate.HasValue) { newMemberObject.FinalClassDate = DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.CelebrationDate.HasValue) { newMemberObject.CelebrationDate = DateTime.Parse("0001-1-1"); }
+            if (!newMemberObject.FollowUpDate.HasValue) { newMemberObject.FollowUpDate = DateTime.Parse("0001-1-1"); }
 
             ////
             //// trim whitespace at end/beginning, trim newlines
@@ -276,7 +276,7 @@ namespace Membership.ViewModels {
             if (!await DataStore.AddItemAsync(newMemberObject))
                 throw new InvalidOperationException("The member was not saved.");
         }
-        public Xamarin.Forms.Command TakeAPhotoButtonCommand
+        public Command TakeAPhotoButtonCommand
         {
             get
             {

@@ -49,7 +49,7 @@ namespace Membership.ViewModels
             string _myPrimaryAxisTitle, string _mySecondaryAxisTitle,
             string _myDataSerieslabel1, string _myDataSerieslabel2, string _myDataSerieslabel3,
             string _myXBindingPath, string _myYBindingPath, string _numericalAxisMin, string _numericalAxisMax, string _numericalAxisInterval,
-            List<Models.BarChartSingleYearOfMembers> _myChartSeriesData1, List<Models.BarChartSingleYearOfMembers> _myChartSeriesData2, List<Models.BarChartSingleYearOfMembers> _myChartSeriesData3)
+            List<BarChartSingleYearOfMembers> _myChartSeriesData1, List<BarChartSingleYearOfMembers> _myChartSeriesData2, List<BarChartSingleYearOfMembers> _myChartSeriesData3)
         {
             navigation = _navigation;
             Title = "New Members: 3 Years";
@@ -64,7 +64,7 @@ namespace Membership.ViewModels
             {
                 string month = _myChartSeriesData1[i].MonthName;
                 double numOfMembers = _myChartSeriesData1[i].MonthlyNumberOfMembers;
-                this.FirstBarChartSeriesData.Add(new Models.BarChartSingleYearOfMembers() { MonthName=month, MonthlyNumberOfMembers=numOfMembers });
+                this.FirstBarChartSeriesData.Add(new BarChartSingleYearOfMembers() { MonthName=month, MonthlyNumberOfMembers=numOfMembers });
                 
             }
 
@@ -75,7 +75,7 @@ namespace Membership.ViewModels
             {
                 string month = _myChartSeriesData2[i].MonthName;
                 double numOfMembers = _myChartSeriesData2[i].MonthlyNumberOfMembers;
-                this.SecondBarChartSeriesData.Add(new Models.BarChartSingleYearOfMembers() { MonthName = month, MonthlyNumberOfMembers = numOfMembers });
+                this.SecondBarChartSeriesData.Add(new BarChartSingleYearOfMembers() { MonthName = month, MonthlyNumberOfMembers = numOfMembers });
 
             }
             this.ThirdBarChartSeriesData = new List<BarChartSingleYearOfMembers>();
@@ -86,7 +86,7 @@ namespace Membership.ViewModels
             {
                 string month = _myChartSeriesData3[i].MonthName;
                 double numOfMembers = _myChartSeriesData3[i].MonthlyNumberOfMembers;
-                this.ThirdBarChartSeriesData.Add(new Models.BarChartSingleYearOfMembers() { MonthName = month, MonthlyNumberOfMembers = numOfMembers });
+                this.ThirdBarChartSeriesData.Add(new BarChartSingleYearOfMembers() { MonthName = month, MonthlyNumberOfMembers = numOfMembers });
 
             }
 

@@ -147,7 +147,7 @@ namespace Membership.ViewModels
                 await SaveToPdfFile(pdfFilename, stream);
                 // This path must match the one SaveToPdfFile builds (AppDataDirectory plus the
                 // same file name), or the existence check below fails after a good save.
-                pdfFilePath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, pdfFilename);
+                pdfFilePath = Path.Combine(FileSystem.AppDataDirectory, pdfFilename);
 
                 string shareTitle = "Share The PDF File";
                 if (!File.Exists(pdfFilePath))
@@ -192,7 +192,7 @@ namespace Membership.ViewModels
             await CheckFileReadWriteAsync();
             // FileMode.Create overwrites any earlier report of the same name, so only the latest
             // export is kept in AppDataDirectory.
-            string tmpFilename = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, fileName);
+            string tmpFilename = Path.Combine(FileSystem.AppDataDirectory, fileName);
             using (FileStream fileStream = new FileStream(tmpFilename, FileMode.Create))
             {
                 var arraySize = stream.Length;
@@ -206,7 +206,7 @@ namespace Membership.ViewModels
         async Task SaveToIosPdfFile(string fileName, MemoryStream stream)
         {
             await CheckFileReadWriteAsync();
-            string tmpFilename = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, fileName);
+            string tmpFilename = Path.Combine(FileSystem.AppDataDirectory, fileName);
             using (FileStream fileStream = new FileStream(tmpFilename, FileMode.Create))
             {
                 var arraySize = stream.Length;
@@ -224,7 +224,7 @@ namespace Membership.ViewModels
             // provide a simple filename childPath to get a dynamically created
             // childPath.
             const string childPath = @"MembershipYearlyReport.pdf";
-            string filePath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, childPath);
+            string filePath = Path.Combine(FileSystem.AppDataDirectory, childPath);
 
             string shareTitle = "Share The PDF File";
             if (!File.Exists(filePath))
@@ -251,7 +251,7 @@ namespace Membership.ViewModels
             }
             try
             {
-                await Xamarin.Essentials.Share.RequestAsync(new ShareFileRequest
+                await Share.RequestAsync(new ShareFileRequest
                 {
                     Title = shareTitle,
                     File = new ShareFile(filePath)
@@ -284,7 +284,7 @@ namespace Membership.ViewModels
             // provide a simple filename childPath to get a dynamically created
             // childPath.
             const string childPath = @"MembershipYearlyReport.pdf";
-            string filePath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, childPath);
+            string filePath = Path.Combine(FileSystem.AppDataDirectory, childPath);
             if (!await BrowseToPdfFile(filePath))
                 return;
             await App.Current.MainPage.DisplayAlert("", "PDF browsed", "OK");
@@ -322,7 +322,7 @@ namespace Membership.ViewModels
             status = await CheckAndRequestPermissionAsync(new Permissions.StorageWrite());
         }
         public async Task<PermissionStatus> CheckAndRequestPermissionAsync<T>(T permission)
-         where T : Xamarin.Essentials.Permissions.BasePermission
+         where T : Permissions.BasePermission
         {
             // The request prompt appears only when the permission isn't already granted. The
             // returned status is the check result or the user's answer.

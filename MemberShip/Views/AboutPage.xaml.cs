@@ -6,12 +6,12 @@ namespace Membership.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [System.ComponentModel.DesignTimeVisibleAttribute(false)]
+    [DesignTimeVisible(false)]
     public partial class AboutPage : ContentPage {
         
         public AboutPage() {
             // Loads the XAML layout, which also sets an AboutViewModel as binding context.
-            this.InitializeComponent();
+            InitializeComponent();
         }
     }
 }

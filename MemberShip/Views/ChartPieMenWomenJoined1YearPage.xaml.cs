@@ -39,7 +39,7 @@ namespace Membership.Views
                 {
                         // This replaces the Scroll overflow set in the XAML; desktop platforms are
                         // left out of the resize handling below, so this setting stays.
-                        Chart.Legend.OverflowMode = Syncfusion.SfChart.XForms.ChartLegendOverflowMode.Wrap;
+                        Chart.Legend.OverflowMode = ChartLegendOverflowMode.Wrap;
                 }
             }
             catch (Exception ex)
@@ -68,14 +68,14 @@ namespace Membership.Views
                     // This is a phone held in a portrait orientation
                     if (height > width)
                     {
-                        Chart.Legend.OverflowMode = Syncfusion.SfChart.XForms.ChartLegendOverflowMode.Scroll;
-                        Chart.Legend.DockPosition = Syncfusion.SfChart.XForms.LegendPlacement.Bottom;
+                        Chart.Legend.OverflowMode = ChartLegendOverflowMode.Scroll;
+                        Chart.Legend.DockPosition = LegendPlacement.Bottom;
                     }
                     // This is a phone held in a landscape orientation
                     else
                     {
-                        Chart.Legend.DockPosition = Syncfusion.SfChart.XForms.LegendPlacement.Right;
-                        Chart.Legend.OverflowMode = Syncfusion.SfChart.XForms.ChartLegendOverflowMode.Wrap;
+                        Chart.Legend.DockPosition = LegendPlacement.Right;
+                        Chart.Legend.OverflowMode = ChartLegendOverflowMode.Wrap;
                     }
                 }
             }
@@ -125,8 +125,8 @@ namespace Membership.Views
                 // The saved chart image background needs to appear neatly in print or email 
                 // against a white background so we will temporarily modify the 2 different background values
                 // of the chart itself while saving.  Next we return them back to their initial setting below.
-                Chart.Background = new Xamarin.Forms.SolidColorBrush(Xamarin.Forms.Color.White);
-                Chart.AreaBackgroundColor = Xamarin.Forms.Color.White;
+                Chart.Background = new SolidColorBrush(Color.White);
+                Chart.AreaBackgroundColor = Color.White;
 
                 // This short delay is required to temporarily prevent the legend overlaps above the pie chart per
                 // https://help.syncfusion.com/cr/xamarin/Syncfusion.SfChart.XForms.ChartExtensions.html#Syncfusion_SfChart_XForms_ChartExtensions_SaveAsImage_Syncfusion_SfChart_XForms_SfChart_System_String_

@@ -75,7 +75,7 @@ namespace Membership.Views
 
 
 
-        void Cancel_Clicked(System.Object sender, System.EventArgs e)
+        void Cancel_Clicked(object sender, EventArgs e)
         {
             Navigation.PopModalAsync();
         }

@@ -73,8 +73,8 @@ namespace Membership.ViewModels.Forms
                 var month = DateTime.Now.Month.ToString();
                 var year = DateTime.Now.Year.ToString();
                 var yyyymm = month + year;
-                (Xamarin.Forms.Application.Current as App).LoginUserString = Name;
-                (Xamarin.Forms.Application.Current as App).LoginDateString = yyyymm;
+                (Application.Current as App).LoginUserString = Name;
+                (Application.Current as App).LoginDateString = yyyymm;
 
                 Application.Current.MainPage = new MainPage();
             }
