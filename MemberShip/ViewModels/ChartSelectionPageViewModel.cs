@@ -207,8 +207,8 @@ namespace Membership.ViewModels
             PieSeriesData = new List<ChartDataModel>();
             var yearToDisplay = DateTime.Now.Year;
             var yearToDisplayStr = yearToDisplay.ToString();
-            int womenTotal = 0;
-            int menTotal = 0;
+            int womenPercent = 0;
+            int menPercent = 0;
             // Years are compared as strings; this matches comparing the integers because both
             // sides come from int.ToString().
             var ItemsForYear = Items.Where(x => x.Joined.Year.ToString() == yearToDisplayStr);
@@ -221,20 +221,20 @@ namespace Membership.ViewModels
             // below.
             if (TotalCount > 0)
             {
-                var womenYear = ItemsForYear.Where(x => x.Sex.ToString() == "F").Count();
-                var menYear = ItemsForYear.Where(x => x.Sex.ToString() == "M").Count();
+                var womenCount = ItemsForYear.Where(x => x.Sex.ToString() == "F").Count();
+                var menCount = ItemsForYear.Where(x => x.Sex.ToString() == "M").Count();
                 // Dividing by TotalCount * 0.01 gives a percentage in double arithmetic, and
                 // adding 0.5 before the cast rounds halves up, e.g. 1 of 8 is 12.5 and becomes 13.
-                womenTotal = (int)((womenYear / (TotalCount * .01)) + .5);
+                womenPercent = (int)((womenCount / (TotalCount * .01)) + .5);
                 // The Male slice is the remainder of 100, so together the two slices total 100
                 // whenever at least one man joined; with no men it stays 0.
-                if (menYear > 0)
+                if (menCount > 0)
                 {
-                    menTotal = 100 - womenTotal;
+                    menPercent = 100 - womenPercent;
                 }
             }
-            PieSeriesData.Add(new ChartDataModel("Female", womenTotal));
-            PieSeriesData.Add(new ChartDataModel("Male", menTotal));
+            PieSeriesData.Add(new ChartDataModel("Female", womenPercent));
+            PieSeriesData.Add(new ChartDataModel("Male", menPercent));
             String titleToDisplay = "New Members By Gender: " + yearToDisplayStr;
             await Navigation.PushModalAsync(new NavigationPage(new ChartPieMenWomenJoined1YearPage(titleToDisplay, PieSeriesData)));
 
@@ -252,24 +252,24 @@ namespace Membership.ViewModels
             // has just ended.
             var yearToDisplay = DateTime.Now.Year -1;
             var yearToDisplayStr = yearToDisplay.ToString();
-            int womenTotal = 0;
-            int menTotal = 0;
+            int womenPercent = 0;
+            int menPercent = 0;
             var ItemsForYear = Items.Where(x => x.Joined.Year.ToString() == yearToDisplayStr);
             ItemsForYear = ItemsForYear
                        .Where(x => x.Sex != null);
             var TotalCount = ItemsForYear.Count();
             if (TotalCount > 0)
             {
-                var womenYear = ItemsForYear.Where(x => x.Sex.ToString() == "F").Count();
-                var menYear = ItemsForYear.Where(x => x.Sex.ToString() == "M").Count();
-                womenTotal = (int)((womenYear / (TotalCount * .01)) + .5);
-                if (menYear > 0)
+                var womenCount = ItemsForYear.Where(x => x.Sex.ToString() == "F").Count();
+                var menCount = ItemsForYear.Where(x => x.Sex.ToString() == "M").Count();
+                womenPercent = (int)((womenCount / (TotalCount * .01)) + .5);
+                if (menCount > 0)
                 {
-                    menTotal = 100 - womenTotal;
+                    menPercent = 100 - womenPercent;
                 }
             }
-            PieSeriesData.Add(new ChartDataModel("Female", womenTotal));
-            PieSeriesData.Add(new ChartDataModel("Male", menTotal));
+            PieSeriesData.Add(new ChartDataModel("Female", womenPercent));
+            PieSeriesData.Add(new ChartDataModel("Male", menPercent));
             String titleToDisplay = "New Members By Gender: " + yearToDisplayStr;
             await Navigation.PushModalAsync(new NavigationPage(new ChartPieMenWomenJoined1YearPage(titleToDisplay, PieSeriesData)));
 
@@ -324,8 +324,7 @@ namespace Membership.ViewModels
                 // At 50 or more the axis ends exactly at the largest value, with ten steps from
                 // integer division, e.g. 73 gives a maximum of 73 and an interval of 7.
                 yAxisMaximum = maxMonthValueForYear.ToString();
-                var mvy = maxMonthValueForYear / 10;
-                yAxisInterval = mvy.ToString();
+                yAxisInterval = (maxMonthValueForYear / 10).ToString();
             }
 
             string ChartTitle = "Monthly New Members: " + yearToDisplayStr;
@@ -412,15 +411,13 @@ namespace Membership.ViewModels
             else 
             {
                 yAxisMaximum = maxMonthValueForYear.ToString();
-                var mvy = maxMonthValueForYear / 10;
-                yAxisInterval = mvy.ToString();
+                yAxisInterval = (maxMonthValueForYear / 10).ToString();
             }
             
-            var LastYear = (DateTime.Now.Year);
+            var thisYear = (DateTime.Now.Year);
 
-            // LastYear holds the current year, so the title runs from the previous year to the
-            // current one.
-            string ChartTitle = "Monthly New Members: " + (LastYear - 1).ToString() + " to " + LastYear.ToString();
+            // The title runs from the previous year to the current one.
+            string ChartTitle = "Monthly New Members: " + (thisYear - 1).ToString() + " to " + thisYear.ToString();
             string PrimaryXAxisTitle = "Month";  
             string RecordCountMemberJoined = "Members Joined";
             string YearToDisplay1 = (DateTime.Now.Year - 1).ToString();
@@ -521,13 +518,12 @@ namespace Membership.ViewModels
             else
             {
                 yAxisMaximum = maxMonthValueForYear.ToString();
-                var mvy = maxMonthValueForYear / 10;
-                yAxisInterval = mvy.ToString();
+                yAxisInterval = (maxMonthValueForYear / 10).ToString();
             }
 
-            var LastYear = (DateTime.Now.Year);
+            var thisYear = (DateTime.Now.Year);
 
-            string ChartTitle = "Monthly New Members: " + (LastYear-2).ToString() + " to " + LastYear.ToString();
+            string ChartTitle = "Monthly New Members: " + (thisYear-2).ToString() + " to " + thisYear.ToString();
             string PrimaryXAxisTitle = "Month";
             string RecordCountMemberJoined = "Members Joined";
             string YearToDisplay1 = (DateTime.Now.Year -2).ToString();
@@ -631,8 +627,7 @@ namespace Membership.ViewModels
             else
             {
                 yAxisMaximum = maxDataValueForYear.ToString();
-                var mvy = maxDataValueForYear / 10;
-                yAxisInterval = mvy.ToString();
+                yAxisInterval = (maxDataValueForYear / 10).ToString();
             }
 
             string ChartTitle = "Yearly Baptisms";
@@ -733,8 +728,7 @@ namespace Membership.ViewModels
             else
             {
                 yAxisMaximum = maxDataValueForYear.ToString();
-                var mvy = maxDataValueForYear / 10;
-                yAxisInterval = mvy.ToString();
+                yAxisInterval = (maxDataValueForYear / 10).ToString();
             }
 
             string ChartTitle = "Yearly New Members By Gender";
