@@ -319,10 +319,10 @@ namespace Membership.ViewModels {
 
             // The Image is only used to build the source. Its Source equals
             // ImageSource.FromFile(PhotoLocalpath).
-            Image imageImageHolder = new Image();
-            imageImageHolder.Source = ImageSource.FromFile(PhotoLocalpath);
+            Image imageHolder = new Image();
+            imageHolder.Source = ImageSource.FromFile(PhotoLocalpath);
 
-            PhotoImageSource = imageImageHolder.Source;
+            PhotoImageSource = imageHolder.Source;
 
             TakeAPhotoButtonIsVisible = false;
             PhotoLayoutPanelIsVisible = true;

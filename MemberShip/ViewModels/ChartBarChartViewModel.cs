@@ -75,16 +75,16 @@ namespace Membership.ViewModels
             MyBarChartSeriesData = new List<BarChartSingleYearOfMembers>();
             {
                 var length = _myChartSeriesData.Count;
-                string col1;
-                double col2;
+                string month;
+                double numOfMembers;
                 for (int i = 0; i < length; i++)
                 {
-                    col1 = _myChartSeriesData[i].MonthName;
-                    col2 = _myChartSeriesData[i].MonthlyNumberOfMembers;
+                    month = _myChartSeriesData[i].MonthName;
+                    numOfMembers = _myChartSeriesData[i].MonthlyNumberOfMembers;
                     MyBarChartSeriesData.Add(new BarChartSingleYearOfMembers
                     {
-                        MonthName = col1,
-                        MonthlyNumberOfMembers = col2
+                        MonthName = month,
+                        MonthlyNumberOfMembers = numOfMembers
                     });
                 }
             }

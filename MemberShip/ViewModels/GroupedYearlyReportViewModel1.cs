@@ -93,7 +93,7 @@ namespace Membership.ViewModels
 
             string monthNameStr;
             int monthInt;
-            DateTime DT;
+            DateTime firstOfMonth;
             string memberName;
             string phone;
             foreach (Item mbr in sortedMembersWithinMonth)
@@ -102,8 +102,8 @@ namespace Membership.ViewModels
                 monthInt = mbr.Joined.Month;
                 // The year here only serves to build a valid date for formatting the month name;
                 // any year gives the same name, e.g. month 3 gives "March" in the current culture.
-                DT = new DateTime(2020, monthInt, 1);
-                monthNameStr = DT.ToString("MMMM");
+                firstOfMonth = new DateTime(2020, monthInt, 1);
+                monthNameStr = firstOfMonth.ToString("MMMM");
                 memberName = mbr.FirstName + " " + mbr.LastName;
                 phone=mbr.CellPhone;
                 // Prefers the cell phone and falls back to the main phone when the cell is null or

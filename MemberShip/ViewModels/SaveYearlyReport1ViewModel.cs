@@ -192,8 +192,8 @@ namespace Membership.ViewModels
             await CheckFileReadWriteAsync();
             // FileMode.Create overwrites any earlier report of the same name, so only the latest
             // export is kept in AppDataDirectory.
-            string tmpFilename = Path.Combine(FileSystem.AppDataDirectory, fileName);
-            using (FileStream fileStream = new FileStream(tmpFilename, FileMode.Create))
+            string filePath = Path.Combine(FileSystem.AppDataDirectory, fileName);
+            using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
             {
                 var arraySize = stream.Length;
                 // ToArray copies the whole buffer whatever the stream position is, so the position
@@ -206,8 +206,8 @@ namespace Membership.ViewModels
         async Task SaveToIosPdfFile(string fileName, MemoryStream stream)
         {
             await CheckFileReadWriteAsync();
-            string tmpFilename = Path.Combine(FileSystem.AppDataDirectory, fileName);
-            using (FileStream fileStream = new FileStream(tmpFilename, FileMode.Create))
+            string filePath = Path.Combine(FileSystem.AppDataDirectory, fileName);
+            using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
             {
                 var arraySize = stream.Length;
                 fileStream.Write(stream.ToArray(), 0, (int)arraySize);

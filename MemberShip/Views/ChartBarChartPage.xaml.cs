@@ -34,11 +34,11 @@ namespace Membership.Views
                 // or series data.
                 BindingContext = _viewModel = new ChartBarChartViewModel(Navigation, null);
             }
-            catch (Exception errMsg)
+            catch (Exception ex)
             {
                 // Not awaited, because a constructor cannot await; the page goes on being built
                 // while the alert is shown.
-                DisplayAlert("Bar Chart Page", alertMessage + "\n" + errMsg.Message, "OK");
+                DisplayAlert("Bar Chart Page", alertMessage + "\n" + ex.Message, "OK");
             }
         }
 
@@ -55,9 +55,9 @@ namespace Membership.Views
                 // turn them into numbers.
                 BindingContext = _viewModel = new ChartBarChartViewModel(Navigation, _myChartTitle, _myPrimaryAxisTitle, _mySecondaryAxisTitle, _myDataSerieslabel, _myXBindingPath, _myYBindingPath, _numericalAxisMin, _numericalAxisMax, _numericalAxisInterval, _myChartSeriesData);
             }
-            catch (Exception errMsg)
+            catch (Exception ex)
             {
-                DisplayAlert("Bar Chart Page", alertMessage + "\n" + errMsg.Message, "OK");
+                DisplayAlert("Bar Chart Page", alertMessage + "\n" + ex.Message, "OK");
             }
         }
 

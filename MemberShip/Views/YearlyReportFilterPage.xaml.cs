@@ -58,11 +58,11 @@ namespace Membership.Views
 
         async void Save_Clicked(object sender, EventArgs e)
         {
-            var selectedyear = new FilterYear() { FYear = selectedYear };
+            var chosenYear = new FilterYear() { FYear = selectedYear };
 
             // Subscribers must listen for this page type and the "YearlyReportFiltered" name to
             // receive the chosen year.
-            MessagingCenter.Send(this, "YearlyReportFiltered", selectedyear);
+            MessagingCenter.Send(this, "YearlyReportFiltered", chosenYear);
             // The page is closed as a modal, so it must be opened with PushModalAsync.
             await Navigation.PopModalAsync();
         }
