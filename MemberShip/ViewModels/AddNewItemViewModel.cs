@@ -16,7 +16,7 @@ namespace Membership.ViewModels {
         INavigation navigation;
 
         DateTime selectedBaptizedDate;
-        DateTime selectedJoinededDate;
+        DateTime selectedJoinedDate;
 
         bool photoLayoutPanelIsVisible;
         bool takeAPhotoButtonIsVisible;

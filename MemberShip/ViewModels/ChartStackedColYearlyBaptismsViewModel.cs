@@ -52,10 +52,10 @@ namespace Membership.ViewModels
             //Convert to new object type, or Chart will not display the data
             StackedColumnData1 = new List<ChartDataModel>();
             // An empty source list gives an empty series, which the chart draws as no columns.
-            int i = _stackedColumnData1.Count;
+            int pointCount = _stackedColumnData1.Count;
             string _name;
             double _value;
-            for (int x = 0; x < i; x++)
+            for (int x = 0; x < pointCount; x++)
             {
                 _name = _stackedColumnData1[x].Name;
                 _value = _stackedColumnData1[x].Value;
@@ -65,8 +65,8 @@ namespace Membership.ViewModels
             // Built the same way as the first series; the two lists are stacked, so points that
             // share a Name should appear in both lists for the columns to line up.
             StackedColumnData2 = new List<ChartDataModel>();
-            i = _stackedColumnData2.Count;
-            for (int x = 0; x < i; x++)
+            pointCount = _stackedColumnData2.Count;
+            for (int x = 0; x < pointCount; x++)
             {
                 _name = _stackedColumnData2[x].Name;
                 _value = _stackedColumnData2[x].Value;

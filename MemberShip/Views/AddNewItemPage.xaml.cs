@@ -23,7 +23,7 @@ namespace Membership.Views
         public string PhotoLocalpath { get; set; }
 
         DateTime selectedBaptizedDate;
-        DateTime selectedJoinededDate;
+        DateTime selectedJoinedDate;
         ImageService imageService = new ImageService();
 
         public AddNewItemPage()
@@ -132,7 +132,7 @@ namespace Membership.Views
 
         void JoinedDatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
-            selectedJoinededDate = e.NewDate.Date;
+            selectedJoinedDate = e.NewDate.Date;
         }
 
         // Using Media plugin to help with image capture

@@ -141,10 +141,10 @@ namespace Membership.ViewModels.Forms
         // Not currently used
         async void ForgotPasswordClicked(object obj)
         {
-            var action = obj as Label;
-            action.BackgroundColor = Color.FromHex("#70FFFFFF");
+            var label = obj as Label;
+            label.BackgroundColor = Color.FromHex("#70FFFFFF");
             await Task.Delay(100);
-            action.BackgroundColor = Color.Transparent;
+            label.BackgroundColor = Color.Transparent;
         }
 
         void SocialLoggedIn(object obj)
