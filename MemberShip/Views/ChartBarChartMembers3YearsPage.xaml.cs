@@ -167,10 +167,9 @@ namespace Membership.Views
                     await DisplayAlert("Chart Saved", msg, "OK");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // The exception is discarded; the user sees only the permissions message.
-                _ = ex;
                 Chart.Background = prevBackground;
                 Chart.AreaBackgroundColor = prevAreaBackgroundColor;
                 await DisplayAlert(chartFailedTitle, chartFailedMsg, "OK");

@@ -158,9 +158,8 @@ namespace Membership.Views
                     await DisplayAlert("Chart Saved", message, "OK");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 Chart.Background = brushBeforeSaveChart;
                 Chart.AreaBackgroundColor = colorBeforeSaveChart;
 
