@@ -22,8 +22,8 @@ namespace MemberShip.Util
         /// Primary base URL, probed first by Check_Domain and Check_EmptyValue. Both fields
         /// currently hold the same value, so the fallback retries the same host.
         /// </summary>
-        string m_URL_A = "https://www.api-host.example/CustomerAPI/api";
-        string m_URL_B = "https://www.api-host.example/CustomerAPI/api";
+        string m_URL_Primary = "https://www.api-host.example/CustomerAPI/api";
+        string m_URL_Secondary = "https://www.api-host.example/CustomerAPI/api";
         /// <summary>
         /// WebAPI 사용서버 체크
         /// </summary>
@@ -33,26 +33,26 @@ namespace MemberShip.Util
             string strRtn = string.Empty;
             string strConnectUrl = string.Empty;
 
-            string strA = m_URL_A;
-            string strB = m_URL_B;
+            string strPrimary = m_URL_Primary;
+            string strSecondary = m_URL_Secondary;
 
             #region M1_URL_A
             // The probe's response body is read and discarded. Only whether the request completes
             // matters.
-            string strUrl_A = strA + "/common/EmptyValue/aa";
+            string strProbeUrl = strPrimary + "/common/EmptyValue/aa";
 
             // Any exception on the primary probe, including a non-success HTTP status, switches to
             // the secondary URL.
             try
             {
-                WebResponse request = WebRequest.Create(strUrl_A).GetResponse();
+                WebResponse response = WebRequest.Create(strProbeUrl).GetResponse();
                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 string Response = loResponseStream.ReadToEnd();
                 loResponseStream.Close();
 
-                strRtn = strA;
+                strRtn = strPrimary;
             }
             catch (Exception e)
             {
@@ -60,10 +60,10 @@ namespace MemberShip.Util
                 // caller's own request fails inside its try and returns the error message.
                 try
                 {
-                    WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
+                    WebResponse response = WebRequest.Create(strSecondary + "/common/EmptyValue/aa").GetResponse();
                     System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                    StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                    StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                     string Response = loResponseStream.ReadToEnd();
                     loResponseStream.Close();
                 }
@@ -71,7 +71,7 @@ namespace MemberShip.Util
                 {
                 }
 
-                strRtn = strB;
+                strRtn = strSecondary;
             }
             #endregion
 
@@ -121,10 +121,10 @@ namespace MemberShip.Util
                     }
                 }
 
-                WebResponse request = WebRequest.Create(stdUrl).GetResponse();
+                WebResponse response = WebRequest.Create(stdUrl).GetResponse();
                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 strRtn = loResponseStream.ReadToEnd();
                 loResponseStream.Close();
             }
@@ -295,45 +295,45 @@ namespace MemberShip.Util
             string strRtn = string.Empty;
             string strConnectUrl = string.Empty;
 
-            string strA = m_URL_A;
-            string strB = m_URL_B;
+            string strPrimary = m_URL_Primary;
+            string strSecondary = m_URL_Secondary;
 
             #region M1_URL_A
-            string strUrl_A = strA + "/common/EmptyValue/aa";
+            string strProbeUrl = strPrimary + "/common/EmptyValue/aa";
 
             try
             {
-                WebResponse request = WebRequest.Create(strUrl_A).GetResponse();
+                WebResponse response = WebRequest.Create(strProbeUrl).GetResponse();
                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 string Response = loResponseStream.ReadToEnd();
                 loResponseStream.Close();
 
                 // The response is closed and disposed on success to release the connection.
-                request.Close();
+                response.Close();
                 loResponseStream.Dispose();
-                request.Dispose();
+                response.Dispose();
 
-                strRtn = strA;
+                strRtn = strPrimary;
             }
             catch (Exception e)
             {
                 // A failure of both probes returns the exception message.
                 try
                 {
-                    WebResponse request = WebRequest.Create(strB + "/common/EmptyValue/aa").GetResponse();
+                    WebResponse response = WebRequest.Create(strSecondary + "/common/EmptyValue/aa").GetResponse();
                     System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1252);
 
-                    StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                    StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                     string Response = loResponseStream.ReadToEnd();
                     loResponseStream.Close();
 
-                    request.Close();
+                    response.Close();
                     loResponseStream.Dispose();
-                    request.Dispose();
+                    response.Dispose();
 
-                    strRtn = strB;
+                    strRtn = strSecondary;
                 }
                 catch (WebException wex)
                 {
@@ -380,10 +380,10 @@ namespace MemberShip.Util
                     }
                 }
 
-                WebResponse request = WebRequest.Create(stdUrl).GetResponse();
+                WebResponse response = WebRequest.Create(stdUrl).GetResponse();
                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding("utf-8");
 
-                StreamReader loResponseStream = new StreamReader(request.GetResponseStream());
+                StreamReader loResponseStream = new StreamReader(response.GetResponseStream());
                 strRtn = loResponseStream.ReadToEnd();
                 loResponseStream.Close();
             }
