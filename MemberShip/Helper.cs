@@ -584,7 +584,6 @@ namespace MemberShip
         {
             var keyValuePairs = new Dictionary<string, string>();
             keyValuePairs.Add("store_code", store_code);
-            var termsResponseData = new ResponseData();
             return GetPostData<TermsData>(API_URL + "terms_list"  + API_EXE, keyValuePairs);
         }
         public static List<AddressCLS> GetAddrFind(string currentPage, string countPerPage, string keyword, string resultType ="json")
@@ -675,10 +674,10 @@ namespace MemberShip
         {
             var keyValuePairs = new Dictionary<string, string>();
             keyValuePairs.Add("COM_CD", App.COM_CD);
-            var qnaDataResponseData =  GetPostData<ResponseData<MasterStoreModel>>(API_URL + "storemaster_list" + API_EXE, keyValuePairs);
-            if(qnaDataResponseData.status == "success")
+            var storeResponseData =  GetPostData<ResponseData<MasterStoreModel>>(API_URL + "storemaster_list" + API_EXE, keyValuePairs);
+            if(storeResponseData.status == "success")
             {
-                return qnaDataResponseData.data.ToObservableCollection();
+                return storeResponseData.data.ToObservableCollection();
             }
             else
             {
@@ -720,16 +719,16 @@ namespace MemberShip
             var keyValuePairs = new Dictionary<string, string>();
             keyValuePairs.Add("MSHP_NM", mshpNm);
             keyValuePairs.Add("MSHP_NO", mshpNo);
-            var noticeResponseData = GetPostData<ResponseFindData>(API_URL + "find_id" + API_EXE, keyValuePairs);
+            var findResponseData = GetPostData<ResponseFindData>(API_URL + "find_id" + API_EXE, keyValuePairs);
             // Returns the found id on success and the server message otherwise, both as plain
             // strings. The return value alone does not tell the caller which one it got.
-            if(noticeResponseData.status =="success")
+            if(findResponseData.status =="success")
             {
-                return noticeResponseData.find_id;
+                return findResponseData.find_id;
             }
             else
             {
-                return noticeResponseData.msg;
+                return findResponseData.msg;
             }
         }
         public static List<CuponUser> CuponUser(string memId, string MSHP_NO, string store_code)
@@ -792,15 +791,15 @@ namespace MemberShip
             keyValuePairs.Add("mem_id", memId);
             keyValuePairs.Add("MSHP_NM", mshpNm);
             keyValuePairs.Add("auth_code", auth_code);
-            var noticeResponseData = GetPostData<ResponseFindData>(API_URL + "find_pw" + API_EXE, keyValuePairs);
+            var findResponseData = GetPostData<ResponseFindData>(API_URL + "find_pw" + API_EXE, keyValuePairs);
             // Same contract as GetFindId: the password on success, otherwise the server message.
-            if (noticeResponseData.status == "success")
+            if (findResponseData.status == "success")
             {
-                return noticeResponseData.find_pw;
+                return findResponseData.find_pw;
             }
             else
             {
-                return noticeResponseData.msg;
+                return findResponseData.msg;
             }
         }
         public static bool IsCheckStore(string receiptNo)
