@@ -127,7 +127,7 @@ namespace MemberShip.Popups
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            _taskCompletionSource = new TaskCompletionSource<(bool payload, string refreshUri)>();
+            _taskCompletionSource = new TaskCompletionSource<(bool, string)>();
         }
         protected override void OnDisappearing()
         {

@@ -68,26 +68,26 @@ namespace MemberShip.Popups
         {
             try
             {
-                var WebAPI_URL = new WebAPI_URL();
-                var url = WebAPI_URL.Get_GetMethod_OutSide(Environment.GetEnvironmentVariable("KORCHAM_API_URL") ?? "http://webedi.retail-net.example/RetailWF/api/Korcham", "GetGtinInfomationDetail",
+                var webApi = new WebAPI_URL();
+                var strResponse = webApi.Get_GetMethod_OutSide(Environment.GetEnvironmentVariable("KORCHAM_API_URL") ?? "http://webedi.retail-net.example/RetailWF/api/Korcham", "GetGtinInfomationDetail",
                     new List<string>() { skucode });
 
                 // The response arrives as a JSON string literal wrapping the real JSON, so it is
                 // read as a string first; a reply that is no string literal throws, which the catch
                 // below swallows.
-                url = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(url);
+                strResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(strResponse);
 
                 var jsonSerializerSettings = new Newtonsoft.Json.JsonSerializerSettings();
                 // Makes deserialization throw if anything follows the first JSON object, so a
                 // half-unwrapped response is rejected instead of partly read.
                 jsonSerializerSettings.CheckAdditionalContent = true;
 
-                var deserializeObject = Newtonsoft.Json.JsonConvert.DeserializeObject<KorchamResponseParam>(url, jsonSerializerSettings);
+                var productInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<KorchamResponseParam>(strResponse, jsonSerializerSettings);
                 // The info panel stays hidden unless a product with a gtin came back; any failure
                 // along the way leaves only the image shown.
-                if (deserializeObject != null && deserializeObject.gtin != null)
+                if (productInfo != null && productInfo.gtin != null)
                 {
-                    SetString(deserializeObject);
+                    SetString(productInfo);
                     scr_info.IsVisible = true;
                 }
             }

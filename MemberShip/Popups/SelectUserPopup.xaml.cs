@@ -22,20 +22,20 @@ namespace MemberShip.Popups
             CustomerList = customerList;
             CustomerList.ForEach(c =>
             {
-                char[] ca =  c.MSHP_NM.ToCharArray();
+                char[] nameChars =  c.MSHP_NM.ToCharArray();
                 // Copy the unmasked name before MSHP_NM is overwritten below; the selected
                 // Customer keeps the real name only here.
                 c.SearchKeyword = c.MSHP_NM;
-                string nm = "";
-                var iter = 0;
-                foreach (var c1 in ca)              
+                string maskedName = "";
+                var index = 0;
+                foreach (var ch in nameChars)              
                 {
                     // Only the second character is masked: "ABC" becomes "A*C". One-character
                     // names stay unchanged.
-                    nm += (iter == 1 ? "*" : c1.ToString());
-                    iter++;
+                    maskedName += (index == 1 ? "*" : ch.ToString());
+                    index++;
                 }
-                c.MSHP_NM = nm;
+                c.MSHP_NM = maskedName;
             });
             CloseWhenBackgroundIsClicked = false;
             BindingContext = this;

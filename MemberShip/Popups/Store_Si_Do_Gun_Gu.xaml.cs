@@ -175,15 +175,15 @@ namespace MemberShip.Popups
                 // Cleared before refilling so districts from the previously chosen province don't
                 // remain.
                 pic_Si_Gun_Gu.Items.Clear();
-                var Si_Do_Gun = pic_Si_Do.SelectedItem;
+                var selectedSi_Do = pic_Si_Do.SelectedItem;
 
 
 
-                if (Si_Do_Gun != null)
+                if (selectedSi_Do != null)
                 {
                     // Only districts that have stores in the chosen province are offered, each
                     // once.
-                    var temp_Gun_Gu = m_Store_Si_Do_Gun_Gus.Where(x => x.Si_Do == Si_Do_Gun.ToString()).Select(x =>
+                    var temp_Gun_Gu = m_Store_Si_Do_Gun_Gus.Where(x => x.Si_Do == selectedSi_Do.ToString()).Select(x =>
                     {
                         return new { Si_Gun_Gu = x.Si_Gun_Gu };
                     }).Distinct().ToList();
@@ -206,12 +206,12 @@ namespace MemberShip.Popups
             {
               // The filter runs off the UI thread. The list is assigned after the await, which
               // resumes on the calling context.
-              var temp =  await Task.Run(() =>
+              var stores =  await Task.Run(() =>
                 {
                    return m_Store_Si_Do_Gun_Gus.Where(x => x.Si_Do == Si_Do.ToString() && x.Si_Gun_Gu == Si_Gun_Gu.ToString()).ToList();
                 });
 
-                lv_Store.ItemsSource = temp;
+                lv_Store.ItemsSource = stores;
             }
         }
 
