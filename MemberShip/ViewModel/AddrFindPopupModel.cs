@@ -15,9 +15,9 @@ namespace MemberShip.ViewModel
     internal class AddrFindPopupModel : INotifyPropertyChanged
     {
         private const int pageSize = 10; 
-        private int currantPage = 1;
+        private int currentPage = 1;
         /// <summary>
-        /// Search and first-page lookups always request currantPage, so later pages are never asked
+        /// Search and first-page lookups always request currentPage, so later pages are never asked
         /// for.
         /// </summary>
         private int totalCount = 1000;
@@ -100,10 +100,10 @@ namespace MemberShip.ViewModel
         /// </summary>
         private void GetFirstPageData()
         {
-            List<AddressCLS> restaurants = GetFindAddressAsync(currantPage, pageSize);
+            List<AddressCLS> addresses = GetFindAddressAsync(currentPage, pageSize);
             // A null or empty result shows a "no results" alert and leaves the current list
             // untouched.
-            if (restaurants == null || restaurants.Count == 0)
+            if (addresses == null || addresses.Count == 0)
             {
                 Application.Current.MainPage.DisplayAlert("결과없음", "검색된 주소가 없습니다.", "확인");
             }
@@ -111,7 +111,7 @@ namespace MemberShip.ViewModel
             {
                 // Adds to the existing list in place; List raises no change notice, so a bound
                 // view sees new items only if it re-reads the property.
-                FindAddressList.AddRange(restaurants);
+                FindAddressList.AddRange(addresses);
             }
         }
 
@@ -125,7 +125,7 @@ namespace MemberShip.ViewModel
         /// <summary>
         /// 주소검색
         /// </summary>
-        private void OnAddressSearch() => FindAddressList = GetFindAddressAsync(currantPage, pageSize);        
+        private void OnAddressSearch() => FindAddressList = GetFindAddressAsync(currentPage, pageSize);        
 
         private Task<List<AddressCLS>> GetListAsync(List<AddressCLS> findAddressList)
         {

@@ -161,15 +161,14 @@ public class ChangeMyInfoPageModel : BaseViewModel
         {
             
 
-            Store_Si_Do_Gun_Gu eventPopup = new Store_Si_Do_Gun_Gu(Constants.LoginCustomer.COM_CD);
+            Store_Si_Do_Gun_Gu storePopup = new Store_Si_Do_Gun_Gu(Constants.LoginCustomer.COM_CD);
 
             // Pushes the store popup only when it is not already on top of the popup stack, so a
             // double tap does not stack two copies.
-            if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0 || Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().GetType() != eventPopup.GetType())
+            if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0 || Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Last().GetType() != storePopup.GetType())
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(eventPopup);
-                var result = await eventPopup.PopupClosedTask;
-                var ret = result;
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(storePopup);
+                var ret = await storePopup.PopupClosedTask;
 
                 // Item1 reports whether a choice was made and Item2 holds the chosen store code;
                 // an empty code leaves the current selection unchanged.
@@ -177,10 +176,9 @@ public class ChangeMyInfoPageModel : BaseViewModel
                 {
                     if (!string.IsNullOrEmpty(ret.Item2))
                     {
-                        ObservableCollection<MasterStoreModel> masters = this.MasterStoreList;
                         // Looks up the filtered list, so a code from another company gives a null
                         // SelectedStore.
-                        SelectedStore = masters.Where(x => x.store_code == ret.Item2).FirstOrDefault();
+                        SelectedStore = MasterStoreList.Where(x => x.store_code == ret.Item2).FirstOrDefault();
                     }
                 }
             }

@@ -115,12 +115,12 @@ namespace MemberShip.ViewModel
 
         public DeliveryRequestPageModel()
         {
-            var LoginId = Preferences.Get("MshpNo", "");
-            var ChangeMShpNo = Preferences.Get("LoginId", "");
+            var MshpNo = Preferences.Get("MshpNo", "");
+            var LoginId = Preferences.Get("LoginId", "");
 
             #region 회원정보 
-            Constants.LoginCustomer = Helper.GetCustomerSearch(LoginId).FirstOrDefault();
-            Constants.LoginCustomer.mem_id = ChangeMShpNo;
+            Constants.LoginCustomer = Helper.GetCustomerSearch(MshpNo).FirstOrDefault();
+            Constants.LoginCustomer.mem_id = LoginId;
             var list = Helper.GetMasterStore();
             for (int i = 0; i < list.Count; i++)
             {

@@ -60,13 +60,13 @@ namespace MemberShip.ViewModel
         {
             Customer = Constants.LoginCustomer;
 
-            var EventData = Helper.GetEventData(Customer.JOIN_STR_ORG_CD);
-            if(EventData == null || EventData.status == "false" || EventData.data.Any() == false)
+            var eventResponse = Helper.GetEventData(Customer.JOIN_STR_ORG_CD);
+            if(eventResponse == null || eventResponse.status == "false" || eventResponse.data.Any() == false)
             {
-                Application.Current.MainPage.DisplayAlert("이벤트", EventData?.msg, "Ok");
+                Application.Current.MainPage.DisplayAlert("이벤트", eventResponse?.msg, "Ok");
                 return;
             }
-            EventListItems = EventData.data.ToObservableCollection();
+            EventListItems = eventResponse.data.ToObservableCollection();
         }
 
         /// <summary>

@@ -81,10 +81,10 @@ namespace MemberShip.ViewModel
             });
 
             await Task.Delay(10);
-            ResponseData h = Helper.LoginCheckByMobile(LoginInfo.LoginId, LoginInfo.LoginPw);
-            if (h.status == "false")
+            ResponseData loginCheck = Helper.LoginCheckByMobile(LoginInfo.LoginId, LoginInfo.LoginPw);
+            if (loginCheck.status == "false")
             {
-                await App.Current.MainPage.DisplayAlert("로그인실패", h.msg, "Ok");
+                await App.Current.MainPage.DisplayAlert("로그인실패", loginCheck.msg, "Ok");
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsBusy = false;
@@ -247,9 +247,9 @@ namespace MemberShip.ViewModel
             {
                 IsBusy = false;
             });
-            var next1 = new MainPage();
-            next1.SetData();
-            App.Current.MainPage = new NavigationPage(next1)
+            var mainPage = new MainPage();
+            mainPage.SetData();
+            App.Current.MainPage = new NavigationPage(mainPage)
             {
                 BarBackgroundColor = Color.FromHex("#ffffff"),
                 BarTextColor = Color.Black

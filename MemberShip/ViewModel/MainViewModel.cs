@@ -357,8 +357,8 @@ namespace MemberShip.ViewModel
                             double img_width = Function_Util.ConvertDouble(eventDatas[i].Event_Img_lists[0].ImgWidth);
                             double img_height = Function_Util.ConvertDouble(eventDatas[i].Event_Img_lists[0].ImgHeight);
                             double screen_Width = Function_Util.ConvertDouble(App.ScreenWidth.ToString());
-                            double rogic = (screen_Width / img_width) * img_height;
-                            eventDatas[i].Event_Img_lists[0].ImgReSizeHeight = rogic.ToString();
+                            double resizedHeight = (screen_Width / img_width) * img_height;
+                            eventDatas[i].Event_Img_lists[0].ImgReSizeHeight = resizedHeight.ToString();
                         }
                         else
                         {
@@ -434,20 +434,20 @@ namespace MemberShip.ViewModel
 
         private async void ShowMemberShip()
         {
-            var Qrcode = new PointQrcodePopup();
+            var qrcodePopup = new PointQrcodePopup();
 
             var curNavigation = App.Current.MainPage.Navigation;
             if (curNavigation.NavigationStack.Last() == null)
             {
-                await curNavigation.PushPopupAsync(Qrcode);
+                await curNavigation.PushPopupAsync(qrcodePopup);
             }
             else
             {
                 // Pushes the QR pop-up only when the pop-up on top is not already the same type, so
                 // repeated taps do not stack copies.
-                if (PopupNavigation.Instance.PopupStack.LastOrDefault()?.GetType() != Qrcode.GetType())
+                if (PopupNavigation.Instance.PopupStack.LastOrDefault()?.GetType() != qrcodePopup.GetType())
                 {
-                    await curNavigation.PushPopupAsync(Qrcode);
+                    await curNavigation.PushPopupAsync(qrcodePopup);
                 }
             }
         }
@@ -474,10 +474,10 @@ namespace MemberShip.ViewModel
 
         void OnEventList()
         {
-            var result = new EventListPage();
-            if (result != null)
+            var eventListPage = new EventListPage();
+            if (eventListPage != null)
             {
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, result, false);
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, eventListPage, false);
                 return;
             }
             Application.Current.MainPage.DisplayAlert("결과없음", "등록된 이벤트가 없습니다.", "Ok");
@@ -507,8 +507,7 @@ namespace MemberShip.ViewModel
         /// </summary>
         private async void GetPointScore()
         {
-            var pointScore = await Task.Run(() => Helper.GetPointScore());
-            PointScore = pointScore;
+            PointScore = await Task.Run(() => Helper.GetPointScore());
             Constants.LoginPointScore = PointScore;
         }
 

@@ -277,14 +277,13 @@ namespace MemberShip.ViewModel
                     return;
                 }
 
-                Customer customer = (Customer)e;
+                Customer customer = e;
 
                 Customer SelectCustomer = Helper.LoginIdSearchByMobile(customer.MOB_NO);
 
                 if (SelectCustomer.status != "success")
                 {
-                    string ssearchkeyword = customer.SearchKeyword;
-                    customer.MSHP_NM = ssearchkeyword.TrimEnd().TrimStart();
+                    customer.MSHP_NM = customer.SearchKeyword.TrimEnd().TrimStart();
 
                     Customer = customer;
                     Address = customer.ADDR_1 + " " + customer.ADDR_2 + " " + customer.ADDR_3;

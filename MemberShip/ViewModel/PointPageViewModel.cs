@@ -224,10 +224,10 @@ namespace MemberShip.ViewModel
                     break;
                 case "99":
                     {
-                        // The popup result arrives through SelectDate_OnSelectUser, so this branch
+                        // The popup result arrives through PrevPointInfoPopup_OnSelectDate, so this branch
                         // returns without searching.
                         PrevPointInfoPopup popup = new PrevPointInfoPopup(Std_Date);
-                        popup.OnSelectDate += SelectDate_OnSelectUser;
+                        popup.OnSelectDate += PrevPointInfoPopup_OnSelectDate;
 
                         await Application.Current.MainPage.Navigation.PushPopupAsync(popup);
                         return;
@@ -271,7 +271,7 @@ namespace MemberShip.ViewModel
         /// Handles a date chosen in the popup; an empty or null value is ignored and leaves the
         /// current list unchanged.
         /// </summary>
-        private async void SelectDate_OnSelectUser(object sender, string e)
+        private async void PrevPointInfoPopup_OnSelectDate(object sender, string e)
         {
             if (!string.IsNullOrEmpty(e))
             {
