@@ -14,17 +14,17 @@ namespace MemberShip.Converter
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string jsonDate = (string)value;
-            double d_double = 0;
+            string strValue = (string)value;
+            double dValue = 0;
             bool result;
-            result = double.TryParse(jsonDate, out d_double);
+            result = double.TryParse(strValue, out dValue);
 
-            // When the parse fails, d_double is 0, which is why the result flag guards the
+            // When the parse fails, dValue is 0, which is why the result flag guards the
             // reassignment.
             if(result == true)
-                jsonDate = d_double.ToString();
+                strValue = dValue.ToString();
 
-            return jsonDate;
+            return strValue;
         }
 
         /// <summary>

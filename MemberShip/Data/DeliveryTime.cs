@@ -3,8 +3,7 @@ using System;
 namespace MemberShip.Data
 {
     /// <summary>
-    /// Defined in DeliveryDateTime.cs although the class is DeliveryTime; OrderLimit and OrderCnt
-    /// are strings and must be parsed before comparing.
+    /// OrderLimit and OrderCnt are strings and must be parsed before comparing.
     /// </summary>
     public class DeliveryTime
     {

@@ -87,13 +87,13 @@ namespace MemberShip.Util
         /// <summary>
         /// "/" "-" 변형되서 들어온 날짜 체크 (알림메시지 없음)
         /// </summary>
-        /// <param name="txtBox">날짜</param>
+        /// <param name="strDate">날짜</param>
         /// <returns></returns>
-        public static string DaySet_NoMSG(string txtBox)
+        public static string DaySet_NoMSG(string strDate)
         {
             #region Null Check
 
-            if (String.IsNullOrEmpty(txtBox))
+            if (String.IsNullOrEmpty(strDate))
                 return "";
 
             #endregion
@@ -104,7 +104,7 @@ namespace MemberShip.Util
             #region Check Date
             // Full-width digits and separators are turned into ASCII first so the length checks
             // below count real characters.
-            string Replace_YearLine = txtBox.Replace("０", "0").Replace("１", "1").Replace("２", "2").Replace("３", "3")
+            string Replace_YearLine = strDate.Replace("０", "0").Replace("１", "1").Replace("２", "2").Replace("３", "3")
                 .Replace("４", "4").Replace("５", "5").Replace("６", "6").Replace("７", "7").Replace("８", "8").Replace("９", "9")
                 .Replace("／", "/").Replace("ー", "-");
 

@@ -89,9 +89,7 @@ namespace MemberShip.ViewModel
         /// </summary>
         public List<AddressCLS> GetFindAddressAsync(int pageIndex, int pageSize)
         {
-            var returnModel = Helper.GetAddrFind(pageIndex.ToString(), pageSize.ToString(), SearchText, "json");
-
-            return returnModel;
+            return Helper.GetAddrFind(pageIndex.ToString(), pageSize.ToString(), SearchText, "json");
 
         }
 

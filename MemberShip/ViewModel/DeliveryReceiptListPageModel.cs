@@ -41,7 +41,7 @@ public class DeliveryReceiptListPageModel : BaseViewModel
             Customer = Constants.LoginCustomer;
         }
 
-        private ObservableCollection<DeliveryReceiptListItemModel> GetMember()
+        private ObservableCollection<DeliveryReceiptListItemModel> GetSampleItems()
         {
             return new ObservableCollection<DeliveryReceiptListItemModel>() {
                 new DeliveryReceiptListItemModel () {ReceiptNumber = "1234566767778888888", Agency="낙천점", ApplyDate = "2020.08.29.03:00PM 예약", BoxCount = "3", BagCount = "2", Address ="서울 중구 예시동 샘플빌딩 3층", DeliveryStatus="배송완료"},

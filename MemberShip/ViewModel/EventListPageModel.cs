@@ -89,7 +89,7 @@ namespace MemberShip.ViewModel
         ///  Test 자료
         /// </summary>
         /// <returns></returns>
-        private ObservableCollection<EventListModel> GetMember()
+        private ObservableCollection<EventListModel> GetSampleItems()
         {
             return new ObservableCollection<EventListModel>()
             {
