@@ -150,7 +150,7 @@ namespace MemberShip
                                 // on Application.Current.MainPage, which must already exist.
                                 AppUpdateCheck(LoginID);
                             }
-                            catch (Exception ex2)
+                            catch (Exception ex)
                             {
                                 //에러 관리
                             }
@@ -265,19 +265,19 @@ namespace MemberShip
                     // With no saved membership number, the login screen replaces the current page
                     // unless the top page belongs to the sign-up or find id/password flow. This
                     // keeps those flows alive across a resume.
-                    Page LastPg = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
+                    Page topPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
                     // A top page with a null Title counts as any other page.
-                    if (LastPg != null && LastPg.Title != "회원가입" && LastPg.Title != "아이디/비번찿기"
-                           && !(LastPg.Title ?? "").Contains("회원가입") && !(LastPg.Title ?? "").Contains("기타정보"))
+                    if (topPage != null && topPage.Title != "회원가입" && topPage.Title != "아이디/비번찿기"
+                           && !(topPage.Title ?? "").Contains("회원가입") && !(topPage.Title ?? "").Contains("기타정보"))
                     {
                         MainPage = new NavigationPage(new LoginPage()) { BarBackgroundColor = Color.FromHex("#ffffff"), BarTextColor = Color.Black };
                     }
                 }
-                catch (Exception ex4)
+                catch (Exception ex)
                 {
                     // Shows the exception text in an alert before falling back to the login
                     // screen.
-                    MessageBox("6", "6" + ex4.ToString()+ " , " + LoginID, "cancel");
+                    MessageBox("6", "6" + ex.ToString()+ " , " + LoginID, "cancel");
                     MainPage = new NavigationPage(new LoginPage()) { BarBackgroundColor = Color.FromHex("#ffffff"), BarTextColor = Color.Black };
                 }
             }
@@ -292,7 +292,6 @@ namespace MemberShip
             try
             {
                 var AppVersion = Helper.GetAppVersion(LoginId);
-                var VersionStr = CrossDeviceInfo.Current.AppVersion.ToString();
 
                 
                 // An update is forced only when the server marks it as a must-update and its
