@@ -169,8 +169,8 @@ namespace MemberShip.Popups {
 				if(month.Length == 1) {
 					month = "0" + month;
 				}
-				var fromTo = $"{year}{month}01";
-				OnSelectDate.Invoke(this, fromTo);
+				var selectedDate = $"{year}{month}01";
+				OnSelectDate.Invoke(this, selectedDate);
 
 				ClosePopup();
 			} else {

@@ -308,8 +308,8 @@ namespace MemberShip.Util
             {
                 DateTime birthday = DateTime.Parse(Function_Util.DaySet_NoMSG(birth));
                 DateTime today = DateTime.Now;
-                int oldMonth = birthday.Month;
-                int oldDay = birthday.Day;
+                int birthMonth = birthday.Month;
+                int birthDay = birthday.Day;
 
                 int todayYear = today.Year;
                 int todayMonth = today.Month;
@@ -318,9 +318,9 @@ namespace MemberShip.Util
 
                 // A birthday later this year, or later this month, has not been reached yet, so
                 // one year is subtracted.
-                if (oldMonth < todayMonth)
+                if (birthMonth < todayMonth)
                     age = todayYear - birthday.Year;
-                else if (oldMonth == todayMonth && oldDay <= todayDay)
+                else if (birthMonth == todayMonth && birthDay <= todayDay)
                     age = todayYear - birthday.Year;
                 else
                     age = todayYear - birthday.Year - 1;

@@ -59,9 +59,9 @@ public class DeliveryReceiptListPageModel : BaseViewModel
 
         public void SetDeliveryList()
         {
-            List<StoreDeliveryInfo> stores = Helper.GetStoreDeliveryList(Customer.MSHP_NO, Customer.JOIN_STR_ORG_CD);
+            List<StoreDeliveryInfo> deliveries = Helper.GetStoreDeliveryList(Customer.MSHP_NO, Customer.JOIN_STR_ORG_CD);
             ObservableCollection<DeliveryReceiptListItemModel> models = new ObservableCollection<DeliveryReceiptListItemModel>();
-            foreach (var s in stores)
+            foreach (var s in deliveries)
             {
                 DeliveryReceiptListItemModel item = new DeliveryReceiptListItemModel();
                 item.Address = s.ADDR;
@@ -71,7 +71,7 @@ public class DeliveryReceiptListPageModel : BaseViewModel
                 if (s.DELI_DT != null && s.DELI_DT.Length  == 8)
                 {
                     // For example, "20200829" and TT "15" give "2020.08.29 3:00 PM예약".
-                    item.ApplyDate = StringToDateTime(s.DELI_DT) + " " +  HourFormat12( int.Parse( s.TT)) + "예약";
+                    item.ApplyDate = FormatDotDate(s.DELI_DT) + " " +  HourFormat12( int.Parse( s.TT)) + "예약";
                 }
                 else
                 {
@@ -94,7 +94,7 @@ public class DeliveryReceiptListPageModel : BaseViewModel
         /// Inserts dots into an 8-character yyyyMMdd string, for example "20200829" becomes
         /// "2020.08.29".
         /// </summary>
-        private string StringToDateTime(string _date)
+        private string FormatDotDate(string _date)
         {
             string iDate = _date;
             string iYear = iDate.Substring(0, 4);

@@ -124,8 +124,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                ChangeMyInfoPage pageB = new ChangeMyInfoPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                ChangeMyInfoPage page = new ChangeMyInfoPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -134,8 +134,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                PointPage pageB = new PointPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                PointPage page = new PointPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -144,8 +144,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                DeliveryReceiptListPage pageB = new DeliveryReceiptListPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                DeliveryReceiptListPage page = new DeliveryReceiptListPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -154,8 +154,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                ChangePasswordPage pageB = new ChangePasswordPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                ChangePasswordPage page = new ChangePasswordPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -164,8 +164,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                QuestionPage pageB = new QuestionPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                QuestionPage page = new QuestionPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -174,8 +174,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                NoticePage pageB = new NoticePage(false);
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                NoticePage page = new NoticePage(false);
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -184,8 +184,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                EventListPage pageB = new EventListPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                EventListPage page = new EventListPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
@@ -194,8 +194,8 @@ namespace MemberShip.ViewModel
             var check = await CheckJoinStatus();
             if (check)
             {
-                FaqPage pageB = new FaqPage();
-                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, pageB, true);
+                FaqPage page = new FaqPage();
+                NavigationExtensions.PushAsync(Application.Current.MainPage.Navigation, page, true);
             }
         }
 
