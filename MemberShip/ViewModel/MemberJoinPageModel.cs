@@ -17,7 +17,7 @@ namespace MemberShip.ViewModel
 {
     public class MemberJoinPageModel : BaseViewModel
     {
-        String smsString = "";
+        String smsCode = "";
         String SendPhoneNum = String.Empty;
         String SmsPhoneNum = String.Empty;
         private Customer customer;
@@ -218,7 +218,7 @@ namespace MemberShip.ViewModel
         }
         async void OnCertificationNumberConfirm()
         {
-            if (string.IsNullOrEmpty(smsString) || memberJoin.CertificationNumber != smsString || SmsPhoneNum != Customer.MOB_NO)
+            if (string.IsNullOrEmpty(smsCode) || memberJoin.CertificationNumber != smsCode || SmsPhoneNum != Customer.MOB_NO)
             {
                 await App.Current.MainPage.DisplayAlert("인증번호에러", "인증번호를 확인해주세요", "Ok");
                 return;
@@ -253,12 +253,12 @@ namespace MemberShip.ViewModel
                     rng.GetBytes(randomBytes);
                 }
                 int rNum = (int)(BitConverter.ToUInt32(randomBytes, 0) % 1000000);
-                smsString = rNum.ToString("000000");
+                smsCode = rNum.ToString("000000");
                 SmsPhoneNum = Customer.MOB_NO;
                 Helper.SendSMS(new SendSMSData
                 {
                     PhoneNum = Customer.MOB_NO,
-                    Msg = "[" + smsString + "]전송된 인증번호를 입력하세요"
+                    Msg = "[" + smsCode + "]전송된 인증번호를 입력하세요"
                 });
                 await App.Current.MainPage.DisplayAlert("문자전송완료", "문자전송이 완료되었습니다.", "Ok");
             }
@@ -414,7 +414,7 @@ namespace MemberShip.ViewModel
                 Customer.BIRTHDAY = "";
             }
 
-            if (string.IsNullOrEmpty(smsString) || memberJoin.CertificationNumber != smsString)
+            if (string.IsNullOrEmpty(smsCode) || memberJoin.CertificationNumber != smsCode)
             {
                 App.Current.MainPage.DisplayAlert("인증번호확인", "인증번호를 확인해주세요", "Ok");
                 return;
