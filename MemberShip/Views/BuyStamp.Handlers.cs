@@ -146,12 +146,12 @@ namespace MemberShip.Views
             // place.
             try
             {
-                double img_title_bg_originialWidth = Function_Util.ConvertDouble("1024");
-                double img_title_bg_originialHeight = Function_Util.ConvertDouble("854");
+                double img_title_bg_originalWidth = Function_Util.ConvertDouble("1024");
+                double img_title_bg_originalHeight = Function_Util.ConvertDouble("854");
                 // Keeps the title background at its 1024:854 aspect ratio. For example, a width of
                 // 360 gives a scale of about 0.3516 and a height of about 300.3.
-                double scale = (width) / img_title_bg_originialWidth;
-                img_title_bg.HeightRequest = scale * img_title_bg_originialHeight;
+                double scale = (width) / img_title_bg_originalWidth;
+                img_title_bg.HeightRequest = scale * img_title_bg_originalHeight;
 
                 if (SalesEvent_Stamps != null)
                 {

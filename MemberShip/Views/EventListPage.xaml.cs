@@ -24,14 +24,14 @@ namespace MemberShip.Views
 
             BindingContext = new ViewModel.EventListPageModel();
 
-            Data.DTO_MenuClick_History mHistroy = new Data.DTO_MenuClick_History();
+            Data.DTO_MenuClick_History menuHistory = new Data.DTO_MenuClick_History();
 
-            mHistroy.PageNM_Eng = "EventListPage";
-            mHistroy.PageNM_Kor = "이벤트";
+            menuHistory.PageNM_Eng = "EventListPage";
+            menuHistory.PageNM_Kor = "이벤트";
 
             // Runs once per page instance, in the constructor, so a visit is recorded when the
             // page is created, not each time it reappears.
-            Helper.Insert_MenuClick_History(mHistroy);
+            Helper.Insert_MenuClick_History(menuHistory);
         }
 
 

@@ -218,7 +218,7 @@ namespace MemberShip.Views
                 }
                 
 
-                bool b_result = false;
+                bool bStoreFound = false;
                 // The member's join store is matched first. Failing that, the first store of the
                 // member's company is used, and JOIN_STR_ORG_CD is replaced with that store's
                 // code. The coupon grant later uses that code.
@@ -228,7 +228,7 @@ namespace MemberShip.Views
                 {
                     Constants.LoginCustomer.Std_CompanyNM = MasterStore.company_nm;
                     Constants.LoginCustomer.Std_StoreNM = MasterStore.store_name;
-                    b_result = true;
+                    bStoreFound = true;
                 }
                 else
                 {
@@ -238,7 +238,7 @@ namespace MemberShip.Views
                         Constants.LoginCustomer.Std_CompanyNM = MasterCompany.company_nm;
                         Constants.LoginCustomer.Std_StoreNM = MasterCompany.store_name;
                         Constants.LoginCustomer.JOIN_STR_ORG_CD = MasterCompany.store_code;
-                        b_result = true;
+                        bStoreFound = true;
                     }
                 }
 
@@ -247,7 +247,7 @@ namespace MemberShip.Views
                 // store code are saved even when the user is then sent to login.
                 Helper.CustomerEditByMobile(Constants.LoginCustomer);
 
-                if (!b_result)
+                if (!bStoreFound)
                 {
                     await Application.Current.MainPage.DisplayAlert("오류", "사용가능한 점포가 없습니다.", "Ok");
                     Application.Current.MainPage = new NavigationPage(new LoginPage());

@@ -283,14 +283,12 @@ namespace MemberShip.Views
             }
         }
 
-        private async void SelectUserPopup_OnSelectUser(object sender, Customer e)
+        private async void SelectUserPopup_OnSelectUser(object sender, Customer selCustomer)
         {
-            if (e == null || string.IsNullOrEmpty(e.MSHP_NO))
+            if (selCustomer == null || string.IsNullOrEmpty(selCustomer.MSHP_NO))
                 return;
-            if (e.MSHP_NO == "취소")
+            if (selCustomer.MSHP_NO == "취소")
                 return;
-
-            Customer selCustomer = e;
 
             Customer customer = Helper.LoginIdSearchByMobile(selCustomer.MOB_NO);
             if (customer.status != "success")
